@@ -1,0 +1,116 @@
+using System.Xml.Linq;
+using Vallania.PrintSchema;
+using Vallania.PrintSchema.Models;
+using Vallania.PrintSchema.ViewModels;
+using Vallania.Overrides;
+using Vallania.ALTAVIA.PrintSchema.ViewModels;
+
+namespace Vallania.ALTAVIA
+{
+	public class ModelViewModelFactoryALTAVIA : ModelViewModelFactory
+	{	
+		#region Overriden functions
+		public override IFeatureViewModel BuildFeature(IFeatureViewModel parent,
+		                                               IFeatureModel model,
+		                                               IContext context)
+		{
+			IFeatureViewModel featureVMObject = null;
+
+			switch(model == null? null : model.Name)
+			{
+				case "psk:DocumentNUp":
+				case "psk:JobNUpAllDocumentsContiguously":
+					featureVMObject = new CombinationViewModelALTAVIA();
+					IViewModelOverrideObjects overrideObjects =
+						context.PrintQueueData.ViewModelFactory.GetOverrideObjects(context, model);
+					if (featureVMObject != null)
+					{
+						featureVMObject.Initialize(model, parent, null,
+						                           overrideObjects.DisplayNameObj, context,
+						                           overrideObjects.HelpTextObj, null);
+					}
+					break;
+				case "psk:PageScaling":
+					featureVMObject = new PageScaleViewModelALTAVIA();
+					IViewModelOverrideObjects overrideObjs =
+						context.PrintQueueData.ViewModelFactory.GetOverrideObjects(context, model);
+					if (featureVMObject != null)
+					{
+						featureVMObject.Initialize(model, parent, null,
+						                           overrideObjs.DisplayNameObj, context,
+						                           overrideObjs.HelpTextObj, null);
+					}
+					break;
+				case "lorriria:JobAccountTrack":
+					featureVMObject = new AccountTrackViewModel();
+					IViewModelOverrideObjects ovrdObjs =
+						context.PrintQueueData.ViewModelFactory.GetOverrideObjects(context, model);
+					if (featureVMObject != null)
+					{
+						featureVMObject.Initialize(model, parent, null,
+						                           ovrdObjs.DisplayNameObj, context,
+						                           ovrdObjs.HelpTextObj, null);
+					}
+					break;
+				case "lorriria:DocumentOCMBrightness":
+					featureVMObject = new BrightnessFeatureViewModel();
+					IViewModelOverrideObjects ovrrObjs =
+						context.PrintQueueData.ViewModelFactory.GetOverrideObjects(context, model);
+					if (featureVMObject != null)
+					{
+						featureVMObject.Initialize(model, parent, null,
+						                           ovrrObjs.DisplayNameObj,  context,
+						                           ovrrObjs.HelpTextObj, null);
+					}
+					break;
+				case "lorriria:DocumentOCMContrast":
+					featureVMObject = new ContrastFeatureViewModel();
+					IViewModelOverrideObjects ovrrObj =
+						context.PrintQueueData.ViewModelFactory.GetOverrideObjects(context, model);
+					if (featureVMObject != null)
+					{
+						featureVMObject.Initialize(model, parent, null,
+						                           ovrrObj.DisplayNameObj,  context,
+						                           ovrrObj.HelpTextObj, null);
+					}
+					break;
+				default:
+					featureVMObject = base.BuildFeature(parent, model, context);
+					break;
+			}
+
+			return featureVMObject;
+		}
+
+		public override IFeatureViewModel 
+			BuildExtendedViewModel(XElement capElement, 
+			                       XElement ptElement, 
+			                       IFeatureViewModel parentFeature,
+			                       IContext context)
+		{
+			IFeatureViewModel featureVMObject = null;
+			string qName = capElement.GetTranslatedQName();
+			switch(qName)
+			{
+				case "lorriria:JobPasscode":
+					featureVMObject = new JobPasscodeViewModelALTAVIA();
+					featureVMObject.Initialize(parentFeature.Model, parentFeature,
+					                           "vm:JobPasscode", null, context,
+					                           null, null);
+					break;
+				case "psk:PageWatermark":
+					featureVMObject = new WatermarkFeatureViewModelALTAVIA();
+					featureVMObject.Initialize(parentFeature.Model, parentFeature,
+					                           "vm:Watermark", null, context,
+					                           null, null);
+					break;
+				default:
+					featureVMObject = base.BuildExtendedViewModel(capElement, ptElement, 
+					                                              parentFeature, context);
+					break;
+			}
+			return featureVMObject;
+		}
+		#endregion
+	}
+}

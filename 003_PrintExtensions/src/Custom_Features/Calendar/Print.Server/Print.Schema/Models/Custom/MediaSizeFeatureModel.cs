@@ -1,0 +1,45 @@
+using System;
+using System.Linq;
+using Vallania.Media;
+using Vallania.PrintSchema.Commands;
+using Vallania.PrintSchema.Models;
+
+namespace Vallania.PrintSchema.Models.Custom
+{
+    public class MediaSizeFeatureModel : FeatureModel
+    {
+
+        public virtual void AddMediaSize(MediaSize size)
+        {
+            MediaSizeOptionModel optionModel = new MediaSizeOptionModel();
+            try
+            {
+                optionModel.Initialize(
+                    MediaSizeOptionModel.BuildXElement(size, Guid.NewGuid().ToString()),
+                    null,
+                    this,
+                    this.Context);
+                this.Options.Add(optionModel);
+            }
+            catch (Exception ex)
+            {
+                if (optionModel != null) optionModel.Dispose();
+                throw ex;
+            }
+        }
+
+        protected override void PopulateOptions()
+        {
+            var opt = GetCapsPTPairs();
+            this.Options = new NamedItemList<IOptionModel>(
+                opt.Select(v =>
+                    {
+                        var ms = new MediaSizeOptionModel();
+                        ms.Initialize(v[0], v[1], this, this.Context);
+                        ms.IsCustom = ms.Name.Contains("lorriria:UserForm");
+                        return ms;
+                    }).Where(v => 
+                        v.QualifiedName != "psk:CustomMediaSize" && v.QualifiedName != "psk:PSCustomMediaSize"));
+        }
+    }
+}

@@ -1,0 +1,15 @@
+using Vallania.PrintConfig;
+using Vallania.Util;
+using System.Diagnostics.Contracts;
+
+
+namespace Vallania.DriverProperties
+{
+    public enum ElementHint
+    {
+        unspecified,
+        feature,
+        option,
+        parameter
+    }
+}

@@ -1,0 +1,9 @@
+using System;
+
+namespace Vallania.Help
+{
+    public interface IHelpProvider : IDisposable
+    {
+        string GetHelpString(string element);
+    }
+}

@@ -1,0 +1,44 @@
+using System.Diagnostics.Contracts;
+using System.Globalization;
+using System.Threading.Tasks;
+using Vallania.Exceptions;
+using Vallania.PrintConfig.Adapters;
+using System.Windows;
+
+namespace Vallania.Localization
+{
+   public interface IStringResourceLocalizer
+   {
+        /// <summary>
+        /// Obtain an string resource for a given resource identifier. 
+        /// </summary>
+        /// <param name="resourceKey">The key for the desired string resource.</param>
+        /// <param name="resourceString">The value of the desired string resource.</param>
+        /// <param name="defaultValue">The value to return if the resourceKey is not found.</param>
+        /// <param name="allowNullOrEmpty">Indicates whether this function can ever return false.</param>
+        /// <returns>
+        /// Function will return true if the string resource is found the resourceString will be set to the desired resource, if not found resource will be set to defaultValue.
+        /// Function will return false if the resource is not found and the defaultValue is not provided or set to an empty string.
+        /// </returns>
+        bool GetStringResource(
+            object resourceKey,
+            out string resourceString,
+            string defaultValue = null,
+            bool allowNullOrEmpty = false);
+
+           /// <summary>
+        /// Obtain a string resource for a given resource key. 
+        /// </summary>
+        /// <param name="resourceKey">The key for the desired resource string.</param>
+        /// <returns>The resource string for the given key.</returns>
+        Task<string> GetStringResourceAsync(object resourceKey);
+
+        /// <summary>
+        /// Obtain a string resource for a given resource key and cultureInfo. 
+        /// </summary>
+        /// <param name="resourceKey">The key for the desired resource string.</param>
+        /// <param name="ci">CultureInfo that represents the desired locale.</param>
+        /// <returns>The resource string for the given key and cultureInfo.</returns>
+        Task<string> GetStringResourceAsync(object resourceKey, CultureInfo ci);
+    }
+}

@@ -1,0 +1,17 @@
+using Vallania.Conflicts;
+using Vallania.PrintSchema.Models;
+
+using System.Windows.Input;
+
+namespace Vallania.PrintSchema.ViewModels
+{
+    public interface INumericParameterViewModel<T> : IParameterViewModel<T>
+    {
+        T MaxValue { get; }
+        T MinValue { get; }
+        T Multiple { get; }
+        int DecrementIncrementAmount { get; set; }
+        ICommand DecrementValueCommand { get; }
+        ICommand IncrementValueCommand { get; }
+    }
+}

@@ -1,0 +1,24 @@
+using Vallania.Overrides;
+using Vallania.Conflicts;
+using Vallania.Exceptions;
+using Vallania.Overlays;
+using Vallania.PrintSchema.Models;
+
+using System;
+using System.Windows.Input;
+
+namespace Vallania.PrintSchema.ViewModels
+{
+    public interface IOverlayFeatureViewModel : IFeatureViewModel
+    {
+        IOverlayStore Storage { get; set; }
+
+        ICommand CancelCustomCommand { get; }
+        ICommand CancelOverlayCommand { get; }
+        Action CloseWindowAction { set; }
+        string CustomOverlayName { get; set; }
+        ICommand DeleteCommand { get; }
+
+        void CreateBackUp();
+    }
+}

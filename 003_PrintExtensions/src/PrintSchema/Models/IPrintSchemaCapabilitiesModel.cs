@@ -1,0 +1,6 @@
+using System;
+
+namespace Vallania.PrintSchema
+{
+    public enum ParameterType { Decimal, Integer, QName, String}
+}

@@ -1,0 +1,54 @@
+using Vallania.Conflicts;
+using System;
+using System.Linq;
+
+namespace Vallania.PrintSchema.ViewModels
+{
+    public class PageScale5ViewModel : FeatureViewModelBase
+    {
+        protected override void InitializeConflicts()
+        {
+            base.InitializeConflicts();
+
+            //------------------------------------
+            // Scaling should be disabled
+            // if scaling is set on to None.
+            //------------------------------------
+
+            if (Options["lorriria:None"] != null)
+            {
+                (Options["lorriria:None"] as IConflictable).AddOneWayConflict(
+                        new Vallania.Conflicts.Conflict(
+                                                SubFeatures["lorriria:ScaleOffsetAlignment"],
+                                                Printing.PrintSchema.DataModel.PrintSchemaConstrainedSetting.PrintTicket));
+            }
+
+            if (Context.PrintQueueData.Parameters["lorriria:PageScalingScaleWidth5"] != null &&
+                Context.PrintQueueData.Parameters["lorriria:PageScalingScaleHeight5"] != null)
+            {
+                var Options2 = from x in Options where !x.Name.Equals("lorriria:Custom") select x;
+                foreach (IConflictable option2 in Options2)
+                {
+                    option2.AddOneWayConflict((new Vallania.Conflicts.Conflict(
+                            Context.PrintQueueData.Parameters["lorriria:PageScalingScaleWidth5"],
+                            Printing.PrintSchema.DataModel.PrintSchemaConstrainedSetting.PrintTicket)));
+
+                    option2.AddOneWayConflict((new Vallania.Conflicts.Conflict(
+                            Context.PrintQueueData.Parameters["lorriria:PageScalingScaleHeight5"],
+                            Printing.PrintSchema.DataModel.PrintSchemaConstrainedSetting.PrintTicket)));
+                }
+            }
+
+            if (Context.PrintQueueData.Parameters["lorriria:PageScalingScale5"] != null)
+            {
+                var Options3 = from x in Options where !x.Name.Equals("lorriria:CustomSquare") select x;
+                foreach (IConflictable option3 in Options3)
+                {
+                    option3.AddOneWayConflict((new Vallania.Conflicts.Conflict(
+                            Context.PrintQueueData.Parameters["lorriria:PageScalingScale5"],
+                            Printing.PrintSchema.DataModel.PrintSchemaConstrainedSetting.PrintTicket)));
+                }
+            }
+        }
+    }
+}

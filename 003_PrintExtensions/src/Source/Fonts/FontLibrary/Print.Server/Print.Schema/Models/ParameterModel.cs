@@ -1,0 +1,428 @@
+using System;
+using System.ComponentModel;
+using System.Linq;
+using System.Xml.Linq;
+
+using Vallania.ExceptionExtension;
+
+namespace Vallania.PrintSchema.Models
+{
+    public abstract class ParameterModel :
+        CapsTicketModel,
+        IParameterModel
+    {
+        #region Event handling (TicketChanged).
+
+        public event EventHandler TicketChanged;
+
+        protected void OnTicketChanged()
+        {
+            EventHandler h_ = TicketChanged;
+
+            if (h_ != null)
+            {
+                h_(this, new EventArgs());
+            }
+        }
+
+        #endregion
+        #region Derived Classes
+
+        public class IntegerModel :
+            ParameterModel,
+            IIntegerParameterModel
+        {
+            public int DefaultValue
+            {
+                get { return Convert.ToInt32(base.DefaultValue); }
+            }
+
+            public int MaxValue
+            {
+                get { return Convert.ToInt32(PsfProperty("psf:MaxValue").Value); }
+            }
+
+            public int MinValue
+            {
+                get { return Convert.ToInt32(PsfProperty("psf:MinValue").Value); }
+            }
+
+            public int Multiple
+            {
+                get { return Convert.ToInt32(PsfProperty("psf:Multiple").Value); }
+            }
+
+            public new int Value
+            {
+                get { return Convert.ToInt32(base.Value); }
+                set { base.Value = value; }
+            }
+
+            #region IParameterModel Implementation
+
+            public override object SanitizeValue(object value)
+            {
+                int v = Convert.ToInt32(value);
+
+                if (v < MinValue)
+                {
+                    return MinValue;
+                }
+                else if (v > MaxValue)
+                {
+                    return MaxValue;
+                }
+                else
+                {
+                    if (Multiple > 1 && (v - MinValue) % Multiple != 0)
+                    {
+                        return (v - ((v - MinValue) % Multiple));
+                    }
+                    else
+                    {
+                        return v;
+                    }
+                }
+            }
+
+            #endregion
+        }
+
+        public class DecimalModel :
+            ParameterModel,
+            IDecimalParameterModel
+        {
+            public double DefaultValue
+            {
+                get { return Convert.ToDouble(base.DefaultValue); }
+            }
+
+            public double MaxValue
+            {
+                get { return Convert.ToDouble(PsfProperty("psf:MaxValue").Value); }
+            }
+
+            public double MinValue
+            {
+                get { return Convert.ToDouble(PsfProperty("psf:MinValue").Value); }
+            }
+
+            public double Multiple
+            {
+                get { return Convert.ToDouble(PsfProperty("psf:Multiple").Value); }
+            }
+
+            public new double Value
+            {
+                get { return Convert.ToDouble(base.Value); }
+                set { base.Value = value; }
+            }
+
+            #region IParameterModel Implementation
+
+            public override object SanitizeValue(object value)
+            {
+                double v = Convert.ToDouble(value);
+
+                if (v < MinValue)
+                {
+                    return MinValue;
+                }
+                else if (v > MaxValue)
+                {
+                    return MaxValue;
+                }
+                else
+                {
+                    if (Multiple > 1 && (v - MinValue) % Multiple != 0)
+                    {
+                        return (v - ((v - MinValue) % Multiple));
+                    }
+                    else
+                    {
+                        return v;
+                    }
+                }
+            }
+
+            #endregion
+        }
+
+        public class QNameModel :
+            ParameterModel,
+            IQNameParameterModel
+        {
+
+            public string DefaultValue
+            {
+                get { return base.DefaultValue as string; }
+            }
+
+            public int MaxLength
+            {
+                get { return Convert.ToInt32(PsfProperty("psf:MaxLength").Value); }
+            }
+
+            public int MinLength
+            {
+                get { return Convert.ToInt32(PsfProperty("psf:MinLength").Value); }
+            }
+
+            public new string Value
+            {
+                get { return base.Value as string; }
+                set { base.Value = value; }
+            }
+
+            #region IParameterModel Implementation
+
+            public override object SanitizeValue(object val)
+            {
+                string value = val as string;
+
+                string result = val as string;
+
+                if (value != null)
+                {
+                    if (value.Length < MinLength)
+                    {
+                        result = value;
+
+                        if (result.Length < MinLength)
+                        {
+                            result = result + new string(' ', MinLength - result.Length);
+                        }
+                    }
+                    else if (value.Length > MaxLength)
+                    {
+                        result = value.Substring(0, MaxLength);
+                    }
+                    else
+                    {
+                        result = value;
+                    }
+                }
+
+                return result;
+            }
+
+            #endregion
+        }
+
+        public class StringModel :
+            ParameterModel,
+            IStringParameterModel
+        {
+            public string DefaultValue
+            {
+                get { return base.DefaultValue as string; }
+            }
+
+            public int MaxLength
+            {
+                get { return Convert.ToInt32(PsfProperty("psf:MaxLength").Value); }
+            }
+
+            public int MinLength
+            {
+                get { return Convert.ToInt32(PsfProperty("psf:MinLength").Value); }
+            }
+
+            public new string Value
+            {
+                get { return base.Value as string; }
+                set { base.Value = value; }
+            }
+
+            #region IParameterModel Implementation
+
+            public override object SanitizeValue(object val)
+            {
+                string value = val as string;
+
+                string result = val as string;
+
+                if (value != null)
+                {
+                    if (value.Length < MinLength)
+                    {
+                        result = value;
+
+                        if (result.Length < MinLength)
+                        {
+                            result = result + new string(' ', MinLength - result.Length);
+                        }
+                    }
+                    else if (value.Length > MaxLength)
+                    {
+                        result = value.Substring(0, MaxLength);
+                    }
+                    else 
+                    {
+                        result = value;
+                    }
+                }
+
+                return result;
+            }
+
+            #endregion
+        }
+
+        #endregion
+
+        #region PSF Properties (in support of value logic)
+
+        public string DataType
+        {
+            get { return PsfProperty("psf:DataType").Value; }
+        }
+
+        public object DefaultValue
+        {
+            get { return PsfProperty("psf:DefaultValue").Value; }
+        }
+
+        public string Mandatory
+        {
+            get { return PsfProperty("psf:Mandatory").Value; }
+        }
+
+        public string UnitType
+        {
+            get { return PsfProperty("psf:UnitType").Value; }
+        }
+
+        #endregion
+        #region Value storage support
+
+        protected XElement SynthesizeParamInit()
+        {
+            var valueElement = new XElement(Constants.PSF + "Value");
+            valueElement.SetAttributeValue(Constants.XSI + "type", DataType);
+
+            var paramInit = new XElement(Constants.PSF + "ParameterInit");
+            paramInit.SetAttributeValue("name", Caps.Attribute("name").Value);
+            paramInit.Add(valueElement);
+
+            return paramInit;
+        }
+
+        #endregion
+
+        #region IParameterModel implementation
+
+        public abstract object SanitizeValue(object value);
+
+        public object Value
+        {
+            get
+            {
+                if (UserTicket.Parent == null)
+                {
+                    var tparamInit = SynthesizeParamInit();
+
+                    var valueElement = tparamInit.Element(Constants.PSF + "Value");
+
+                    if (valueElement == null)
+                    {
+                        throw new Exception("psf:Value element not found");
+                    }
+
+                    valueElement.SetValue(DefaultValue);
+                    UserTicket.Add(tparamInit);
+                    UserTicket = tparamInit;
+                }
+
+                var xValueElement = UserTicket.Element(Constants.PSF + "Value");
+
+                if (xValueElement == null)
+                {
+                    throw new Exception("psf:Value element not found");
+                }
+
+                return xValueElement.Value;
+            }
+
+            set
+            {
+                object valueSafe = null;
+
+                try
+                {
+                    valueSafe = SanitizeValue(value);
+                }
+                catch
+                {
+                }
+                finally
+                {
+                    if (Value != valueSafe)
+                    {
+                        var xValueElement = UserTicket.Element(Constants.PSF + "Value");
+
+                        if (xValueElement == null)
+                        {
+                            throw new Exception("psf:Value element not found for parameter");
+                        }
+
+                        xValueElement.Value = valueSafe.ToString();
+
+                        OnTicketChanged();
+                    }
+                }
+            }
+        }
+
+        public virtual Ty As<Ty>()
+            where Ty : class, IParameterModel
+        {
+            return this as Ty;
+        }
+
+        #endregion
+
+        public XElement PsfProperty(string nameAttr)
+        {
+            return PsfProperty(Caps, nameAttr);
+        }
+
+        public static IParameterModel Construct(XElement capElement, XElement ptElement, IContext context)
+        {
+            string dataType = PsfProperty(capElement, "psf:DataType").Value;
+
+            IParameterModel ipm_ = null;
+            
+            switch (dataType)
+            {
+                case "xsd:decimal": ipm_ = new DecimalModel(); break;
+                case "xsd:integer": ipm_ = new IntegerModel(); break;
+                case "xsd:qname": ipm_ = new QNameModel(); break;
+                case "xsd:string": ipm_ = new StringModel(); break;
+                default : throw new InvalidOperationException(
+                    "Parameter \"" +
+                    capElement.Attribute("name").Value +
+                    "\" has illegal data type \"" +
+                    dataType + "\""
+               );
+            }
+
+            if (null != ipm_)
+            {
+                ipm_.Initialize(capElement, ptElement, null, context);
+            }
+
+            return ipm_;
+        }
+
+        public static XElement PsfProperty(XElement capElement, string nameAttr)
+        {
+            var v_ =
+                capElement.Elements(Constants.PSF + "Property")
+                .Where(e => e.Attribute("name").Value == nameAttr)
+                .SingleOrDefault();
+
+            return v_;
+        }
+    }
+}
