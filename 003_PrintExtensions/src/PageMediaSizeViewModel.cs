@@ -2,7 +2,6 @@ namespace Vallania.PrintSchema.ViewModels
 {
    using Vallania.DriverProperties;
    using Vallania.PrintSchema.Models;
-   using Vallania.DriverProperties.Validation;
    using System.Globalization;
 
    /// <summary>

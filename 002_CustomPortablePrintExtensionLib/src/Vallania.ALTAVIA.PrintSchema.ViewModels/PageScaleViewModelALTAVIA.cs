@@ -77,7 +77,7 @@ namespace Vallania.ALTAVIA.PrintSchema.ViewModels
 
                     IViewModelOverrideObjects overrideObjects = factory.GetOverrideObjects(Context, subFeatureModel);
                     string resourceId = Context.PrintQueueData.GetImageResourceIDForModel(Context, subFeatureModel);
-                        featureViewModel.Initialize(subFeatureModel, this, displayNameObj: overrideObjects.DisplayNameObj, context: Context, helpTextObj: overrideObjects.HelpTextObj, imageResourceId: resourceId);
+                        featureViewModel.Initialize(subFeatureModel, this, name: null, displayNameObj: overrideObjects.DisplayNameObj, context: Context, helpTextObj: overrideObjects.HelpTextObj, iconId: resourceId);
 
                     BindSubFeatureModificationEvents(featureViewModel);
                     SubFeatures.Add(featureViewModel);

@@ -2,12 +2,10 @@ using System;
 using System.Collections.Generic;
 using Vallania;
 using Vallania.PrintSchema.ViewModels;
-using Vallania.Watermarks.Services;
 using Vallania.Watermarks;
-using Vallania.Watermarks.Gallery;
 using System.Windows;
 using Vallania.PrintConfig.Exceptions;
-using Vallania.Watermarks.WatermarkStore;
+using static Vallania.Watermarks.WatermarkStore;
 using Vallania.PrinterExtension.Serialization;
 
 namespace Vallania.ALTAVIA.PrintSchema.ViewModels
@@ -341,7 +339,7 @@ namespace Vallania.ALTAVIA.PrintSchema.ViewModels
             System.IO.Stream inStream = null;
             try
             {
-                using (inStream = (this.Storage as Vallania.Watermarks.WatermarkStore).WatermarkStreamManager.FetchStream(StorageOperation.Read, PropertyBagType.QueueData))
+                using (inStream = (this.Storage as Vallania.Watermarks.WatermarkStore).WatermarkStreamManager.FetchStream(StorageOperation.Load, PropertyBagType.Queue))
                 {
                     if ((inStream != null) && (inStream.Length > 0))
                     {
@@ -357,7 +355,7 @@ namespace Vallania.ALTAVIA.PrintSchema.ViewModels
             {
                 foreach (var wm in watermarks.List)
                 {
-                    wm.Source = PropertyBagType.QueueData;
+                    wm.Source = PropertyBagType.Queue;
                 }
                 watermarkList = watermarks.List;
             }

@@ -1,8 +1,6 @@
 using Vallania.Watermarks;
 using Vallania.PrintSchema.Models;
 using Vallania.PrintSchema.ViewModels;
-using Vallania.Watermarks.Gallery;
-using Vallania.Watermarks.Services;
 
 namespace Vallania.ALTAVIA.PrintSchema.ViewModels
 {

@@ -3,11 +3,6 @@ using System.Linq;
 using Vallania.Conflicts;
 using Vallania.DriverProperties;
 using Vallania.PrintSchema.Models;
-using Vallania.PrintSchema.Constants;
-using Vallania.PrintTicket;
-using Vallania.Common;
-using Vallania.Common.Messaging;
-using Vallania.Environment.Messages;
 using Vallania.Overrides;
 
 

@@ -1,4 +1,3 @@
-using Vallania.PrintSchema.Constants;
 using Vallania.PrintSchema.Models;
 using Vallania.PrintSchema.ViewModels;
 

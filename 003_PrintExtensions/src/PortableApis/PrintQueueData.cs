@@ -7,7 +7,6 @@ namespace Vallania
     using Vallania.PrintConfig.Exceptions;
     using Vallania.PrintConfig.Types;
     using Vallania.PrintSchema;
-    using Vallania.PrintSchema.Constants;
     using Vallania.PrintSchema.Models;
     using Vallania.PrintSchema.ViewModels;
     using System;
@@ -28,7 +27,6 @@ namespace Vallania
         public event System.EventHandler<AddingElementEventArgs<IFeatureViewModel>> AddingFeature;
         public event System.EventHandler<AddingElementEventArgs<IParameterViewModel>> AddingParameter;
         public event System.EventHandler TableBuildCompleted;
-        public event System.EventHandler PropertyChanged;
 
         public const string CONFLICTPROPSTRMNAME = "ConflictPropertyName";
         private string m_printerName;

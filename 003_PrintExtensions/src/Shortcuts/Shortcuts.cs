@@ -10,11 +10,7 @@ namespace Vallania
 	using Vallania.PrintConfig;
 	using Vallania.PrintConfig.Types;
 	using Vallania.PrintSchema;
-    using Vallania.PrintSchema.Serialization;
 	using Vallania.PrintSchema.ViewModels;
-    using Vallania.UserSettings;
-    using Vallania.ServiceModel;
-    using Vallania.Collections;
 
 	public class Shortcuts : ObservableDisposableObject
 	{

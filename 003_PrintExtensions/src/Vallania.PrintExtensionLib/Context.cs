@@ -80,6 +80,7 @@ namespace Vallania
         {
             // Assign the incoming parameter values
             m_helpProvider = helpProvider;
+            Help.Help.Provider = helpProvider;
             m_imgLocalizer = imageLocalizer;
             m_stringLocalizer = stringLocalizer;
             var context = peContext as PrinterExtensionContext;

@@ -1,4 +1,3 @@
-using Vallania.Exceptions;
 using Vallania.PrintConfig;
 using Vallania.PrintConfig.Exceptions;
 using Vallania.PrintSchema;
@@ -185,7 +184,7 @@ namespace Vallania.PrintSchema.ViewModels
                                 this.Context,
                                 model,
                                 Vallania.DriverProperties.ElementHint.option);
-                    o.Initialize(model, this, imageResourceTextOverride: null, displayNameObject: overrideObjects.DisplayNameObj, context: this.Context, helpTextObject: overrideObjects.HelpTextObj, imageResourceID: imageResourceID);
+                    o.Initialize(model, this, name: null, displayNameObj: overrideObjects.DisplayNameObj, context: this.Context, helpTextObj: overrideObjects.HelpTextObj, iconId: imageResourceID);
                     this.Options.Add(o as IOptionViewModel);
                 }
             }

@@ -49,7 +49,7 @@ namespace Vallania.Conflicts
         /// <param name="target">The target.</param>
         /// <param name="type">The type.</param>
         /// <exception cref="System.InvalidOperationException">To use a conflict, a valid constrained type must be specified</exception>
-        public Conflict(IConflictable target, PrintSchemaConstrainedSetting type)
+        public Conflict(IConflictable target, PrintSchemaConstrainedSetting type = PrintSchemaConstrainedSetting.PrintTicket)
         {
             m_target = target;
             if (type == PrintSchemaConstrainedSetting.Unknown || type == default(PrintSchemaConstrainedSetting))

@@ -5,7 +5,6 @@ using System.Windows.Input;
 
 using Vallania.Commands;
 
-using Vallania.PrintSchema.Support;
 
 namespace Vallania.PrintSchema.ViewModels
 {
@@ -104,6 +103,7 @@ namespace Vallania.PrintSchema.ViewModels
             public ValType Value
             {
                 get { return NativeModel.Value; }
+                set { ((IParameterViewModel)this).Value = value; }
             }
 
             protected virtual void DecrementValue(object amount)

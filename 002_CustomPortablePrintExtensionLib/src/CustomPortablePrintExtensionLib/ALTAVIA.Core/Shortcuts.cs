@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using Vallania.Dnp;
 using Vallania.PrintSchema.Models;
 using Vallania.PrintSchema.ViewModels;
 using Vallania.ALTAVIA.PrintSchema.ViewModels;

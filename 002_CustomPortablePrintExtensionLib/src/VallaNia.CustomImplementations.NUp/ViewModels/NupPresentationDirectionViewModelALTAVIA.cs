@@ -3,7 +3,6 @@ namespace Vallania.ALTAVIA.PrintSchema.ViewModels
     using System;
     using System.ComponentModel;
     using Vallania.DriverProperties;
-    using Vallania.ImagingPlatform;
     using Vallania.PrintSchema;
     using Vallania.PrintSchema.Models;
     using Vallania.PrintSchema.ViewModels;
@@ -280,16 +279,16 @@ namespace Vallania.ALTAVIA.PrintSchema.ViewModels
                     {
                         if (pageOrientation != null && pageOrientation.Options["psk:Landscape"].IsSelectedToggle)
                         {
-                            imageId = Context.PrintQueueData.GetImageResourceIDForValue(Context, "Top", ElementHint.Option);
+                            imageId = Context.PrintQueueData.GetImageResourceIDForValue(Context, "Top", ElementHint.option);
                             DirectionviewModel.Initialize(this.Model.Options["psk:BottomRight"], this, null, Context.StringResources.GetStringResourceAsync("IDS_Nup_TOP").Result, Context, null, imageId);
-                            imageId = Context.PrintQueueData.GetImageResourceIDForValue(Context, "Bottom", ElementHint.Option);
+                            imageId = Context.PrintQueueData.GetImageResourceIDForValue(Context, "Bottom", ElementHint.option);
                             DirectionviewModel1.Initialize(this.Model.Options["psk:TopRight"], this, null, Context.StringResources.GetStringResourceAsync("IDS_Nup_BOTTOM").Result, Context, null, imageId);
                         }
                         else
                         {
-                            imageId = Context.PrintQueueData.GetImageResourceIDForValue(Context, "Left", ElementHint.Option);
+                            imageId = Context.PrintQueueData.GetImageResourceIDForValue(Context, "Left", ElementHint.option);
                             DirectionviewModel.Initialize(this.Model.Options["psk:RightBottom"], this, null, Context.StringResources.GetStringResourceAsync("IDS_Nup_LEFT").Result, Context, null, imageId);
-                            imageId = Context.PrintQueueData.GetImageResourceIDForValue(Context, "Right", ElementHint.Option);
+                            imageId = Context.PrintQueueData.GetImageResourceIDForValue(Context, "Right", ElementHint.option);
                             DirectionviewModel1.Initialize(this.Model.Options["psk:LeftBottom"], this, null, Context.StringResources.GetStringResourceAsync("IDS_Nup_RIGHT").Result, Context, null, imageId);
                         }
 
@@ -300,24 +299,24 @@ namespace Vallania.ALTAVIA.PrintSchema.ViewModels
                     {
                         if (pageOrientation != null && pageOrientation.Options["psk:Landscape"].IsSelectedToggle)
                         {
-                            imageId = Context.PrintQueueData.GetImageResourceIDForValue(Context, "P_RightBottom", ElementHint.Option);
+                            imageId = Context.PrintQueueData.GetImageResourceIDForValue(Context, "P_RightBottom", ElementHint.option);
                             DirectionviewModel.Initialize(this.Model.Options["psk:RightBottom"], this, null, null, Context, null, imageId);
-                            imageId = Context.PrintQueueData.GetImageResourceIDForValue(Context, "P_LeftBottom", ElementHint.Option);
+                            imageId = Context.PrintQueueData.GetImageResourceIDForValue(Context, "P_LeftBottom", ElementHint.option);
                             DirectionviewModel1.Initialize(this.Model.Options["psk:LeftBottom"], this, null, null, Context, null, imageId);
-                            imageId = Context.PrintQueueData.GetImageResourceIDForValue(Context, "P_BottomRight", ElementHint.Option);
+                            imageId = Context.PrintQueueData.GetImageResourceIDForValue(Context, "P_BottomRight", ElementHint.option);
                             DirectionviewModel2.Initialize(this.Model.Options["psk:BottomRight"], this, null, null, Context, null, imageId);
-                            imageId = Context.PrintQueueData.GetImageResourceIDForValue(Context, "P_BottomLeft", ElementHint.Option);
+                            imageId = Context.PrintQueueData.GetImageResourceIDForValue(Context, "P_BottomLeft", ElementHint.option);
                             DirectionviewModel3.Initialize(this.Model.Options["psk:BottomLeft"], this, null, null, Context, null, imageId);
                         }
                         else
                         {
-                            imageId = Context.PrintQueueData.GetImageResourceIDForValue(Context, "L_RightBottom", ElementHint.Option);
+                            imageId = Context.PrintQueueData.GetImageResourceIDForValue(Context, "L_RightBottom", ElementHint.option);
                             DirectionviewModel.Initialize(this.Model.Options["psk:RightBottom"], this, null, null, Context, null, imageId);
-                            imageId = Context.PrintQueueData.GetImageResourceIDForValue(Context, "L_LeftBottom", ElementHint.Option);
+                            imageId = Context.PrintQueueData.GetImageResourceIDForValue(Context, "L_LeftBottom", ElementHint.option);
                             DirectionviewModel1.Initialize(this.Model.Options["psk:LeftBottom"], this, null, null, Context, null, imageId);
-                            imageId = Context.PrintQueueData.GetImageResourceIDForValue(Context, "L_BottomRight", ElementHint.Option);
+                            imageId = Context.PrintQueueData.GetImageResourceIDForValue(Context, "L_BottomRight", ElementHint.option);
                             DirectionviewModel2.Initialize(this.Model.Options["psk:BottomRight"], this, null, null, Context, null, imageId);
-                            imageId = Context.PrintQueueData.GetImageResourceIDForValue(Context, "L_BottomLeft", ElementHint.Option);
+                            imageId = Context.PrintQueueData.GetImageResourceIDForValue(Context, "L_BottomLeft", ElementHint.option);
                             DirectionviewModel3.Initialize(this.Model.Options["psk:BottomLeft"], this, null, null, Context, null, imageId);
                         }
 
@@ -330,24 +329,24 @@ namespace Vallania.ALTAVIA.PrintSchema.ViewModels
                     {
                         if (pageOrientation != null && pageOrientation.Options["psk:Landscape"].IsSelectedToggle)
                         {
-                            imageId = Context.PrintQueueData.GetImageResourceIDForValue(Context, "L_RightBottom", ElementHint.Option);
+                            imageId = Context.PrintQueueData.GetImageResourceIDForValue(Context, "L_RightBottom", ElementHint.option);
                             DirectionviewModel.Initialize(this.Model.Options["psk:RightBottom"], this, null, null, Context, null, imageId);
-                            imageId = Context.PrintQueueData.GetImageResourceIDForValue(Context, "L_LeftBottom", ElementHint.Option);
+                            imageId = Context.PrintQueueData.GetImageResourceIDForValue(Context, "L_LeftBottom", ElementHint.option);
                             DirectionviewModel1.Initialize(this.Model.Options["psk:LeftBottom"], this, null, null, Context, null, imageId);
-                            imageId = Context.PrintQueueData.GetImageResourceIDForValue(Context, "L_BottomRight", ElementHint.Option);
+                            imageId = Context.PrintQueueData.GetImageResourceIDForValue(Context, "L_BottomRight", ElementHint.option);
                             DirectionviewModel2.Initialize(this.Model.Options["psk:BottomRight"], this, null, null, Context, null, imageId);
-                            imageId = Context.PrintQueueData.GetImageResourceIDForValue(Context, "L_BottomLeft", ElementHint.Option);
+                            imageId = Context.PrintQueueData.GetImageResourceIDForValue(Context, "L_BottomLeft", ElementHint.option);
                             DirectionviewModel3.Initialize(this.Model.Options["psk:BottomLeft"], this, null, null, Context, null, imageId);
                         }
                         else
                         {
-                            imageId = Context.PrintQueueData.GetImageResourceIDForValue(Context, "P_RightBottom", ElementHint.Option);
+                            imageId = Context.PrintQueueData.GetImageResourceIDForValue(Context, "P_RightBottom", ElementHint.option);
                             DirectionviewModel.Initialize(this.Model.Options["psk:RightBottom"], this, null, null, Context, null, imageId);
-                            imageId = Context.PrintQueueData.GetImageResourceIDForValue(Context, "P_LeftBottom", ElementHint.Option);
+                            imageId = Context.PrintQueueData.GetImageResourceIDForValue(Context, "P_LeftBottom", ElementHint.option);
                             DirectionviewModel1.Initialize(this.Model.Options["psk:LeftBottom"], this, null, null, Context, null, imageId);
-                            imageId = Context.PrintQueueData.GetImageResourceIDForValue(Context, "P_BottomRight", ElementHint.Option);
+                            imageId = Context.PrintQueueData.GetImageResourceIDForValue(Context, "P_BottomRight", ElementHint.option);
                             DirectionviewModel2.Initialize(this.Model.Options["psk:BottomRight"], this, null, null, Context, null, imageId);
-                            imageId = Context.PrintQueueData.GetImageResourceIDForValue(Context, "P_BottomLeft", ElementHint.Option);
+                            imageId = Context.PrintQueueData.GetImageResourceIDForValue(Context, "P_BottomLeft", ElementHint.option);
                             DirectionviewModel3.Initialize(this.Model.Options["psk:BottomLeft"], this, null, null, Context, null, imageId);
                         }
 
@@ -367,16 +366,16 @@ namespace Vallania.ALTAVIA.PrintSchema.ViewModels
                     {
                         if (pageOrientation != null && pageOrientation.Options["psk:Landscape"].IsSelectedToggle)
                         {
-                            imageId = Context.PrintQueueData.GetImageResourceIDForValue(Context, "Top", ElementHint.Option);
+                            imageId = Context.PrintQueueData.GetImageResourceIDForValue(Context, "Top", ElementHint.option);
                             DirectionviewModel.Initialize(this.Model.Options["psk:BottomRight"], this, null, Context.StringResources.GetStringResourceAsync("IDS_Nup_TOP").Result, Context, null, imageId);
-                            imageId = Context.PrintQueueData.GetImageResourceIDForValue(Context, "Bottom", ElementHint.Option);
+                            imageId = Context.PrintQueueData.GetImageResourceIDForValue(Context, "Bottom", ElementHint.option);
                             DirectionviewModel1.Initialize(this.Model.Options["psk:TopRight"], this, null, Context.StringResources.GetStringResourceAsync("IDS_Nup_BOTTOM").Result, Context, null, imageId);
                         }
                         else
                         {
-                            imageId = Context.PrintQueueData.GetImageResourceIDForValue(Context, "Left", ElementHint.Option);
+                            imageId = Context.PrintQueueData.GetImageResourceIDForValue(Context, "Left", ElementHint.option);
                             DirectionviewModel.Initialize(this.Model.Options["psk:RightBottom"], this, null, Context.StringResources.GetStringResourceAsync("IDS_Nup_LEFT").Result, Context, null, imageId);
-                            imageId = Context.PrintQueueData.GetImageResourceIDForValue(Context, "Right", ElementHint.Option);
+                            imageId = Context.PrintQueueData.GetImageResourceIDForValue(Context, "Right", ElementHint.option);
                             DirectionviewModel1.Initialize(this.Model.Options["psk:LeftBottom"], this, null, Context.StringResources.GetStringResourceAsync("IDS_Nup_RIGHT").Result, Context, null, imageId);
                         }
 
@@ -388,24 +387,24 @@ namespace Vallania.ALTAVIA.PrintSchema.ViewModels
                     {
                         if (pageOrientation != null && pageOrientation.Options["psk:Landscape"].IsSelectedToggle)
                         {
-                            imageId = Context.PrintQueueData.GetImageResourceIDForValue(Context, "P_RightBottom", ElementHint.Option);
+                            imageId = Context.PrintQueueData.GetImageResourceIDForValue(Context, "P_RightBottom", ElementHint.option);
                             DirectionviewModel.Initialize(this.Model.Options["psk:RightBottom"], this, null, null, Context, null, imageId);
-                            imageId = Context.PrintQueueData.GetImageResourceIDForValue(Context, "P_LeftBottom", ElementHint.Option);
+                            imageId = Context.PrintQueueData.GetImageResourceIDForValue(Context, "P_LeftBottom", ElementHint.option);
                             DirectionviewModel1.Initialize(this.Model.Options["psk:LeftBottom"], this, null, null, Context, null, imageId);
-                            imageId = Context.PrintQueueData.GetImageResourceIDForValue(Context, "P_BottomRight", ElementHint.Option);
+                            imageId = Context.PrintQueueData.GetImageResourceIDForValue(Context, "P_BottomRight", ElementHint.option);
                             DirectionviewModel2.Initialize(this.Model.Options["psk:BottomRight"], this, null, null, Context, null, imageId);
-                            imageId = Context.PrintQueueData.GetImageResourceIDForValue(Context, "P_BottomLeft", ElementHint.Option);
+                            imageId = Context.PrintQueueData.GetImageResourceIDForValue(Context, "P_BottomLeft", ElementHint.option);
                             DirectionviewModel3.Initialize(this.Model.Options["psk:BottomLeft"], this, null, null, Context, null, imageId);
                         }
                         else
                         {
-                            imageId = Context.PrintQueueData.GetImageResourceIDForValue(Context, "L_RightBottom", ElementHint.Option);
+                            imageId = Context.PrintQueueData.GetImageResourceIDForValue(Context, "L_RightBottom", ElementHint.option);
                             DirectionviewModel.Initialize(this.Model.Options["psk:RightBottom"], this, null, null, Context, null, imageId);
-                            imageId = Context.PrintQueueData.GetImageResourceIDForValue(Context, "L_LeftBottom", ElementHint.Option);
+                            imageId = Context.PrintQueueData.GetImageResourceIDForValue(Context, "L_LeftBottom", ElementHint.option);
                             DirectionviewModel1.Initialize(this.Model.Options["psk:LeftBottom"], this, null, null, Context, null, imageId);
-                            imageId = Context.PrintQueueData.GetImageResourceIDForValue(Context, "L_BottomRight", ElementHint.Option);
+                            imageId = Context.PrintQueueData.GetImageResourceIDForValue(Context, "L_BottomRight", ElementHint.option);
                             DirectionviewModel2.Initialize(this.Model.Options["psk:BottomRight"], this, null, null, Context, null, imageId);
-                            imageId = Context.PrintQueueData.GetImageResourceIDForValue(Context, "L_BottomLeft", ElementHint.Option);
+                            imageId = Context.PrintQueueData.GetImageResourceIDForValue(Context, "L_BottomLeft", ElementHint.option);
                             DirectionviewModel3.Initialize(this.Model.Options["psk:BottomLeft"], this, null, null, Context, null, imageId);
                         }
 
@@ -419,24 +418,24 @@ namespace Vallania.ALTAVIA.PrintSchema.ViewModels
                     {
                         if (pageOrientation != null && pageOrientation.Options["psk:Landscape"].IsSelectedToggle)
                         {
-                            imageId = Context.PrintQueueData.GetImageResourceIDForValue(Context, "L_RightBottom", ElementHint.Option);
+                            imageId = Context.PrintQueueData.GetImageResourceIDForValue(Context, "L_RightBottom", ElementHint.option);
                             DirectionviewModel.Initialize(this.Model.Options["psk:RightBottom"], this, null, null, Context, null, imageId);
-                            imageId = Context.PrintQueueData.GetImageResourceIDForValue(Context, "L_LeftBottom", ElementHint.Option);
+                            imageId = Context.PrintQueueData.GetImageResourceIDForValue(Context, "L_LeftBottom", ElementHint.option);
                             DirectionviewModel1.Initialize(this.Model.Options["psk:LeftBottom"], this, null, null, Context, null, imageId);
-                            imageId = Context.PrintQueueData.GetImageResourceIDForValue(Context, "L_BottomRight", ElementHint.Option);
+                            imageId = Context.PrintQueueData.GetImageResourceIDForValue(Context, "L_BottomRight", ElementHint.option);
                             DirectionviewModel2.Initialize(this.Model.Options["psk:BottomRight"], this, null, null, Context, null, imageId);
-                            imageId = Context.PrintQueueData.GetImageResourceIDForValue(Context, "L_BottomLeft", ElementHint.Option);
+                            imageId = Context.PrintQueueData.GetImageResourceIDForValue(Context, "L_BottomLeft", ElementHint.option);
                             DirectionviewModel3.Initialize(this.Model.Options["psk:BottomLeft"], this, null, null, Context, null, imageId);
                         }
                         else
                         {
-                            imageId = Context.PrintQueueData.GetImageResourceIDForValue(Context, "P_RightBottom", ElementHint.Option);
+                            imageId = Context.PrintQueueData.GetImageResourceIDForValue(Context, "P_RightBottom", ElementHint.option);
                             DirectionviewModel.Initialize(this.Model.Options["psk:RightBottom"], this, null, null, Context, null, imageId);
-                            imageId = Context.PrintQueueData.GetImageResourceIDForValue(Context, "P_LeftBottom", ElementHint.Option);
+                            imageId = Context.PrintQueueData.GetImageResourceIDForValue(Context, "P_LeftBottom", ElementHint.option);
                             DirectionviewModel1.Initialize(this.Model.Options["psk:LeftBottom"], this, null, null, Context, null, imageId);
-                            imageId = Context.PrintQueueData.GetImageResourceIDForValue(Context, "P_BottomRight", ElementHint.Option);
+                            imageId = Context.PrintQueueData.GetImageResourceIDForValue(Context, "P_BottomRight", ElementHint.option);
                             DirectionviewModel2.Initialize(this.Model.Options["psk:BottomRight"], this, null, null, Context, null, imageId);
-                            imageId = Context.PrintQueueData.GetImageResourceIDForValue(Context, "P_BottomLeft", ElementHint.Option);
+                            imageId = Context.PrintQueueData.GetImageResourceIDForValue(Context, "P_BottomLeft", ElementHint.option);
                             DirectionviewModel3.Initialize(this.Model.Options["psk:BottomLeft"], this, null, null, Context, null, imageId);
                         }
 
@@ -452,16 +451,16 @@ namespace Vallania.ALTAVIA.PrintSchema.ViewModels
                 {
                     if (pageOrientation != null && pageOrientation.Options["psk:Landscape"].IsSelectedToggle)
                     {
-                        imageId = Context.PrintQueueData.GetImageResourceIDForValue(Context, "Top", ElementHint.Option);
+                        imageId = Context.PrintQueueData.GetImageResourceIDForValue(Context, "Top", ElementHint.option);
                         DirectionviewModel.Initialize(this.Model.Options["psk:BottomRight"], this, null, Context.StringResources.GetStringResourceAsync("IDS_Nup_TOP").Result, Context, null, imageId);
-                        imageId = Context.PrintQueueData.GetImageResourceIDForValue(Context, "Bottom", ElementHint.Option);
+                        imageId = Context.PrintQueueData.GetImageResourceIDForValue(Context, "Bottom", ElementHint.option);
                         DirectionviewModel1.Initialize(this.Model.Options["psk:TopRight"], this, null, Context.StringResources.GetStringResourceAsync("IDS_Nup_BOTTOM").Result, Context, null, imageId);
                     }
                     else
                     {
-                        imageId = Context.PrintQueueData.GetImageResourceIDForValue(Context, "Left", ElementHint.Option);
+                        imageId = Context.PrintQueueData.GetImageResourceIDForValue(Context, "Left", ElementHint.option);
                         DirectionviewModel.Initialize(this.Model.Options["psk:RightBottom"], this, null, Context.StringResources.GetStringResourceAsync("IDS_Nup_LEFT").Result, Context, null, imageId);
-                        imageId = Context.PrintQueueData.GetImageResourceIDForValue(Context, "Right", ElementHint.Option);
+                        imageId = Context.PrintQueueData.GetImageResourceIDForValue(Context, "Right", ElementHint.option);
                         DirectionviewModel1.Initialize(this.Model.Options["psk:LeftBottom"], this, null, Context.StringResources.GetStringResourceAsync("IDS_Nup_RIGHT").Result, Context, null, imageId);
                     }
 
@@ -472,24 +471,24 @@ namespace Vallania.ALTAVIA.PrintSchema.ViewModels
                 {
                     if (pageOrientation != null && pageOrientation.Options["psk:Landscape"].IsSelectedToggle)
                     {
-                        imageId = Context.PrintQueueData.GetImageResourceIDForValue(Context, "P_RightBottom", ElementHint.Option);
+                        imageId = Context.PrintQueueData.GetImageResourceIDForValue(Context, "P_RightBottom", ElementHint.option);
                         DirectionviewModel.Initialize(this.Model.Options["psk:RightBottom"], this, null, null, Context, null, imageId);
-                        imageId = Context.PrintQueueData.GetImageResourceIDForValue(Context, "P_LeftBottom", ElementHint.Option);
+                        imageId = Context.PrintQueueData.GetImageResourceIDForValue(Context, "P_LeftBottom", ElementHint.option);
                         DirectionviewModel1.Initialize(this.Model.Options["psk:LeftBottom"], this, null, null, Context, null, imageId);
-                        imageId = Context.PrintQueueData.GetImageResourceIDForValue(Context, "P_BottomRight", ElementHint.Option);
+                        imageId = Context.PrintQueueData.GetImageResourceIDForValue(Context, "P_BottomRight", ElementHint.option);
                         DirectionviewModel2.Initialize(this.Model.Options["psk:BottomRight"], this, null, null, Context, null, imageId);
-                        imageId = Context.PrintQueueData.GetImageResourceIDForValue(Context, "P_BottomLeft", ElementHint.Option);
+                        imageId = Context.PrintQueueData.GetImageResourceIDForValue(Context, "P_BottomLeft", ElementHint.option);
                         DirectionviewModel3.Initialize(this.Model.Options["psk:BottomLeft"], this, null, null, Context, null, imageId);
                     }
                     else
                     {
-                        imageId = Context.PrintQueueData.GetImageResourceIDForValue(Context, "L_RightBottom", ElementHint.Option);
+                        imageId = Context.PrintQueueData.GetImageResourceIDForValue(Context, "L_RightBottom", ElementHint.option);
                         DirectionviewModel.Initialize(this.Model.Options["psk:RightBottom"], this, null, null, Context, null, imageId);
-                        imageId = Context.PrintQueueData.GetImageResourceIDForValue(Context, "L_LeftBottom", ElementHint.Option);
+                        imageId = Context.PrintQueueData.GetImageResourceIDForValue(Context, "L_LeftBottom", ElementHint.option);
                         DirectionviewModel1.Initialize(this.Model.Options["psk:LeftBottom"], this, null, null, Context, null, imageId);
-                        imageId = Context.PrintQueueData.GetImageResourceIDForValue(Context, "L_BottomRight", ElementHint.Option);
+                        imageId = Context.PrintQueueData.GetImageResourceIDForValue(Context, "L_BottomRight", ElementHint.option);
                         DirectionviewModel2.Initialize(this.Model.Options["psk:BottomRight"], this, null, null, Context, null, imageId);
-                        imageId = Context.PrintQueueData.GetImageResourceIDForValue(Context, "L_BottomLeft", ElementHint.Option);
+                        imageId = Context.PrintQueueData.GetImageResourceIDForValue(Context, "L_BottomLeft", ElementHint.option);
                         DirectionviewModel3.Initialize(this.Model.Options["psk:BottomLeft"], this, null, null, Context, null, imageId);
                     }
 
@@ -502,24 +501,24 @@ namespace Vallania.ALTAVIA.PrintSchema.ViewModels
                 {
                     if (pageOrientation != null && pageOrientation.Options["psk:Landscape"].IsSelectedToggle)
                     {
-                        imageId = Context.PrintQueueData.GetImageResourceIDForValue(Context, "L_RightBottom", ElementHint.Option);
+                        imageId = Context.PrintQueueData.GetImageResourceIDForValue(Context, "L_RightBottom", ElementHint.option);
                         DirectionviewModel.Initialize(this.Model.Options["psk:RightBottom"], this, null, null, Context, null, imageId);
-                        imageId = Context.PrintQueueData.GetImageResourceIDForValue(Context, "L_LeftBottom", ElementHint.Option);
+                        imageId = Context.PrintQueueData.GetImageResourceIDForValue(Context, "L_LeftBottom", ElementHint.option);
                         DirectionviewModel1.Initialize(this.Model.Options["psk:LeftBottom"], this, null, null, Context, null, imageId);
-                        imageId = Context.PrintQueueData.GetImageResourceIDForValue(Context, "L_BottomRight", ElementHint.Option);
+                        imageId = Context.PrintQueueData.GetImageResourceIDForValue(Context, "L_BottomRight", ElementHint.option);
                         DirectionviewModel2.Initialize(this.Model.Options["psk:BottomRight"], this, null, null, Context, null, imageId);
-                        imageId = Context.PrintQueueData.GetImageResourceIDForValue(Context, "L_BottomLeft", ElementHint.Option);
+                        imageId = Context.PrintQueueData.GetImageResourceIDForValue(Context, "L_BottomLeft", ElementHint.option);
                         DirectionviewModel3.Initialize(this.Model.Options["psk:BottomLeft"], this, null, null, Context, null, imageId);
                     }
                     else
                     {
-                        imageId = Context.PrintQueueData.GetImageResourceIDForValue(Context, "P_RightBottom", ElementHint.Option);
+                        imageId = Context.PrintQueueData.GetImageResourceIDForValue(Context, "P_RightBottom", ElementHint.option);
                         DirectionviewModel.Initialize(this.Model.Options["psk:RightBottom"], this, null, null, Context, null, imageId);
-                        imageId = Context.PrintQueueData.GetImageResourceIDForValue(Context, "P_LeftBottom", ElementHint.Option);
+                        imageId = Context.PrintQueueData.GetImageResourceIDForValue(Context, "P_LeftBottom", ElementHint.option);
                         DirectionviewModel1.Initialize(this.Model.Options["psk:LeftBottom"], this, null, null, Context, null, imageId);
-                        imageId = Context.PrintQueueData.GetImageResourceIDForValue(Context, "P_BottomRight", ElementHint.Option);
+                        imageId = Context.PrintQueueData.GetImageResourceIDForValue(Context, "P_BottomRight", ElementHint.option);
                         DirectionviewModel2.Initialize(this.Model.Options["psk:BottomRight"], this, null, null, Context, null, imageId);
-                        imageId = Context.PrintQueueData.GetImageResourceIDForValue(Context, "P_BottomLeft", ElementHint.Option);
+                        imageId = Context.PrintQueueData.GetImageResourceIDForValue(Context, "P_BottomLeft", ElementHint.option);
                         DirectionviewModel3.Initialize(this.Model.Options["psk:BottomLeft"], this, null, null, Context, null, imageId);
                     }
 

@@ -15,4 +15,12 @@ namespace Vallania.PrintSchema.ViewModels
         /// </summary>
         int MinLength { get; }
     }
+
+    public interface IStringParameterViewModel : ITextParameterViewModel
+    {
+    }
+
+    public interface IQNameParameterViewModel : ITextParameterViewModel
+    {
+    }
 }

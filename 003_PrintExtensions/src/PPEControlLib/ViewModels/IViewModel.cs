@@ -1,5 +1,5 @@
 using Vallania.Conflicts;
-using Vallania.ExtensionMethods;
+using Vallania.PrintSchema.Models;
 using System;
 using System.ComponentModel;
 
@@ -91,6 +91,7 @@ namespace Vallania.PrintSchema.ViewModels {
         void Initialize(M model, string name);
         void Initialize(M model, V parent, IContext context);
         void Initialize(M model, V parent, string name, object displayNameObj);
+        void Initialize(M model, V parent, string name, object displayNameObj, IContext context);
         void Initialize(M model, V parent, string name, object displayNameObj, IContext context, object helpTextObj,
             string iconId=null);
     }

@@ -1,4 +1,4 @@
-using Vallania.DriverProperties.DeviceInstallableOptions;
+using static Vallania.DriverProperties.DeviceInstallableOptions;
 using System;
 
 namespace Vallania.PrintSchema.ViewModels

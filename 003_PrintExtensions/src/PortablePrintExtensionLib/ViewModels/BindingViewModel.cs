@@ -5,7 +5,6 @@ using System.Windows.Input;
 using Vallania.Commands;
 using Vallania.Conflicts;
 using Vallania.PrintSchema.Models;
-using Vallania.Values;
 
 namespace Vallania.PrintSchema.ViewModels
 {

@@ -4,7 +4,6 @@ using System.Diagnostics.Contracts;
 
 using Vallania.PrintConfig.Adapters;
 using Vallania.PrintConfig.Types;
-using Vallania.Util;
 
 namespace Vallania
 {

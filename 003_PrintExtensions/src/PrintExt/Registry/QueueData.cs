@@ -1,12 +1,10 @@
 using Vallania.PrintConfig.Types;
 using Vallania.PrintSchema;
-using Vallania.Util;
 
 using Vallania.Bidi;
 using Vallania.Conflicts;
 using Vallania.DeviceConfig;
 using Vallania.DriverProperties;
-using Vallania.Exceptions;
 using Vallania.Overlays;
 using Vallania.Overrides;
 using Vallania.PrintConfig.Adapters;

@@ -7,7 +7,6 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics.Contracts;
 using System.ComponentModel;
-using System.Windows.Threading;
 using System.Xml.Linq;
 using Vallania.PrintConfig.Types;
 

@@ -4,7 +4,6 @@ using System.Diagnostics.Contracts;
 using System.IO;
 using System.Threading.Tasks;
 
-using Vallania.Exceptions;
 using Vallania.Help;
 using Vallania.Localization;
 using Vallania.PrintConfig.Types;

@@ -1,7 +1,6 @@
 using Vallania.Overrides;
 using Vallania.Conflicts;
 using Vallania.DriverProperties;
-using Vallania.Exceptions;
 using Vallania.Overlays;
 using Vallania.PrintConfig.Adapters;
 using Vallania.PrintSchema;

@@ -14,4 +14,12 @@ namespace Vallania.PrintSchema.ViewModels
         ICommand DecrementValueCommand { get; }
         ICommand IncrementValueCommand { get; }
     }
+
+    public interface IIntegerParameterViewModel : INumericParameterViewModel<int>
+    {
+    }
+
+    public interface IDecimalParameterViewModel : INumericParameterViewModel<double>
+    {
+    }
 }

@@ -1,7 +1,6 @@
 using System.Diagnostics.Contracts;
 using System.Globalization;
 using System.Threading.Tasks;
-using Vallania.Exceptions;
 using Vallania.PrintConfig.Adapters;
 using System.Windows;
 
@@ -41,5 +40,75 @@ namespace Vallania.Localization
         /// <returns>The resource string for the given key and cultureInfo.</returns>
         Task<string> GetImageResourceAsync(object resourceKey, CultureInfo ci);
 
+    }
+
+    /// <summary>
+    /// Image localizer over the resources of Vallania.Resources
+    /// (<see cref="Vallania.Resources.Strings.ResourceManager"/>): it maps an image
+    /// resource id, such as "IDS_IMAGE_RESOURCES_DUPLEX_BOOKLET_P", to its image name.
+    /// </summary>
+    /// <remarks>
+    /// An id that is not found (or a null or empty id) gives null from
+    /// <see cref="GetImageResourceAsync(object)"/>, never the id itself:
+    /// PrintQueueData.GetImageResourceIDForModel passes on a null id when the driver
+    /// names no image, and the view models then show no icon.
+    /// The tasks are already complete, so waiting on <c>.Result</c> never blocks.
+    /// </remarks>
+    public class ImageResourceLocalizer : IImageResourceLocalizer
+    {
+        /// <summary>
+        /// Initializes a new instance of the <see cref="ImageResourceLocalizer"/> class.
+        /// </summary>
+        public ImageResourceLocalizer()
+        {
+        }
+
+        /// <see cref="IImageResourceLocalizer.GetImageResource"/>
+        public bool GetImageResource(
+            object resourceKey,
+            out string resourceImage,
+            string defaultValue = null,
+            bool allowNullOrEmpty = false)
+        {
+            resourceImage = Lookup(resourceKey, Vallania.Resources.Strings.Culture);
+            if (resourceImage != null)
+            {
+                return true;
+            }
+
+            resourceImage = defaultValue;
+            return allowNullOrEmpty || !string.IsNullOrEmpty(defaultValue);
+        }
+
+        /// <see cref="IImageResourceLocalizer.GetImageResourceAsync(object)"/>
+        /// <returns>The image name, or null if the id is not found.</returns>
+        public Task<string> GetImageResourceAsync(object resourceKey)
+        {
+            return Task.FromResult(Lookup(resourceKey, Vallania.Resources.Strings.Culture));
+        }
+
+        /// <see cref="IImageResourceLocalizer.GetImageResourceAsync(object, CultureInfo)"/>
+        /// <returns>The image name, or null if the id is not found.</returns>
+        public Task<string> GetImageResourceAsync(object resourceKey, CultureInfo ci)
+        {
+            return Task.FromResult(Lookup(resourceKey, ci));
+        }
+
+        /// <summary>
+        /// Looks up an image resource id in the resources.
+        /// </summary>
+        /// <param name="resourceKey">The id; its ToString() is the resource name.</param>
+        /// <param name="ci">The culture, or null for the current UI culture.</param>
+        /// <returns>The image name, or null if the id is null, empty or not found.</returns>
+        private static string Lookup(object resourceKey, CultureInfo ci)
+        {
+            string name = resourceKey != null ? resourceKey.ToString() : null;
+            if (string.IsNullOrEmpty(name))
+            {
+                return null;
+            }
+
+            return Vallania.Resources.Strings.ResourceManager.GetString(name, ci);
+        }
     }
 }

@@ -1,7 +1,6 @@
 using System;
 using System.Xml.Linq;
 
-using Vallania.PrintSchema.Constants;
 
 
 namespace Vallania.PrintSchema.Models

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Xml.Linq;
 
-using Vallania.PrintSchema.Constants;
 
 namespace Vallania.PrintSchema.Models
 {

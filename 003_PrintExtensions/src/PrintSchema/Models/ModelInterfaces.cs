@@ -88,4 +88,20 @@ namespace Vallania.PrintSchema.Models
         int MaxLength { get; }
         int MinLength { get; }
     }
+
+    public interface IIntegerParameterModel : INumericParameterModel<int>
+    {
+    }
+
+    public interface IDecimalParameterModel : INumericParameterModel<double>
+    {
+    }
+
+    public interface IStringParameterModel : ITextParameterModel
+    {
+    }
+
+    public interface IQNameParameterModel : ITextParameterModel
+    {
+    }
 }

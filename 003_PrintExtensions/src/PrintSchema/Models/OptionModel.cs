@@ -1,6 +1,5 @@
 using System.Xml.Linq;
 
-using Vallania.PrintSchema.Constants;
 using Vallania.PrintSchema.ViewModels;
 
 namespace Vallania.PrintSchema.Models

@@ -140,6 +140,19 @@ namespace Vallania.PrintSchema.ViewModels
 		}
 
 		/// <summary>
+		/// Initializes this instance with the specified model, parent and context instances.
+		/// </summary>
+		/// <param name="model">The model instance.</param>
+		/// <param name="parent">The parent view model.</param>
+		/// <param name="name">Allows the caller to override the model name.</param>
+		/// <param name="displayNameObj">The ID to use instead of the model ID when looking up the display name string.</param>
+		/// <param name="context">The context in which to create the view model.</param>
+		public void Initialize( M model, V parent, String name, object displayNameObj, IContext context )
+		{
+            Initialize(model, parent, name, displayNameObj, context, null, null);
+		}
+
+		/// <summary>
 		/// Initializes this instance with the specified model and parent instances.
 		/// </summary>
 		/// <param name="model">The model instance.</param>

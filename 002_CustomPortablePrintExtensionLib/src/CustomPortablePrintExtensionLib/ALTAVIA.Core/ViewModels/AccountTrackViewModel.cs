@@ -1,4 +1,3 @@
-using Vallania.Diagnostics.Contracts;
 using Vallania.PrintSchema.Models;
 using Vallania.PrintSchema.ViewModels;
 

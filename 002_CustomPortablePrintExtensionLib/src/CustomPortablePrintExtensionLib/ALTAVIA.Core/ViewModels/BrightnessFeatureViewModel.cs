@@ -2,7 +2,6 @@ using System.Windows.Input;
 using Vallania.PrintSchema.Models;
 using Vallania.PrintSchema.ViewModels;
 using Vallania.Commands;
-using Vallania.DotNetUtils;
 
 namespace Vallania.ALTAVIA.PrintSchema.ViewModels
 {

@@ -168,7 +168,7 @@ namespace Vallania.ALTAVIA.PrintSchema.ViewModels
             Vallania.PrintSchema.ViewModels.IFeatureViewModel nested_doublesides = this.SubFeatures["vm:DoubleSides"];
             foreach (Vallania.PrintSchema.ViewModels.IOptionViewModel option in base.Options.Where((v) => { return !v.Name.Equals("vm:DuplexOptionDoubleSided"); }).ToList())
             {
-                nested_doublesides.AddTwoWayConflict(new Vallania.Conflicts.Conflict(option, Vallania.PrintSchema.PrintSchemaConstrainedSetting.PrintTicketSettings));
+                nested_doublesides.AddTwoWayConflict(new Vallania.Conflicts.Conflict(option, Vallania.PrintSchema.PrintSchemaConstrainedSetting.PrintTicket));
             }
             base.InitializeConflicts();
             if (!this.m_DuplexFeatureVM.Options["psk:TwoSidedLongEdge"].IsValid)

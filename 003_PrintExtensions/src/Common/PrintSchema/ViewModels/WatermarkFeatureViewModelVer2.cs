@@ -7,7 +7,7 @@ using System.IO;
 using System.Windows.Input;
 using Vallania.PrintSchema;
 using Vallania.PrintConfig.Exceptions;
-using Vallania.Watermarks.WatermarkStore;
+using static Vallania.Watermarks.WatermarkStore;
 using Vallania.PrinterExtension.Serialization;
 using System.ComponentModel;
 
@@ -621,7 +621,7 @@ namespace Vallania.PrintSchema.ViewModels
             try
             {
                 Stream wmContent = null;
-                using (wmContent = (this.Storage as Vallania.Watermarks.WatermarkStore.Watermarks).WatermarkStreamManager.FetchStream(Vallania.Watermarks.StorageOperation.Load, PropertyBagType.Queue))
+                using (wmContent = (this.Storage as Vallania.Watermarks.WatermarkStore).WatermarkStreamManager.FetchStream(Vallania.Watermarks.StorageOperation.Load, PropertyBagType.Queue))
                 {
                     if ((wmContent != null) && (wmContent.Length > 0))
                     {
@@ -670,7 +670,7 @@ namespace Vallania.PrintSchema.ViewModels
 
                     try
                     {
-                        result = XmlSerialization.SerializeToString(values, null);
+                        result = XmlSerialization.SerializeToString(values, (string)null);
                         powershell.SetPropertyValueOf("Watermarks", result);
                     }
                     catch (Exception)

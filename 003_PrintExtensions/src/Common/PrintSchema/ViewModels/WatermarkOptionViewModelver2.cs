@@ -3,7 +3,7 @@ using System.Linq;
 using System.Xml.Serialization;
 using Vallania.PrintConfig.Exceptions;
 using Vallania.PrintSchema.Models;
-using Vallania.Watermarks.WatermarkStore;
+using static Vallania.Watermarks.WatermarkStore;
 using System.ComponentModel;
 using Vallania.PrintConfig;
 

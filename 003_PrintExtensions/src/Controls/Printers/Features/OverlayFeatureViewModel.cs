@@ -2,7 +2,6 @@ namespace Vallania.PrintSchema.ViewModels
 {
    using Vallania.Commands;
    using Vallania.Conflicts;
-   using Vallania.Diagnostics.Contracts;
    using Vallania.DriverProperties;
    using Vallania.Overlays;
    using Vallania.Overrides;

@@ -1,5 +1,4 @@
 using Vallania.PrintConfig;
-using Vallania.Util;
 using System.Diagnostics.Contracts;
 
 

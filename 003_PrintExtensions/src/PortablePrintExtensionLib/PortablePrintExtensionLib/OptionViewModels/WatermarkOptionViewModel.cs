@@ -1,8 +1,6 @@
 using System;
 using System.ComponentModel;
 using System.IO;
-using Vallania.PrintExtensionData.ViewModels;
-using Vallania.PrintPortable;
 using Vallania.PrintSchema.Models;
 using Vallania.PrintSchema.Models.Custom;
 using Vallania.Watermarks;

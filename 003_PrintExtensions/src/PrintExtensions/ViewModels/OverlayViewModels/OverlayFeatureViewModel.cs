@@ -1,6 +1,5 @@
 using Vallania.Overrides;
 using Vallania.Conflicts;
-using Vallania.Exceptions;
 using Vallania.Overlays;
 using Vallania.PrintSchema.Models;
 

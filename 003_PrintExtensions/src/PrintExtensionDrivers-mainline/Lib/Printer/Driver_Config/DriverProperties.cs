@@ -21,7 +21,7 @@ namespace Vallania.DriverProperties
         /// <param name="context">The context.</param>
         /// <param name="propertyName">Name of the property.</param>
         /// <returns></returns>
-        public static T Fetch<T>(IContext context, string propertyName)
+        public static T Fetch<T>(this IContext context, string propertyName)
         {
             T rv = default(T);
             string xmlData = null;

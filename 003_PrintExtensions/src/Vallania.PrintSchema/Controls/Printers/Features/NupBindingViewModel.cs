@@ -5,16 +5,12 @@ namespace Vallania.PrintSchema.ViewModels
 	using System.Runtime.CompilerServices;
 	using Vallania.Commands;
 	using Vallania.Conflicts;
-	using Vallania.Diagnostics.Contracts;
 	using Vallania.PrintSchema.Models;
 	using Vallania.PrintSchema.Models.Custom;
 	using Vallania.DriverProperties;
-	using Vallania.Common;
-	using Vallania.CoreTransform;
 	using System.Xml.Serialization;
 	using Vallania.PrintSchema;
 	using Vallania.Overlays;
-	using Vallania.DriverProperties.Validation;
 	using Vallania.Overrides;
 	using VM = Vallania.PrintSchema.ViewModels;
 

@@ -4,16 +4,12 @@ namespace Vallania.PrintSchema.ViewModels
 
 	using Vallania.Commands;
 	using Vallania.Conflicts;
-	using Vallania.Diagnostics.Contracts;
 	using Vallania.PrintSchema.Models;
 	using Vallania.PrintSchema.Models.Custom;
 	using Vallania.DriverProperties;
-	using Vallania.Common;
-	using Vallania.CoreTransform;
 	using System.Xml.Serialization;
 	using Vallania.PrintSchema;
 	using Vallania.Overlays;
-	using Vallania.DriverProperties.Validation;
 	using VM = Vallania.PrintSchema.ViewModels;
 
     /// <summary>

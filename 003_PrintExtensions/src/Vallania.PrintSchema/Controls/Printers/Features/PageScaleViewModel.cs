@@ -5,7 +5,6 @@ namespace Vallania.PrintSchema.ViewModels
 	using Vallania.Commands;
 	using Vallania.Conflicts;
 	using Vallania.DriverProperties;
-	using Vallania.DriverProperties.Validation;
 	using Vallania.Overrides;
 	using Vallania.PrintSchema.Models;
 	using VM = Vallania.PrintSchema.ViewModels;
@@ -77,17 +76,17 @@ namespace Vallania.PrintSchema.ViewModels
                 IOptionViewModel targetMediaSizeUsePageMediaSize = this.SubFeatures["lorriria:TargetMediaSize"].Options["lorriria:UsePageMediaSize"];
 				if (this.Options["lorriria:FitApplicationImageableSizeToPageImageableSize"] != null)
 				{
-					targetMediaSizeUsePageMediaSize.AddOneWayConflict(new Conflict(this.Options["lorriria:FitApplicationImageableSizeToPageImageableSize"], VM.PrintSchemaConstrainedSetting.PrintTicket));
+					targetMediaSizeUsePageMediaSize.AddOneWayConflict(new Conflict(this.Options["lorriria:FitApplicationImageableSizeToPageImageableSize"], PrintSchemaConstrainedSetting.PrintTicket));
 				}
 
 				if (this.Options["lorriria:PrintOn"] != null)
 				{
-					targetMediaSizeUsePageMediaSize.AddOneWayConflict(new Conflict(this.Options["lorriria:PrintOn"], VM.PrintSchemaConstrainedSetting.PrintTicket));
+					targetMediaSizeUsePageMediaSize.AddOneWayConflict(new Conflict(this.Options["lorriria:PrintOn"], PrintSchemaConstrainedSetting.PrintTicket));
 				}
 
 				if (this.SubFeatures["psk:ScaleOffsetAlignment"] != null)
 				{
-					targetMediaSizeUsePageMediaSize.AddOneWayConflict(new Conflict(this.SubFeatures["psk:ScaleOffsetAlignment"], VM.PrintSchemaConstrainedSetting.PrintTicket));
+					targetMediaSizeUsePageMediaSize.AddOneWayConflict(new Conflict(this.SubFeatures["psk:ScaleOffsetAlignment"], PrintSchemaConstrainedSetting.PrintTicket));
 				}
 
                 this.SubFeatures["lorriria:TargetMediaSize"].SelectedOption.RegisterConflicts();

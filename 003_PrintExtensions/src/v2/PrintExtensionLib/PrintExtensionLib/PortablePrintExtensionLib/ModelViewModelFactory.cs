@@ -4,7 +4,6 @@ using Vallania.DriverProperties;
 using Vallania.Overrides;
 using Vallania.Xml;
 using Vallania.PrintSchema;
-using Vallania.PrintSchema.ModelExtensions;
 using Vallania.PrintSchema.Models;
 using Vallania.PrintSchema.Models.Custom;
 using Vallania.PrintSchema.ViewModels;

@@ -3,7 +3,6 @@ using System.ComponentModel;
 using System.Linq;
 using System.Xml.Linq;
 
-using Vallania.ExceptionExtension;
 
 namespace Vallania.PrintSchema.Models
 {
@@ -371,6 +370,34 @@ namespace Vallania.PrintSchema.Models
                         OnTicketChanged();
                     }
                 }
+            }
+        }
+
+        /// <summary>
+        /// Adds this parameter's psf:ParameterInit, at its default value, to the root user ticket
+        /// when it is not there yet.
+        /// </summary>
+        public override void AddToTicket()
+        {
+            if (UserTicket != null && UserTicket.Parent == null)
+            {
+                var paramInit = SynthesizeParamInit();
+                paramInit.Element(Constants.PSF + "Value").SetValue(DefaultValue);
+                UserTicket.Add(paramInit);
+                UserTicket = paramInit;
+            }
+        }
+
+        /// <summary>
+        /// Removes this parameter's psf:ParameterInit from the root user ticket.
+        /// </summary>
+        public override void RemoveFromTicket()
+        {
+            if (UserTicket != null && UserTicket.Parent != null)
+            {
+                var root = UserTicket.Parent;
+                UserTicket.Remove();
+                UserTicket = root;
             }
         }
 

@@ -20,7 +20,7 @@ namespace Vallania.PrintSchema.ViewModels
                 (Options["lorriria:None"] as IConflictable).AddOneWayConflict(
                         new Vallania.Conflicts.Conflict(
                                                 SubFeatures["lorriria:ScaleOffsetAlignment"],
-                                                Printing.PrintSchema.DataModel.PrintSchemaConstrainedSetting.PrintTicket));
+                                                PrintSchemaConstrainedSetting.PrintTicket));
             }
 
             if (Context.PrintQueueData.Parameters["lorriria:PageScalingScaleWidth5"] != null &&
@@ -31,11 +31,11 @@ namespace Vallania.PrintSchema.ViewModels
                 {
                     option2.AddOneWayConflict((new Vallania.Conflicts.Conflict(
                             Context.PrintQueueData.Parameters["lorriria:PageScalingScaleWidth5"],
-                            Printing.PrintSchema.DataModel.PrintSchemaConstrainedSetting.PrintTicket)));
+                            PrintSchemaConstrainedSetting.PrintTicket)));
 
                     option2.AddOneWayConflict((new Vallania.Conflicts.Conflict(
                             Context.PrintQueueData.Parameters["lorriria:PageScalingScaleHeight5"],
-                            Printing.PrintSchema.DataModel.PrintSchemaConstrainedSetting.PrintTicket)));
+                            PrintSchemaConstrainedSetting.PrintTicket)));
                 }
             }
 
@@ -46,7 +46,7 @@ namespace Vallania.PrintSchema.ViewModels
                 {
                     option3.AddOneWayConflict((new Vallania.Conflicts.Conflict(
                             Context.PrintQueueData.Parameters["lorriria:PageScalingScale5"],
-                            Printing.PrintSchema.DataModel.PrintSchemaConstrainedSetting.PrintTicket)));
+                            PrintSchemaConstrainedSetting.PrintTicket)));
                 }
             }
         }

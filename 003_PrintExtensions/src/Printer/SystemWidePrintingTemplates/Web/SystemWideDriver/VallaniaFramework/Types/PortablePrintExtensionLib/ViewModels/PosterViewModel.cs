@@ -105,10 +105,10 @@ namespace Vallania.PrintSchema.ViewModels
         protected override void InitializeConflicts()
         {
             (((IFeatureViewModel)(SubFeatures["lorriria:AlignmentBorder"])).Options["lorriria:Off"] as IConflictable).
-            AddOneWayConflict(new Vallania.Conflicts.Conflict(Context.PrintQueueData.Parameters["lorriria:PagePosterAlignmentBorderWidth"], Printing.PrintSchema.DataModel.PrintSchemaConstrainedSetting.PrintTicket));
+            AddOneWayConflict(new Vallania.Conflicts.Conflict(Context.PrintQueueData.Parameters["lorriria:PagePosterAlignmentBorderWidth"], PrintSchemaConstrainedSetting.PrintTicket));
 
             (((IFeatureViewModel)(SubFeatures["lorriria:AlignmentBorder"])).Options["lorriria:Off"] as IConflictable).
-            AddOneWayConflict(new Vallania.Conflicts.Conflict(Context.PrintQueueData.Parameters["lorriria:PagePosterAlignmentBorderDashLength"], Printing.PrintSchema.DataModel.PrintSchemaConstrainedSetting.PrintTicket));
+            AddOneWayConflict(new Vallania.Conflicts.Conflict(Context.PrintQueueData.Parameters["lorriria:PagePosterAlignmentBorderDashLength"], PrintSchemaConstrainedSetting.PrintTicket));
 
             base.InitializeConflicts();
 

@@ -1,0 +1,60 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Threading.Tasks;
+using System.Xml.Linq;
+using Vallania.Localization;
+using Vallania.PrintSchema;
+using Vallania.PrintSchema.Models;
+using Xunit;
+
+namespace Vallania.Tests
+{
+    /// <summary>
+    /// J1/J2 on the plainest caps and ticket, through Context.Initialize with a platform
+    /// object that is neither of the printer-extension adapters.
+    /// </summary>
+    public class ModelsTests
+    {
+        /// <summary>A platform that hands over caps and ticket XML itself.</summary>
+        private class XmlContext : Context
+        {
+            public override void DispatchUIAsync(Action a) { a(); }
+            public override bool DoesFileExists(string filePath) { return File.Exists(filePath); }
+            public override Task<bool> DoesFileExistsAsync(string filePath) { return Task.FromResult(File.Exists(filePath)); }
+            public override IEnumerable<string> GetFontNames() { return new string[0]; }
+            public override Stream GetStream(string streamName) { return null; }
+            public override Task<string> GetTargetFileNameAsync(string title, TargetFileType ft) { return Task.FromResult<string>(null); }
+
+            protected override IPrintQueueData BuildPrintQueueDataObjectFromUnknown(object context)
+            {
+                var docs = (XElement[])context;
+                return new PrintQueueData("Plain", docs[0], docs[1], null, null, null);
+            }
+        }
+
+        [Fact]
+        public void CapsAndTicketBecomeModelsAndSelectingWritesTheTicket()
+        {
+            var ctx = new XmlContext();
+            ctx.Initialize(new[] { XElement.Load("Data/Caps.xml"), XElement.Load("Data/Ticket.xml") },
+                null, new StringResourceLocalizer(), null, null, new ImageResourceLocalizer());
+
+            IFeatureModel orientation = ctx.PrintQueueData.Features["psk:PageOrientation"].Model;
+            Assert.IsType<FeatureModel>(orientation);
+            Assert.Equal(new[] { "psk:Portrait", "psk:Landscape" }, orientation.Options.Select(o => o.Name));
+            Assert.IsType<OptionModel>(orientation.SelectedOption);
+            Assert.Equal("psk:Portrait", orientation.SelectedOption.Name);
+
+            IParameterModel copies = ctx.PrintQueueData.Parameters["psk:JobCopiesAllDocuments"].Model;
+            Assert.IsType<ParameterModel.IntegerModel>(copies);
+            Assert.Equal("1", copies.Value);
+
+            orientation.SelectedOption = orientation.Options["psk:Landscape"];
+
+            XElement ticketFeature = ctx.PrintQueueData.UserTicket.GetFeature("psk:PageOrientation");
+            Assert.Equal("psk:Landscape", ticketFeature.GetOption().GetQName());
+        }
+    }
+}
