@@ -5,9 +5,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 
-using Vallania.ExtendedPrintSubmission;
 using Vallania.PrintSchema.ViewModels;
-using Vallania.PrinterExtension.Models;
 using System.Windows.Data;
 using Vallania.PrinterExtension.UI.Converters;
 using Vallania.PrintSchema;
@@ -47,7 +45,7 @@ namespace Vallania.Controls
         public static DependencyProperty ImageBorderProperty;
         public static DependencyProperty ImageDuplexProperty;
         public static DependencyProperty ImageBindProperty;
-        public static DependencyProperty ImageParamProperty;
+        public static DependencyProperty PreviewImageParamProperty;
         public static DependencyProperty ImagePathPrinterProperty;
         public static DependencyProperty ImagePathBypassProperty;
         public static DependencyProperty ImagePathDuplexProperty;
@@ -71,7 +69,7 @@ namespace Vallania.Controls
 
             FeaturesValProperty = DependencyProperty.Register(
                     "FeaturesVal",
-                    typeof(NamedItemList<IFeatureViewModel>),
+                    typeof(IStringIndexedList<IFeatureViewModel>),
                     typeof(PreviewControl), new PropertyMetadata(null, FeaturePropertyChangedCallback));
 
             ImagePathProperty = DependencyProperty.Register(
@@ -130,7 +128,7 @@ namespace Vallania.Controls
 
             ParametersValProperty = DependencyProperty.Register(
                     "ParametersVal",
-                    typeof(NamedItemList<IParameterViewModel>),
+                    typeof(IStringIndexedList<IParameterViewModel>),
                     typeof(PreviewControl),
                     new PropertyMetadata(null, ParameterPropertyChangedCallback));
 
@@ -193,8 +191,8 @@ namespace Vallania.Controls
                     typeof(PreviewControl),
                     new PropertyMetadata(null, null));
 
-            ImageParamProperty = DependencyProperty.Register(
-                    "ImageParam",
+            PreviewImageParamProperty = DependencyProperty.Register(
+                    "PreviewImageParam",
                     typeof(PreviewParams),
                     typeof(PreviewControl),
                     new PropertyMetadata(null, null));
@@ -486,8 +484,8 @@ namespace Vallania.Controls
 
         public PreviewParams PreviewImageParam
         {
-            get { return (PreviewParams)GetValue(ImageParamProperty); }
-            set { SetValue(ImageParamProperty, value); }
+            get { return (PreviewParams)GetValue(PreviewImageParamProperty); }
+            set { SetValue(PreviewImageParamProperty, value); }
         }
         #endregion
 
@@ -867,7 +865,7 @@ namespace Vallania.Controls
                     // Check inputbin conflicts.
                     foreach (var Conflict in option.Conflicts)
                     {
-                        if (Conflict.ConstraintType == PrintSchemaConstrainedSetting.Locked)
+                        if (Conflict.ConstraintType == PrintSchemaConstrainedSetting.DeviceSettings)
                         {
                             bEnable = false;
                             break;
@@ -897,7 +895,7 @@ namespace Vallania.Controls
                 foreach (var Conflict in FeaturesVal["psk:JobDuplexAllDocumentsContiguously"]
                     .Options["psk:TwoSidedLongEdge"].Conflicts)
                 {
-                    if (Conflict.ConstraintType == PrintSchemaConstrainedSetting.Locked)
+                    if (Conflict.ConstraintType == PrintSchemaConstrainedSetting.DeviceSettings)
                     {
                         bEnable = false;
                         break;
