@@ -9,7 +9,7 @@ namespace PrintConfigLib
     /// <summary>
     /// The base of every Print Schema element (ticket, capabilities, feature, option ...).
     /// </summary>
-    [ComImport, Guid("724C1646-E64B-4BBF-8EB4-D45E4FD580DA"), TypeIdentifier]
+    [ComImport, Guid("724C1646-E64B-4BBF-8EB4-D45E4FD580DA")]
     public interface IPrintSchemaElement
     {
         /// <summary>

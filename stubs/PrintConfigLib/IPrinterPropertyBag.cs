@@ -9,7 +9,7 @@ namespace PrintConfigLib
     /// <summary>
     /// A driver, user or queue property bag.
     /// </summary>
-    [ComImport, Guid("FEA77364-DF95-4A23-A905-019B79A8E481"), TypeIdentifier]
+    [ComImport, Guid("FEA77364-DF95-4A23-A905-019B79A8E481")]
     public interface IPrinterPropertyBag
     {
         /// <summary>Gets a Boolean value.</summary>

@@ -5,7 +5,7 @@ namespace PrintConfigLib
     using System.Runtime.CompilerServices;
     using System.Runtime.InteropServices;
 
-    [ComImport, Guid("143C8DCB-D37F-47F7-88E8-6B1D21F2C5F7"), TypeIdentifier]
+    [ComImport, Guid("143C8DCB-D37F-47F7-88E8-6B1D21F2C5F7")]
     public interface IPrintSchemaAsyncOperation
     {
         [DispId(0x2a95), MethodImpl(MethodImplOptions.InternalCall)]
@@ -14,10 +14,9 @@ namespace PrintConfigLib
         void Cancel();
     }
 
-    [TypeIdentifier("91ce54ee-c67c-4b46-a4ff-99416f27a8bf", "PrintConfigLib.IPrintSchemaAsyncOperationEvent_CompletedEventHandler")]
     public delegate void IPrintSchemaAsyncOperationEvent_CompletedEventHandler([In, MarshalAs(UnmanagedType.Interface)] IPrintSchemaTicket pTicket, [In, MarshalAs(UnmanagedType.Error)] int hrOperation);
 
-    [ComImport, Guid("5a577640-501d-4927-bcd0-5ef57a7ed175"), TypeIdentifier]
+    [ComImport, Guid("5a577640-501d-4927-bcd0-5ef57a7ed175")]
     public interface IPrintSchemaCapabilities : IPrintSchemaElement
     {
         [DispId(0x2711)]
@@ -27,7 +26,7 @@ namespace PrintConfigLib
         }
     }
 
-    [ComImport, Guid("e480b861-4708-4e6d-a5b4-a2b4eeb9baa4"), TypeIdentifier]
+    [ComImport, Guid("e480b861-4708-4e6d-a5b4-a2b4eeb9baa4")]
     public interface IPrintSchemaTicket : IPrintSchemaElement
     {
         [DispId(0x2711)]
@@ -47,7 +46,7 @@ namespace PrintConfigLib
         IPrintSchemaCapabilities GetCapabilities();
     }
 
-    [ComImport, Guid("39843bf2-c4d2-41fd-b4b2-aedbee5e1900"), TypeIdentifier]
+    [ComImport, Guid("39843bf2-c4d2-41fd-b4b2-aedbee5e1900")]
     public interface IPrinterExtensionContext
     {
         [DispId(0x2e19)]
@@ -75,13 +74,11 @@ namespace PrintConfigLib
         }
     }
 
-    [TypeIdentifier("91ce54ee-c67c-4b46-a4ff-99416f27a8bf", "PrintConfigLib.IPrinterExtensionEvent_OnDriverEventEventHandler")]
     public delegate void IPrinterExtensionEvent_OnDriverEventEventHandler([In, MarshalAs(UnmanagedType.Interface)] IPrinterExtensionEventArgs pEventArgs);
 
-    [TypeIdentifier("91ce54ee-c67c-4b46-a4ff-99416f27a8bf", "PrintConfigLib.IPrinterExtensionEvent_OnPrinterQueuesEnumeratedEventHandler")]
     public delegate void IPrinterExtensionEvent_OnPrinterQueuesEnumeratedEventHandler([In, MarshalAs(UnmanagedType.Interface)] IPrinterExtensionContextCollection pContextCollection);
 
-    [ComImport, Guid("fb476970-9bab-4861-811e-3e98b0c5addf"), TypeIdentifier]
+    [ComImport, Guid("fb476970-9bab-4861-811e-3e98b0c5addf")]
     public interface IPrinterExtensionContextCollection : IEnumerable
     {
         [DispId(0x2f45)]
@@ -95,7 +92,7 @@ namespace PrintConfigLib
         IEnumerator GetEnumerator();
     }
 
-    [ComImport, Guid("39843bf3-c4d2-41fd-b4b2-aedbee5e1900"), TypeIdentifier]
+    [ComImport, Guid("39843bf3-c4d2-41fd-b4b2-aedbee5e1900")]
     public interface IPrinterExtensionRequest
     {
         [DispId(0x2e7d), MethodImpl(MethodImplOptions.InternalCall)]
@@ -104,7 +101,7 @@ namespace PrintConfigLib
         void Complete();
     }
 
-    [ComImport, Guid("39843bf4-c4d2-41fd-b4b2-aedbee5e1900"), TypeIdentifier]
+    [ComImport, Guid("39843bf4-c4d2-41fd-b4b2-aedbee5e1900")]
     public interface IPrinterExtensionEventArgs : IPrinterExtensionContext
     {
         [SpecialName]

@@ -6,8 +6,7 @@ namespace PrintConfigLib
 	
 	[
 	    System.Runtime.InteropServices.ComImportAttribute(), 
-	    System.Runtime.InteropServices.GuidAttribute("3580A828-07FE-4B94-AC1A-757D9D2D3056"), 
-	    System.Runtime.InteropServices.TypeIdentifierAttribute()
+	    System.Runtime.InteropServices.GuidAttribute("3580A828-07FE-4B94-AC1A-757D9D2D3056")
 	]
 	public interface IPrinterQueue
 	{
@@ -43,9 +42,6 @@ namespace PrintConfigLib
 	}
 	
 	
-	[
-	    System.Runtime.InteropServices.TypeIdentifierAttribute("91CE54EE-C67C-4B46-A4FF-99416F27A8BF", "PrintConfigLib.IPrinterQueueEvent_OnBidiResponseReceivedEventHandler")
-	]
 	public delegate void IPrinterQueueEvent_OnBidiResponseReceivedEventHandler(
 	    [System.Runtime.InteropServices.InAttribute(), 
 	    System.Runtime.InteropServices.MarshalAsAttribute(System.Runtime.InteropServices.UnmanagedType.BStr)] 
@@ -54,9 +50,6 @@ namespace PrintConfigLib
 	    System.Runtime.InteropServices.MarshalAsAttribute(System.Runtime.InteropServices.UnmanagedType.Error)] 
 	    int hrStatus);
 	
-	[
-	    System.Runtime.InteropServices.TypeIdentifierAttribute("91CE54EE-C67C-4B46-A4FF-99416F27A8BF", "PrintConfigLib.tagSTREAM_SEEK")
-	]
 	public enum tagSTREAM_SEEK
 	{
 		
