@@ -1,8 +1,4 @@
-using System;
-using System.Collections.Generic;
-using System.IO;
 using System.Linq;
-using System.Threading.Tasks;
 using System.Xml.Linq;
 using Vallania.Localization;
 using Vallania.PrintSchema;
@@ -17,27 +13,10 @@ namespace Vallania.Tests
     /// </summary>
     public class ModelsTests
     {
-        /// <summary>A platform that hands over caps and ticket XML itself.</summary>
-        private class XmlContext : Context
-        {
-            public override void DispatchUIAsync(Action a) { a(); }
-            public override bool DoesFileExists(string filePath) { return File.Exists(filePath); }
-            public override Task<bool> DoesFileExistsAsync(string filePath) { return Task.FromResult(File.Exists(filePath)); }
-            public override IEnumerable<string> GetFontNames() { return new string[0]; }
-            public override Stream GetStream(string streamName) { return null; }
-            public override Task<string> GetTargetFileNameAsync(string title, TargetFileType ft) { return Task.FromResult<string>(null); }
-
-            protected override IPrintQueueData BuildPrintQueueDataObjectFromUnknown(object context)
-            {
-                var docs = (XElement[])context;
-                return new PrintQueueData("Plain", docs[0], docs[1], null, null, null);
-            }
-        }
-
         [Fact]
         public void CapsAndTicketBecomeModelsAndSelectingWritesTheTicket()
         {
-            var ctx = new XmlContext();
+            var ctx = new Printer.PlainContext();
             ctx.Initialize(new[] { XElement.Load("Data/Caps.xml"), XElement.Load("Data/Ticket.xml") },
                 null, new StringResourceLocalizer(), null, null, new ImageResourceLocalizer());
 

@@ -1,6 +1,10 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Threading.Tasks;
+using System.Xml.Linq;
 using Vallania.Example;
+using Vallania.Localization;
 using Vallania.PrintConfig.Adapters;
 using Vallania.StandIn;
 using Xunit;
@@ -37,6 +41,39 @@ namespace Vallania.Tests
                 NewState();
             }
             return Program.Open(OpenArgs());
+        }
+
+        /// <summary>
+        /// Opens the printing preferences through the base classes: Context's own PrintQueueData
+        /// and ModelViewModelFactory (the generic path).
+        /// </summary>
+        public static Context OpenGeneric()
+        {
+            NewState();
+            var strings = new StringResourceLocalizer();
+            var context = new PlainContext();
+            context.Initialize(OpenArgs(), new ConsoleHelpProvider(strings), strings, null, null, new ImageResourceLocalizer());
+            return context;
+        }
+
+        /// <summary>
+        /// A platform that keeps Context's own queue data; given two XElements (caps and ticket)
+        /// instead of printer-extension event args, it builds the queue data from them.
+        /// </summary>
+        public class PlainContext : Context
+        {
+            public override void DispatchUIAsync(Action a) { a(); }
+            public override bool DoesFileExists(string filePath) { return File.Exists(filePath); }
+            public override Task<bool> DoesFileExistsAsync(string filePath) { return Task.FromResult(File.Exists(filePath)); }
+            public override IEnumerable<string> GetFontNames() { return new[] { "Arial" }; }
+            public override Stream GetStream(string streamName) { return null; }
+            public override Task<string> GetTargetFileNameAsync(string title, TargetFileType ft) { return Task.FromResult<string>(null); }
+
+            protected override IPrintQueueData BuildPrintQueueDataObjectFromUnknown(object context)
+            {
+                var docs = (XElement[])context;
+                return new PrintQueueData("Plain", docs[0], docs[1], null, null, null);
+            }
         }
 
         private static string FindFolder()
