@@ -176,9 +176,9 @@ namespace Vallania.PrintSchema.ViewModels
             if ((JobPasscodeStringStr.ToString().Length < minPasscodeLength) ||
                 !numbersOnly.IsMatch(JobPasscodeStringStr.ToString()))
             {
-                return true;
+                return false;
             }
-            return false;
+            return true;
         }
 
         private IStringParameterViewModel GetParam(string name)

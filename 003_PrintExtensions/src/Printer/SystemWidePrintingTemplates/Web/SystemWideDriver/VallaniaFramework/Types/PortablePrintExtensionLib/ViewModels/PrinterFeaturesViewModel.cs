@@ -130,7 +130,7 @@ namespace Vallania.PrintSchema.ViewModels
 		/// </summary>
 		protected virtual void PopulateFeatures()
         {
-            m_features = new StringIndexedList<IFeatureViewModel>();
+            m_features = new NamedItemList<IFeatureViewModel>();
 
             try
             {
