@@ -419,7 +419,7 @@ namespace Vallania
             System.Xml.Linq.XElement ticket = this.UserTicket;
             if (ticket != null)
             {
-                ticket.RemoveProperty(ticket.BuildQName(variableName, prefix));
+                ticket.GetProperty(ticket.BuildQName("JobVars", CommonNamespacePrefixEnum.LORRIRIA))?.RemoveProperty(ticket.BuildQName(variableName, prefix));
             }
         }
 

@@ -98,6 +98,9 @@ namespace Vallania.ALTAVIA
 					                           "vm:JobPasscode", null, context,
 					                           null, null);
 					break;
+				case "pskv11:JobPasscode":
+					// ALTAVIA's vm:JobPasscode is the one built from lorriria:JobPasscode
+					break;
 				case "psk:PageWatermark":
 					featureVMObject = new WatermarkFeatureViewModelALTAVIA();
 					featureVMObject.Initialize(parentFeature.Model, parentFeature,
