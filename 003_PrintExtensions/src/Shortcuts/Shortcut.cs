@@ -18,6 +18,7 @@ namespace Vallania
         private bool m_readonly;
         private string m_helpText;
         private List<Dependency> m_invalidDependencies;
+        private Dependencies m_dependencies;
         private PropertyBagType m_source;
 
 		public virtual bool AreDependenciesSatisfied
@@ -34,6 +35,11 @@ namespace Vallania
 				}
 			}
 		}
+
+        public Dependencies Dependencies
+        {
+            get { return m_dependencies; }
+        }
 
         public override string DisplayName
         {
@@ -89,6 +95,7 @@ namespace Vallania
 
         public Shortcut (IContext context, PropertyBagType source, StoredShortcut stored) : this(context, stored.Name, stored.Id, source, null, stored.Key, stored.ReadOnly, stored.ResourcePath, stored.NameResourceID)
         {
+            m_dependencies = stored.Dependencies;
             if (context != null && stored.Dependencies != null)
             {
                 if ((m_depsAreSatisfied = Dependencies.AreValid(context, stored.Dependencies)) == false)

@@ -177,7 +177,7 @@ namespace Vallania
             var ssc = new StoredShortcuts();
             foreach (var iter in shortcuts)
             {
-                ssc.List.Add(new StoredShortcut(iter.DisplayName, iter.Id, !iter.IsMutable, iter.Key, iter.NameResourceID, iter.ResourcePath, null));
+                ssc.List.Add(new StoredShortcut(iter.DisplayName, iter.Id, !iter.IsMutable, iter.Key, iter.NameResourceID, iter.ResourcePath, (iter is Shortcut) ? ((Shortcut)iter).Dependencies : null));
             }
 
             XmlSerialization.SerializeToStream(ssc, stream, null, null);
