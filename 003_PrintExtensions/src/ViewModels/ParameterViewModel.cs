@@ -30,7 +30,7 @@ namespace Vallania.PrintSchema.ViewModels
                 set
                 {
                     var currVal = NativeModel.Value;
-                    if (currVal != value)
+                    if (!Equals(currVal, value))
                     {
                         NativeModel.Value = value;
                         RegisterConflicts();
