@@ -87,7 +87,7 @@ namespace Vallania.PrinterExtension.Serialization
     public static object DeserializeString( string typeName, string data, string defaultNs, string rootElementName )
     {
       Type type = Type.GetType( typeName );
-      return typeof( XmlSerialization ).GetRuntimeMethod( "DeserializeString", new Type[]{
+      return typeof( XmlSerialization ).GetMethod( "DeserializeString", 1, new Type[]{
                 typeof( string ),
                 typeof( string ),
                 typeof( string ) } )

@@ -52,6 +52,11 @@ namespace Vallania.Serialization
             set { m_tdc = value; }
         }
 
+        public bool ShouldSerializeTypeData()
+        {
+            return TypeData != TypeDataConfig.NullType;
+        }
+
         #endregion
 
         #region Useful methods
