@@ -330,6 +330,7 @@ namespace Vallania
 
             this.ModelFactory = mFactory;
             this.ViewModelFactory = vmFactory;
+            this.ConverterChecked = this.GetSavedConverterUnit();
 
             this.BuildTable(context);
             this.BuildConflicts(null);
