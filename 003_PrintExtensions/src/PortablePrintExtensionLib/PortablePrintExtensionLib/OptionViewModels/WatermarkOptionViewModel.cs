@@ -372,6 +372,7 @@ namespace Vallania.PrintSchema.ViewModels
                         TextOptionModel.Text.Value = TextString;
                     }
                 }
+                base.IsSelected = value;
             }
         }
 

@@ -126,7 +126,7 @@ namespace Vallania.PrintSchema.ViewModels
 
          private Borders BorderParse(string nm)
          {
-            return (Borders)Enum.Parse(typeof(Borders), nm.Substring(4));
+            return (Borders)Enum.Parse(typeof(Borders), nm.Substring("lorriria:".Length));
          }
 
          private void HandleParentPropertyChanged(object sender, PropertyChangedEventArgs e)
@@ -352,7 +352,7 @@ namespace Vallania.PrintSchema.ViewModels
 
          private Placement PlacementParse(string nm)
          {
-            return (Placement)Enum.Parse(typeof(Placement), nm.Substring(4));
+            return (Placement)Enum.Parse(typeof(Placement), nm.Substring("lorriria:".Length));
          }
 
          private void HandleParentPropertyChanged(object sender, PropertyChangedEventArgs e)
@@ -1258,6 +1258,7 @@ namespace Vallania.PrintSchema.ViewModels
          if (Options.Count > 0)
          {
             Options.Clear();
+            m_selectedOption = null;
          }
          if (list != null)
          {
