@@ -1,4 +1,6 @@
+using System.Collections.Generic;
 using System.Xml.Linq;
+using Vallania.DriverProperties;
 using Vallania.PrintSchema;
 using Vallania.PrintSchema.Models;
 using Vallania.PrintSchema.ViewModels;
@@ -110,6 +112,26 @@ namespace Vallania.ALTAVIA
 					break;
 			}
 			return featureVMObject;
+		}
+
+		public override IEnumerable<IFeatureViewModel> BuildCustomFeaturesViewModel(IContext context)
+		{
+			List<IFeatureViewModel> ret = new List<IFeatureViewModel>(base.BuildCustomFeaturesViewModel(context));
+
+			IFeatureViewModel duplexFeat = context.PrintQueueData.Features["psk:JobDuplexAllDocumentsContiguously"];
+			if (duplexFeat != null && context.PrintQueueData.Features["vm:Binding"] != null)
+			{
+				IFeatureModel model = duplexFeat.Model;
+				IViewModelOverrideObjects overrideObjs = GetOverrideObjects(context, model);
+				string imageResourceID = context.PrintQueueData.GetImageResourceIDForModel(context, model, ElementHint.feature);
+
+				BookletDuplexViewModel bookletDuplexViewModel = new BookletDuplexViewModel(context);
+				bookletDuplexViewModel.Initialize(null, null, "vm:BookletDuplex", overrideObjs.DisplayNameObj ?? model.DisplayName,
+				                                  context, overrideObjs.HelpTextObj, imageResourceID);
+				ret.Add(bookletDuplexViewModel);
+			}
+
+			return ret;
 		}
 		#endregion
 	}

@@ -99,8 +99,9 @@ namespace Vallania.ALTAVIA.PrintSchema.ViewModels
 			SelectedOption = DirtySelectedOption;
 
 			// Save the selected option in the Presentation directions
-			PresentationDirection.SelectedOption = ((NupPresentationDirectionViewModelALTAVIA)
-			                                        DirtyPresentationDirection).DirtySelectedOption;
+			((NupPresentationDirectionViewModelALTAVIA)PresentationDirection).UpdateisOrientationChange(false);
+			PresentationDirection.SelectedOption = PresentationDirection.Options[((NupPresentationDirectionViewModelALTAVIA)
+			                                        DirtyPresentationDirection).DirtySelectedOption.Name];
 
 			// Save the Border settings
 			SubFeatures["lorriria:NUpBorders"].Options["lorriria:On"].IsSelectedToggle = 

@@ -39,9 +39,29 @@ namespace Vallania.PrintSchema.ViewModels
       public OverlaySubOptionViewModel BackUpCustomOverlay { get; set; }
 
       /// <summary>
-      /// The storage that holds the overlays
+      /// The storage that holds the overlays; handing it in loads it and lists its overlays
       /// </summary>
-      public IOverlayStore Storage { get; set; }
+      public IOverlayStore Storage
+      {
+         get
+         {
+            return m_storage;
+         }
+         set
+         {
+            if ((m_storage = value) != null)
+            {
+               m_storage.Load();
+            }
+            (this.SubFeatures["lorriria:Overlay"] as OverlaySubFeatureViewModel).ResetOptions();
+            this.Options = null;
+         }
+      }
+
+      /// <summary>
+      /// Backing field for Storage
+      /// </summary>
+      private IOverlayStore m_storage;
       
       /// <summary>
       /// Backup of the selected layering option, restored on cancel
@@ -90,11 +110,11 @@ namespace Vallania.PrintSchema.ViewModels
             return m_cancelOverlayCmd ?? (m_cancelOverlayCmd = new RelayCommand<Object>(
                   ((o) =>
                   {
-                     this.SelectedOption = this.BackUpOverlayOption;
-                     this.SubFeatures["lorriria:Overlay"].SelectedOption = this.BackUpCustomOverlay;
-                     SubFeatures["lorriria:Layering"].SelectedOption = BackUpOverlayLayering;
 					 (SubFeatures["lorriria:Overlay"] as OverlaySubFeatureViewModel).ResetOptions();
 					this.Options = null;
+                     this.SelectedOption = this.Options.FirstOrDefault(x => x.Name == this.BackUpOverlayOption.Name);
+                     this.SubFeatures["lorriria:Overlay"].SelectedOption = this.SubFeatures["lorriria:Overlay"].Options.FirstOrDefault(x => this.BackUpCustomOverlay != null && x.Name == this.BackUpCustomOverlay.Name);
+                     SubFeatures["lorriria:Layering"].SelectedOption = BackUpOverlayLayering;
                      if (CloseWindowAction != null)
                      {
                         CloseWindowAction();

@@ -67,7 +67,7 @@ namespace Vallania.PrintSchema.ViewModels
 
 			set
 			{
-				if (m_IsRightBookletSelected != value)
+				if (IsRightBookletSelected != value)
 				{
 					m_IsRightBookletSelected = value;
 
@@ -193,9 +193,9 @@ namespace Vallania.PrintSchema.ViewModels
 		   object helpTextObj,
 		   string iconId = null)
 		{
+			m_nupFeat = context.PrintQueueData.Features[Constants.Features.PSK.DocumentNUp];
+			m_bindingFeat = context.PrintQueueData.Features["vm:Binding"];
 			base.Initialize(model, parent, name, displayNameObj, context, helpTextObj, iconId);
-			m_nupFeat = this.Context.PrintQueueData.Features[Constants.Features.PSK.DocumentNUp];
-			m_bindingFeat = this.Context.PrintQueueData.Features["vm:Binding"];
 			this.AdvanceInitialization();
 		}
 
@@ -310,7 +310,7 @@ namespace Vallania.PrintSchema.ViewModels
 				if (!found) 
 				{
 					IsRightBookletSelected = false;
-					this.SelectedOption = Options[0];
+					base.SelectedOption = Options[0];
 				}
 			}
 		}
