@@ -36,6 +36,7 @@ namespace Vallania.Tests
 
             IFeatureViewModel collate = data.Features["psk:DocumentCollate"];
             Assert.Equal("Collate Copies", collate.DisplayName);
+            Program.Apply(data, "psk:JobCopiesAllDocuments=2");
             Assert.Equal("Keep the pages of each copy together.", collate.HelpText);
             IOptionViewModel a4 = data.Features["psk:PageMediaSize"].Options["psk:ISOA4"];
             Assert.IsType<OverrideObjectData>(a4.DisplayNameObject);

@@ -30,7 +30,7 @@ namespace Vallania.PrintSchema.ViewModels
                 set
                 {
                     var currVal = NativeModel.Value;
-                    if (!Equals(currVal, value))
+                    if (!Equals(currVal, Convert.ToString(value)))
                     {
                         NativeModel.Value = value;
                         RegisterConflicts();

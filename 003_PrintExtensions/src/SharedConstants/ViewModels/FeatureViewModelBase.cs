@@ -83,7 +83,7 @@ namespace Vallania.PrintSchema.ViewModels
                         m_selectedOption.IsSelected = true;
                     }
 
-                    if (Model != null && m_selectedOption != null)
+                    if (Model != null && m_selectedOption != null && m_selectedOption.Model != null)
                     {
                         Model.SelectedOption = m_selectedOption.Model;
                     }

@@ -393,7 +393,7 @@ namespace Vallania.PrintSchema.ViewModels
 			get
 			{
 				string help = null;
-				if ( HelpTextObject != null )
+				if ( HelpTextObject != null && IsValid )
 				{
 					if ( ( help = HelpTextObject.ToString() ) != null )
 					{
