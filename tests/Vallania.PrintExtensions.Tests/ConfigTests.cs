@@ -71,8 +71,6 @@ namespace Vallania.Tests
         [Fact]
         public void ViewModelsGetTheDriversImagesThroughTheImageLocalizer()
         {
-            // UserInterfaceImages keeps the first driver bag of the process: start from this printer's.
-            typeof(UserInterfaceImages).GetField("DRIVERINSTANCE", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
             ConsoleContext context = Printer.Open();
             IPrintQueueData data = context.PrintQueueData;
 

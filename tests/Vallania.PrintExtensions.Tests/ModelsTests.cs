@@ -16,6 +16,7 @@ namespace Vallania.Tests
         [Fact]
         public void CapsAndTicketBecomeModelsAndSelectingWritesTheTicket()
         {
+            Printer.NewState();
             var ctx = new Printer.PlainContext();
             ctx.Initialize(new[] { XElement.Load("Data/Caps.xml"), XElement.Load("Data/Ticket.xml") },
                 null, new StringResourceLocalizer(), null, null, new ImageResourceLocalizer());

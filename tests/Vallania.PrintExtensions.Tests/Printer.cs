@@ -1,8 +1,11 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
+using System.Reflection;
 using System.Threading.Tasks;
 using System.Xml.Linq;
+using Vallania.DriverProperties;
 using Vallania.Example;
 using Vallania.Localization;
 using Vallania.PrintConfig.Adapters;
@@ -20,9 +23,18 @@ namespace Vallania.Tests
     {
         public static readonly string Folder = FindFolder();
 
-        /// <summary>Starts a new, empty state folder (committed ticket, user and queue bags).</summary>
+        /// <summary>
+        /// Starts a new, empty state folder (committed ticket, user and queue bags), and forgets the
+        /// driver config that the library keeps per process, as a new process would.
+        /// </summary>
         public static void NewState()
         {
+            foreach (FieldInfo cache in typeof(Context).Assembly.GetTypes()
+                .SelectMany(t => t.GetFields(BindingFlags.NonPublic | BindingFlags.Static))
+                .Where(f => f.Name == "DRIVERINSTANCE" || f.DeclaringType == typeof(DeviceInstallableOptions) && f.Name == "INSTANCE"))
+            {
+                cache.SetValue(null, null);
+            }
             Environment.SetEnvironmentVariable(StandInPrintSystem.StateVariable,
                 Path.Combine(Path.GetTempPath(), "vallania-tests", Guid.NewGuid().ToString("N")));
         }
