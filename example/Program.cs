@@ -122,11 +122,7 @@ namespace Vallania.Example
             IOptionViewModel selected = feature.SelectedOption;
             Console.WriteLine("{0}{1} ({2}): {3}", indent, feature.Name, feature.DisplayName,
                 selected == null ? "-" : selected.Name + " (" + selected.DisplayName + ")");
-            PrintConflicts(feature, indent + "  ");
-            if (selected != null)
-            {
-                PrintConflicts(selected, indent + "  ");
-            }
+            PrintConflicts(feature.CurrentConflicts.Count == 0 && selected != null ? (IViewModel)selected : feature, indent + "  ");
         }
 
         private static void PrintConflicts(IViewModel viewModel, string indent)
