@@ -55,13 +55,6 @@ namespace Vallania.Localization
     /// </remarks>
     public class StringResourceLocalizer : IStringResourceLocalizer
     {
-        /// <summary>
-        /// Initializes a new instance of the <see cref="StringResourceLocalizer"/> class.
-        /// </summary>
-        public StringResourceLocalizer()
-        {
-        }
-
         /// <see cref="IStringResourceLocalizer.GetStringResource"/>
         public bool GetStringResource(
             object resourceKey,

@@ -57,11 +57,9 @@ namespace Vallania.Localization
     public class ImageResourceLocalizer : IImageResourceLocalizer
     {
         /// <summary>
-        /// Initializes a new instance of the <see cref="ImageResourceLocalizer"/> class.
+        /// The image names are string resources.
         /// </summary>
-        public ImageResourceLocalizer()
-        {
-        }
+        private readonly StringResourceLocalizer m_strings = new StringResourceLocalizer();
 
         /// <see cref="IImageResourceLocalizer.GetImageResource"/>
         public bool GetImageResource(
@@ -70,45 +68,21 @@ namespace Vallania.Localization
             string defaultValue = null,
             bool allowNullOrEmpty = false)
         {
-            resourceImage = Lookup(resourceKey, Vallania.Resources.Strings.Culture);
-            if (resourceImage != null)
-            {
-                return true;
-            }
-
-            resourceImage = defaultValue;
-            return allowNullOrEmpty || !string.IsNullOrEmpty(defaultValue);
+            return m_strings.GetStringResource(resourceKey, out resourceImage, defaultValue, allowNullOrEmpty);
         }
 
         /// <see cref="IImageResourceLocalizer.GetImageResourceAsync(object)"/>
         /// <returns>The image name, or null if the id is not found.</returns>
         public Task<string> GetImageResourceAsync(object resourceKey)
         {
-            return Task.FromResult(Lookup(resourceKey, Vallania.Resources.Strings.Culture));
+            return m_strings.GetStringResourceAsync(resourceKey);
         }
 
         /// <see cref="IImageResourceLocalizer.GetImageResourceAsync(object, CultureInfo)"/>
         /// <returns>The image name, or null if the id is not found.</returns>
         public Task<string> GetImageResourceAsync(object resourceKey, CultureInfo ci)
         {
-            return Task.FromResult(Lookup(resourceKey, ci));
-        }
-
-        /// <summary>
-        /// Looks up an image resource id in the resources.
-        /// </summary>
-        /// <param name="resourceKey">The id; its ToString() is the resource name.</param>
-        /// <param name="ci">The culture, or null for the current UI culture.</param>
-        /// <returns>The image name, or null if the id is null, empty or not found.</returns>
-        private static string Lookup(object resourceKey, CultureInfo ci)
-        {
-            string name = resourceKey != null ? resourceKey.ToString() : null;
-            if (string.IsNullOrEmpty(name))
-            {
-                return null;
-            }
-
-            return Vallania.Resources.Strings.ResourceManager.GetString(name, ci);
+            return m_strings.GetStringResourceAsync(resourceKey, ci);
         }
     }
 }
