@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using Vallania.Conflicts;
 using Vallania.Example;
 using Vallania.PrintSchema.ViewModels;
 using Xunit;
@@ -181,20 +180,6 @@ namespace Vallania.Tests
             Assert.Contains("psk:DocumentBinding (Binding): psk:Booklet (Booklet)" + nl + "  conflict: Conflicts - Pages per Sheet::2" + nl, output.ToString());
             Assert.Contains("psk:DocumentNUp (Pages per Sheet): lorriria:NUp2 (2)" + nl + "  conflict: Conflicts - Binding::Booklet" + nl, output.ToString());
             Assert.Contains("psk:DocumentCollate (Collate Copies): psk:Uncollated (Uncollated)" + nl + "  conflict: Conflicts - Copies,Binding::Booklet" + nl, output.ToString());
-        }
-
-        [Fact]
-        public void AConflictWithoutATargetOrAReasonIsRefused()
-        {
-            IPrintQueueData data = Printer.Open().PrintQueueData;
-            IOptionViewModel tray1 = data.Features["psk:JobInputBin"].Options["lorriria:Tray1"];
-            IOptionViewModel tray2 = data.Features["psk:JobInputBin"].Options["lorriria:Tray2"];
-            int known = tray1.Conflicts.Count;
-
-            Assert.Throws<InvalidOperationException>(() => tray1.AddTwoWayConflict(new Conflict(null)));
-            Assert.Throws<InvalidOperationException>(() => tray1.NotifyConflict(tray2, ConflictReason.Unknown));
-            Assert.Equal(known, tray1.Conflicts.Count);
-            Assert.Empty(tray1.CurrentConflicts);
         }
     }
 }

@@ -91,6 +91,14 @@ namespace Vallania.Tests
             Assert.True(direction.Options["psk:TopRight"].IsSelected);
             Assert.Equal("lorriria:On", borders.SelectedOption.Name);
             Assert.Equal("psk:TopRight", data.UserTicket.GetFeature("psk:DocumentNUp").GetFeature("psk:PresentationDirection").GetOption().GetQName());
+
+            // Confirmed again after an orientation change, without a new direction: the pending
+            // psk:TopRight is not in the portrait list, so the direction the orientation chose stays.
+            data.Features["psk:PageOrientation"].SelectedOption = data.Features["psk:PageOrientation"].Options["psk:Portrait"];
+            Assert.Equal("psk:LeftBottom", direction.SelectedOption.Name);
+            nup.SaveUpdatedOptions();
+            Assert.Equal("psk:LeftBottom", direction.SelectedOption.Name);
+            Assert.Equal("psk:LeftBottom", data.UserTicket.GetFeature("psk:DocumentNUp").GetFeature("psk:PresentationDirection").GetOption().GetQName());
         }
 
         [Fact]

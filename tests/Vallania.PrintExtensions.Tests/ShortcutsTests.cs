@@ -199,12 +199,23 @@ namespace Vallania.Tests
             easy.EasySetName = "Other";
             Assert.False(easy.IsSaveRenameEnabled);
 
-            // With 33 easy sets a new one can no longer be saved, but the selected one can be renamed.
+            // With the list full, a new easy set can no longer be saved.
+            easy.Selected = easy.ModifiedShortcut;
+            for (int i = easy.List.Count; i < easy.MaxShortcutCount + 3; i++)
+            {
+                easy.Add("F" + i);
+            }
+            easy.EasySetName = "Weekly";
+            Assert.False(easy.IsSaveRenameEnabled);
+
+            // A stored list longer than the maximum is full too, before anything reads EasySets;
+            // the selected one can still be renamed.
             WriteUserShortcuts(data, string.Concat(Enumerable.Range(0, 30).Select(i => "<Shortcut id='" + Guid.NewGuid() + "' name='S" + i + "' key='FactoryDefault'/>")));
             easy = (ShortcutsALTAVIA)Printer.Open(keepState: true).PrintQueueData.Shortcuts;
-            Assert.Equal(33, easy.EasySets.Count);
+            easy.Selected = easy.ModifiedShortcut;
             easy.EasySetName = "New";
             Assert.False(easy.IsSaveRenameEnabled);
+            Assert.Equal(33, easy.EasySets.Count);
             easy.Selected = easy.List["S0"];
             easy.EasySetName = "Renamed";
             Assert.True(easy.IsSaveRenameEnabled);

@@ -37,7 +37,7 @@ namespace Vallania
 
         public bool IsMaxxed
         {
-            get { return List.Count == StoredShortcutConfig.MaxShortcutCount + 3; }
+            get { return List.Count >= StoredShortcutConfig.MaxShortcutCount + 3; }
         }
 
         public int MaxShortcutCount

@@ -79,7 +79,7 @@ namespace Vallania.ALTAVIA
 					{
 						if (!EasySetName.Equals(Selected.DisplayName))
 						{						
-							if(m_RenameEnabled || m_EasySet.Count < MAX_EASYSET_COUNT)
+							if(m_RenameEnabled || !IsMaxxed)
 							{
 								isEnabled = true;
 							}

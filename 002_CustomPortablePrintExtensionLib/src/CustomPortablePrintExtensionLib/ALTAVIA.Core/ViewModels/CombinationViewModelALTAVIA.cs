@@ -101,7 +101,7 @@ namespace Vallania.ALTAVIA.PrintSchema.ViewModels
 			// Save the selected option in the Presentation directions
 			((NupPresentationDirectionViewModelALTAVIA)PresentationDirection).UpdateisOrientationChange(false);
 			PresentationDirection.SelectedOption = PresentationDirection.Options[((NupPresentationDirectionViewModelALTAVIA)
-			                                        DirtyPresentationDirection).DirtySelectedOption.Name];
+			                                        DirtyPresentationDirection).DirtySelectedOption.Name] ?? PresentationDirection.SelectedOption;
 
 			// Save the Border settings
 			SubFeatures["lorriria:NUpBorders"].Options["lorriria:On"].IsSelectedToggle = 
