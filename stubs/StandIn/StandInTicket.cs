@@ -2,9 +2,11 @@
 // its validation and commit against the printer's capabilities. Not product code.
 namespace Vallania.StandIn
 {
+    using System;
     using System.Collections.Generic;
     using System.IO;
     using System.Linq;
+    using System.Xml;
     using System.Xml.Linq;
     using PrintConfigLib;
 
@@ -268,7 +270,7 @@ namespace Vallania.StandIn
 
         /// <summary>
         /// Resolves an element's name attribute (a QName such as psk:PageMediaSize) with the element's
-        /// own prefixes; null when it has none or its prefix is unknown.
+        /// own prefixes; null when it has none, its prefix is unknown or it is not an XML name.
         /// </summary>
         private static XName GetName(XElement element)
         {
@@ -278,9 +280,17 @@ namespace Vallania.StandIn
                 return null;
             }
 
-            int colon = value.IndexOf(':');
-            XNamespace ns = (colon < 0) ? element.GetDefaultNamespace() : element.GetNamespaceOfPrefix(value.Substring(0, colon));
-            return (ns == null) ? null : ns + value.Substring(colon + 1);
+            try
+            {
+                int colon = value.IndexOf(':');
+                XNamespace ns = (colon < 0) ? element.GetDefaultNamespace() : element.GetNamespaceOfPrefix(value.Substring(0, colon));
+                return (ns == null) ? null : ns + value.Substring(colon + 1);
+            }
+            catch (Exception e) when (e is XmlException || e is ArgumentException)
+            {
+                // The print system cannot read the name: the ticket is refused with an error HRESULT.
+                return null;
+            }
         }
 
         #endregion
