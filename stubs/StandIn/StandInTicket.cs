@@ -2,7 +2,6 @@
 // its validation and commit against the printer's capabilities. Not product code.
 namespace Vallania.StandIn
 {
-    using System;
     using System.Collections.Generic;
     using System.IO;
     using System.Linq;
@@ -286,7 +285,7 @@ namespace Vallania.StandIn
                 XNamespace ns = (colon < 0) ? element.GetDefaultNamespace() : element.GetNamespaceOfPrefix(value.Substring(0, colon));
                 return (ns == null) ? null : ns + value.Substring(colon + 1);
             }
-            catch (Exception e) when (e is XmlException || e is ArgumentException)
+            catch (XmlException)
             {
                 // The print system cannot read the name: the ticket is refused with an error HRESULT.
                 return null;
