@@ -862,6 +862,7 @@ namespace Vallania.Controls
             {
                 if (option.Name.Contains("Tray"))
                 {
+                    bEnable = true;
                     // Check inputbin conflicts.
                     foreach (var Conflict in option.Conflicts)
                     {
@@ -1070,8 +1071,8 @@ namespace Vallania.Controls
                         PageMediaSize = TIS_ValueConvert(selectedOption.DisplayName, m_pageWidth, m_pageHeight, isMetric);
                     }
                     bool useMediaSize = FeaturesVal["psk:PageScaling"]
-                                .SubFeatures["lorriria:TargetMediaSize"]
-                                .Options["lorriria:UsePageMediaSize"].IsSelected;
+                                ?.SubFeatures["lorriria:TargetMediaSize"]
+                                ?.Options["lorriria:UsePageMediaSize"]?.IsSelected == true;
                     UpdateScalePercentage(useMediaSize);
                 }
             }

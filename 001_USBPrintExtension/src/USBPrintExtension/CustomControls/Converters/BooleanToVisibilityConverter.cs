@@ -20,7 +20,7 @@ namespace Vallania.PrinterExtension.UI.Converters
 
         public object Convert(object value, Type targetType, object parameter, CultureInfo language)
         {
-            return System.Convert.ToBoolean(value) == IsReversed ? (HideWhileCollapse ? "hidden" : "collapsed") : "visible";
+            return System.Convert.ToBoolean(value) == IsReversed ? (HideWhileCollapse ? Visibility.Hidden : Visibility.Collapsed) : Visibility.Visible;
         }
 
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo language)

@@ -15,7 +15,7 @@ namespace Vallania.PrinterExtension.UI.Converters
     {
         public object Convert(object value, Type targetType, object parameter, CultureInfo language)
         {
-            return value == null ? "collapsed" : "visible";
+            return value == null ? Visibility.Collapsed : Visibility.Visible;
         }
 
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo language)

@@ -21,7 +21,7 @@ namespace Vallania.PrinterExtension.UI.Converters
 
             if(value is XElement) {
                 // get to text displayed
-                theString = ((XElement)value).GetDisplayName() ?? ((XElement)value).Attribute("name").Value;
+                theString = ((XElement)value).GetDisplayName() ?? ((XElement)value).Attribute("name")?.Value;
             }
 
             return theString;
