@@ -8,6 +8,7 @@ using Vallania.ALTAVIA.PrintSchema.ViewModels;
 using Vallania.Example;
 using Vallania.PrintSchema;
 using Vallania.PrintSchema.ViewModels;
+using Vallania.PrinterExtension.Serialization;
 using Vallania.StandIn;
 using Vallania.Watermarks;
 using Xunit;
@@ -157,13 +158,32 @@ namespace Vallania.Tests
             reopened.EditWatermarkCommand.Execute(null);
             saved.TextString = "CHANGED";
             saved.TextFontSize = 10;
+            reopened.BorderFeature.SelectedOption = reopened.BorderFeature.Options["lorriria:None"];
             reopened.CancelEditCommand.Execute(null);
             Assert.False(reopened.IsEditing);
+            Assert.Same(saved, reopened.SelectedWatermark);
             Assert.Equal(("SECRET", 48), (reopened.SelectedWatermark.TextString, reopened.SelectedWatermark.TextFontSize));
+            Assert.Equal("lorriria:Circle", reopened.Context.PrintQueueData.UserTicket.GetFeature("psk:PageWatermark").GetFeature("lorriria:Border").GetOption().GetQName());
 
             reopened.DeleteWatermarkCommand.Execute(null);
             Assert.Null(reopened.Options[mark.Name]);
             Assert.Null(Watermarks(Printer.Open(keepState: true)).Options[mark.Name]);
+        }
+
+        [Fact]
+        public void DeletingANewUnsavedWatermarkKeepsTheOneSelectedBefore()
+        {
+            IContext context = Printer.Open();
+            var wm = Watermarks(context);
+            wm.IsNewButtonClicked = true;
+            wm.SelectedWatermark = Mark(wm, Draft);
+            wm.NewTextWatermarkCommand.Execute(null);
+
+            wm.DeleteWatermarkCommand.Execute(null);
+            Assert.False(wm.IsEditing);
+            Assert.Equal(Draft, wm.SelectedWatermark.Name);
+            Assert.Equal(3, wm.Options.Count);
+            Assert.Contains(Draft, new PowerShellAPIs(context).GetPropertyValueOf("Watermarks"));
         }
 
         [Fact]
@@ -240,6 +260,16 @@ namespace Vallania.Tests
             Assert.Contains("<Border>Circle</Border>", queue);
             var reread = (IStoredTextWatermark)Store(context).Load().Single(m => m.ID == new Guid(Draft));
             Assert.Equal((120, Borders.Circle, PropertyBagType.Queue), (reread.FontSize, reread.Border, reread.Source));
+
+            var logo = Store(context).CreateImage("Logo", "logo.png");
+            new PowerShellAPIs(context).SetPropertyValueOf("Watermarks", XmlSerialization.SerializeToString(
+                new WatermarkStore.StoredWatermarks { List = new List<WatermarkStore.StoredWatermark> { (WatermarkStore.StoredWatermark)logo } }));
+            wm = Watermarks(context);
+            wm.SelectedWatermark = Mark(wm, logo.ID.ToString());
+            wm.SelectedWatermark.Border = Borders.Circle;
+            wm.SavePredefinedWMs();
+            Assert.False(wm.IsSaveIsInProgress);
+            Assert.Equal(Borders.Circle, Store(context).Load().Single(m => m.ID == logo.ID).Border);
         }
 
         [Fact]
@@ -257,6 +287,12 @@ namespace Vallania.Tests
             mark.VerticalOffset = "1000";
             wm.SaveEditCommand.Execute(null);
             Assert.Equal((25400, 200000), (mark.OffsetWidth, mark.OffsetHeight));
+
+            wm.EditWatermarkCommand.Execute(null);
+            mark.VerticalOffset = "0";
+            wm.CancelEditCommand.Execute(null);
+            Assert.Same(mark, wm.SelectedWatermark);
+            Assert.Equal(200000, mark.OffsetHeight);
 
             wm.SelectedWatermark = Mark(wm, Draft);
             wm.DeleteWatermarkCommand.Execute(null);

@@ -243,6 +243,7 @@ namespace Vallania.ALTAVIA.PrintSchema.ViewModels
             if (BackupWatermark != null)
             {
                 int prevIndex = 0;
+                IWatermarkOptionViewModel restoredWatermark = null;
                 if (this.Options.Contains(SelectedWatermark))
                 {
                     if (IsNewButtonClicked == true)
@@ -253,9 +254,15 @@ namespace Vallania.ALTAVIA.PrintSchema.ViewModels
                     {
                         SelectedWatermark.Content = BackupWatermark.Content.Copy();
                         SelectedWatermark.Initialize(BackupWatermark.Model, this, context: this.Context);
+                        restoredWatermark = SelectedWatermark;
                     }
                 }
                 this.SelectedWatermark = BackupWatermark;
+                // The backup brings the ticket back; the restored watermark is the one in the list
+                if (restoredWatermark != null)
+                {
+                    this.SelectedWatermark = restoredWatermark;
+                }
                 BackupWatermark = null;
                 OnPropertyChanged("SelectedWatermark");
                 OnPropertyChanged("SelectedOption");

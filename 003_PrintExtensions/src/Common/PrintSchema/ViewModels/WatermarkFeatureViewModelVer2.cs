@@ -473,9 +473,11 @@ namespace Vallania.PrintSchema.ViewModels
                     }
                     else
                     {
+                        IWatermarkOptionViewModel restoredWM = SelectedWatermark;
                         SelectedWatermark.Content = BackupWatermark.Content.Copy(); 
                         SelectedWatermark.Initialize(BackupWatermark.Model, this, null, null, Context, null, null);
-                        SelectedWatermark = BackupWatermark;
+                        SelectedWatermark = BackupWatermark;//To bring the ticket back
+                        SelectedWatermark = restoredWM;//The restored WM is the one in the list
                     }
                 }
                 BackupWatermark = null;
@@ -573,28 +575,31 @@ namespace Vallania.PrintSchema.ViewModels
             {
                 if (SelectedWatermark.Name.Equals(watermark.ID.ToString()))
                 {
-                    (watermark as StoredTextWatermark).Border = SelectedWatermark.Border;
-                    (watermark as StoredTextWatermark).BorderOffset = SelectedWatermark.BorderOffset;
-                    (watermark as StoredTextWatermark).BorderWidth = SelectedWatermark.BorderWidth;
-                    (watermark as StoredTextWatermark).BorderDashLength = SelectedWatermark.BorderDashLength;
-                    (watermark as StoredTextWatermark).Placement = SelectedWatermark.Placement;
-                    (watermark as StoredTextWatermark).OffsetHeight = SelectedWatermark.OffsetHeight;
-                    (watermark as StoredTextWatermark).OffsetWidth = SelectedWatermark.OffsetWidth;
+                    watermark.Border = SelectedWatermark.Border;
+                    watermark.BorderOffset = SelectedWatermark.BorderOffset;
+                    watermark.BorderWidth = SelectedWatermark.BorderWidth;
+                    watermark.BorderDashLength = SelectedWatermark.BorderDashLength;
+                    watermark.Placement = SelectedWatermark.Placement;
+                    watermark.OffsetHeight = SelectedWatermark.OffsetHeight;
+                    watermark.OffsetWidth = SelectedWatermark.OffsetWidth;
 
                     // Update the Text info
-                    (watermark as StoredTextWatermark).ResourceID = SelectedWatermark.Content.ResourceID;
-                    (watermark as StoredTextWatermark).Title = SelectedWatermark.Title;
-                    (watermark as StoredTextWatermark).TitleResourceID = SelectedWatermark.Content.TitleResourceID;
-                    (watermark as StoredTextWatermark).TransparencyPercent = SelectedWatermark.TransparencyPercent;
-                    (watermark as StoredTextWatermark).Angle = SelectedWatermark.TextAngle;
-                    (watermark as StoredTextWatermark).Color = SelectedWatermark.TextColor;
-                    (watermark as StoredTextWatermark).FontData = SelectedWatermark.TextFontData;
-                    (watermark as StoredTextWatermark).FontName = SelectedWatermark.TextFontName;
-                    (watermark as StoredTextWatermark).FontSize = SelectedWatermark.TextFontSize;
-                    (watermark as StoredTextWatermark).IsBold = SelectedWatermark.IsBold;
-                    (watermark as StoredTextWatermark).IsItalic = SelectedWatermark.IsItalic;
-                    (watermark as StoredTextWatermark).IsOutline = SelectedWatermark.IsOutline;
-                    (watermark as StoredTextWatermark).TextString = SelectedWatermark.TextString;
+                    watermark.ResourceID = SelectedWatermark.Content.ResourceID;
+                    watermark.Title = SelectedWatermark.Title;
+                    watermark.TitleResourceID = SelectedWatermark.Content.TitleResourceID;
+                    watermark.TransparencyPercent = SelectedWatermark.TransparencyPercent;
+                    if (watermark is StoredTextWatermark)
+                    {
+                        (watermark as StoredTextWatermark).Angle = SelectedWatermark.TextAngle;
+                        (watermark as StoredTextWatermark).Color = SelectedWatermark.TextColor;
+                        (watermark as StoredTextWatermark).FontData = SelectedWatermark.TextFontData;
+                        (watermark as StoredTextWatermark).FontName = SelectedWatermark.TextFontName;
+                        (watermark as StoredTextWatermark).FontSize = SelectedWatermark.TextFontSize;
+                        (watermark as StoredTextWatermark).IsBold = SelectedWatermark.IsBold;
+                        (watermark as StoredTextWatermark).IsItalic = SelectedWatermark.IsItalic;
+                        (watermark as StoredTextWatermark).IsOutline = SelectedWatermark.IsOutline;
+                        (watermark as StoredTextWatermark).TextString = SelectedWatermark.TextString;
+                    }
 
 
                     isSelectedMarkListed = true;

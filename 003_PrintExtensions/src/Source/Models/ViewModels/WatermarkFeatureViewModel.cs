@@ -407,11 +407,16 @@ namespace Vallania.PrintSchema.ViewModels
          {
             return m_deleteWatermarkCmd ?? (m_deleteWatermarkCmd = new RelayCommand<object>(o => 
             {
+               string name = SelectedWatermark?.Name;
                if (IsEditing)
                {
                   EditCancel();
                }
-               DeleteSelectedWatermark();
+               //cancelling a new, unsaved watermark has already deleted it and selected another
+               if (SelectedWatermark?.Name == name)
+               {
+                  DeleteSelectedWatermark();
+               }
                Store();
             }));
          }
