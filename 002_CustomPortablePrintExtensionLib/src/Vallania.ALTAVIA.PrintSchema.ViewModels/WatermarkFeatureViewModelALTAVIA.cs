@@ -219,6 +219,10 @@ namespace Vallania.ALTAVIA.PrintSchema.ViewModels
                 OnPropertyChanged("Options");
                 OnPropertyChanged("IsNewButtonEnabled");
             }
+            else
+            {
+                IsDeleteButtonClicked = false;
+            }
         }
 
         public void AddToList()

@@ -37,7 +37,7 @@ namespace Vallania.Serialization
       get
       {
         if ( IsEncoded ) {
-          var bytes = Convert.FromBase64String( Text );
+          var bytes = Convert.FromBase64String( Text ?? String.Empty );
           return GetStringFunction( bytes, 0, bytes.Length );
         }
         return Text;

@@ -105,7 +105,7 @@ namespace Vallania.Watermarks
 
       public override int GetHashCode()
       {
-        return base.GetHashCode();
+        return ID.GetHashCode();
       }
       #endregion
       #region Protected

@@ -27,7 +27,7 @@ namespace Vallania
         {
             string propertyValue = null;
 
-            PowerShell ps = PowerShell.Create();
+            using PowerShell ps = PowerShell.Create();
 
             ps.AddCommand("Get-PrinterProperty")
                 .AddParameter("PrinterName", m_PrinterName);
@@ -48,13 +48,17 @@ namespace Vallania
 
         public void SetPropertyValueOf(string propertyName, string propertyValue)
         {
-            PowerShell ps = PowerShell.Create();
+            using PowerShell ps = PowerShell.Create();
 
             ps.AddCommand("Set-PrinterProperty")
                 .AddParameter("PrinterName", m_PrinterName)
                 .AddParameter("PropertyName", propertyName)
                 .AddParameter("Value", propertyValue);
             var results = ps.Invoke();
+            if (ps.HadErrors)
+            {
+                throw ps.Streams.Error[0].Exception;
+            }
         }
 
 

@@ -453,6 +453,10 @@ namespace Vallania.PrintSchema.ViewModels
                 OnPropertyChanged("Options");
                 OnPropertyChanged("IsNewCreationPermitted");
             }
+            else
+            {
+                IsDeleteOperationInProgress = false;
+            }
         }
 
         /// <summary>

@@ -910,10 +910,7 @@ namespace Vallania.PrintSchema.ViewModels
                     else
                         return m_Title;
                 }
-                set
-                {
-                    m_Title = value;
-                }
+                set { }
             }
 
             public string Title

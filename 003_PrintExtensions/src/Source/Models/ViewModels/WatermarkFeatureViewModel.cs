@@ -1060,7 +1060,7 @@ namespace Vallania.PrintSchema.ViewModels
             SetMacroText();
          }
 
-         OnPropertyChanged("TemplatedOptions");
+         OnPropertyChanged("TemplatedOptionList");
          OnPropertyChanged("SelectedTemplatedWM");
       }
 
@@ -1187,6 +1187,7 @@ namespace Vallania.PrintSchema.ViewModels
                   if (tmp > max) max = tmp;
                }
                catch (FormatException) { }
+               catch (OverflowException) { }
             }
          }
          return title + (max + 1).ToString();
