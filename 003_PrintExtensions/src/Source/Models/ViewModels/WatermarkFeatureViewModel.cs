@@ -407,11 +407,16 @@ namespace Vallania.PrintSchema.ViewModels
          {
             return m_deleteWatermarkCmd ?? (m_deleteWatermarkCmd = new RelayCommand<object>(o => 
             {
+               string name = SelectedWatermark?.Name;
                if (IsEditing)
                {
                   EditCancel();
                }
-               DeleteSelectedWatermark();
+               //cancelling a new, unsaved watermark has already deleted it and selected another
+               if (SelectedWatermark?.Name == name)
+               {
+                  DeleteSelectedWatermark();
+               }
                Store();
             }));
          }
@@ -1055,7 +1060,7 @@ namespace Vallania.PrintSchema.ViewModels
             SetMacroText();
          }
 
-         OnPropertyChanged("TemplatedOptions");
+         OnPropertyChanged("TemplatedOptionList");
          OnPropertyChanged("SelectedTemplatedWM");
       }
 
@@ -1182,6 +1187,7 @@ namespace Vallania.PrintSchema.ViewModels
                   if (tmp > max) max = tmp;
                }
                catch (FormatException) { }
+               catch (OverflowException) { }
             }
          }
          return title + (max + 1).ToString();
