@@ -1,6 +1,12 @@
 using System;
 using System.IO;
+using System.Linq;
+using System.Xml.Linq;
+using Vallania.ALTAVIA;
+using Vallania.Conflicts;
 using Vallania.Example;
+using Vallania.Localization;
+using Vallania.PrintConfig.Adapters;
 using Vallania.PrintSchema.ViewModels;
 using Xunit;
 
@@ -23,6 +29,21 @@ namespace Vallania.Tests
             }
             Program.Commit(context, args);
             return Printer.Open(keepState: true).PrintQueueData;
+        }
+
+        /// <summary>The console platform over the stand-in printer's caps less the named features and parameters.</summary>
+        private class TrimmedContext : ConsoleContext
+        {
+            private readonly string[] m_missing;
+
+            public TrimmedContext(string[] missing) { m_missing = missing; }
+
+            protected override IPrintQueueData BuildPrintQueueDataObject(PrinterExtensionEventArgs peEventArgs)
+            {
+                IPrintQueueData data = base.BuildPrintQueueDataObject(peEventArgs);
+                data.Capabilities.Elements().Where(e => m_missing.Contains((string)e.Attribute("name"))).Remove();
+                return data;
+            }
         }
 
         [Fact]
@@ -158,6 +179,34 @@ namespace Vallania.Tests
             Assert.False(target.Options["psk:ISOA5"].IsValid);
             cover.SubFeatures["lorriria:InputBin"].SelectedOption = cover.SubFeatures["lorriria:InputBin"].Options["lorriria:Tray1"];
             Assert.True(cover.SubFeatures["lorriria:MediaType"].Options["psk:Transparency"].IsValid);
+        }
+
+        [Theory]
+        [InlineData("psk:DocumentCollate")]
+        [InlineData("psk:JobCopiesAllDocuments")]
+        [InlineData("psk:DocumentBinding")]
+        [InlineData("lorriria:DocumentCoverFront")]
+        [InlineData("psk:PageScaling psk:PageMediaSize lorriria:JobUserResolution")]
+        public void ConflictsAreBuiltForCapsWithoutAFeatureTheRulesName(string missing)
+        {
+            Printer.NewState();
+            var strings = new StringResourceLocalizer();
+            var factory = new ModelViewModelFactoryALTAVIA();
+            var context = new TrimmedContext(missing.Split(' '));
+            context.Initialize(Printer.OpenArgs(), new ConsoleHelpProvider(strings), strings, factory, factory, new ImageResourceLocalizer());
+            IPrintQueueData data = context.PrintQueueData;
+
+            // the driver's combos, built last, are there
+            Program.Apply(data, "psk:PageMediaType=lorriria:envelope");
+            Assert.Equal("Conflicts - Paper Type::Envelope", data.Features["psk:JobDuplexAllDocumentsContiguously"].Options["psk:TwoSidedLongEdge"].HelpText);
+        }
+
+        [Fact]
+        public void ConflictsWithTheSameTargetAreOneInAHashSet()
+        {
+            IFeatureViewModel collate = Printer.Open().PrintQueueData.Features["psk:DocumentCollate"];
+
+            Assert.Single(new[] { new Conflict(collate), new Conflict(collate) }.ToHashSet());
         }
 
         [Fact]

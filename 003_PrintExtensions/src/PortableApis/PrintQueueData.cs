@@ -589,14 +589,14 @@ namespace Vallania
                     {
                         BuildConflictsFromDriverBagForCovers(ic);
                     }
-                    if (f1 == this.Features[PSK.PageMediaSize])
+                    if (f1 != null && f1 == this.Features[PSK.PageMediaSize])
                     {
-                        f1 = this.Features[PSK.PageScaling].SubFeatures[LORRIRIA.TargetMediaSize];
+                        f1 = this.Features[PSK.PageScaling]?.SubFeatures[LORRIRIA.TargetMediaSize];
                         hasMultiLvl = true;
                     }
-                    else if (f2 == this.Features[PSK.PageMediaSize])
+                    else if (f2 != null && f2 == this.Features[PSK.PageMediaSize])
                     {
-                        f2 = this.Features[PSK.PageScaling].SubFeatures[LORRIRIA.TargetMediaSize];
+                        f2 = this.Features[PSK.PageScaling]?.SubFeatures[LORRIRIA.TargetMediaSize];
                         hasMultiLvl = true;
                     }
                 } while (hasMultiLvl);

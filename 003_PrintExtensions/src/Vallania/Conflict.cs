@@ -104,7 +104,7 @@ namespace Vallania.Conflicts
         /// </returns>
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(Target);
         }
         #endregion
 

@@ -68,7 +68,10 @@ namespace Vallania.ALTAVIA
                 }
                 DocumentBinding_Feat.Options["psk:Booklet"].AddTwoWayConflict(new Conflict(DocumentNUp_Feat));
 
-                DocumentBinding_Feat.Options["psk:Booklet"].AddOneWayConflict(new Conflict(IDocumentCollate_Feat));
+                if (IDocumentCollate_Feat != null)
+                {
+                    DocumentBinding_Feat.Options["psk:Booklet"].AddOneWayConflict(new Conflict(IDocumentCollate_Feat));
+                }
                 DocumentBinding_Feat.SelectedOption.RegisterConflicts();
             }
 
@@ -76,18 +79,19 @@ namespace Vallania.ALTAVIA
             // Dirty hack for dealing with the Windows task that did not implement Collate
             // for Booklets properly...
 
-            if (IJobCopiesAllDocuments_Parm.Value.Equals("1") && DocumentBinding_Feat.SelectedOption != DocumentBinding_Feat.Options["psk:Booklet"])
+            if (IDocumentCollate_Feat != null && DocumentBinding_Feat != null && IJobCopiesAllDocuments_Parm != null &&
+                IJobCopiesAllDocuments_Parm.Value.Equals("1") && DocumentBinding_Feat.SelectedOption != DocumentBinding_Feat.Options["psk:Booklet"])
             {
                 IDocumentCollate_Feat.Options["psk:Collated"].IsSelectedToggle = false;
             }
-            else if (DocumentBinding_Feat.SelectedOption == DocumentBinding_Feat.Options["psk:Booklet"])
+            else if (IDocumentCollate_Feat != null && DocumentBinding_Feat != null && DocumentBinding_Feat.SelectedOption == DocumentBinding_Feat.Options["psk:Booklet"])
             {
                 IDocumentCollate_Feat.Options["psk:Collated"].IsSelectedToggle = true;
             }
 
 
 
-            var TargetMediaSize_Feat = Features["psk:PageScaling"].SubFeatures["lorriria:TargetMediaSize"];
+            var TargetMediaSize_Feat = Features["psk:PageScaling"]?.SubFeatures["lorriria:TargetMediaSize"];
             var PageScaling_Feat = Features["psk:PageScaling"];
             if (DocumentNUp_Feat != null && TargetMediaSize_Feat != null)
             {
@@ -244,7 +248,7 @@ namespace Vallania.ALTAVIA
 
         public void UpdateTargetMediaSizeandBookletDuplexConflicts()
         {
-            var TargetMediaSizeFeat = Features["psk:PageScaling"].SubFeatures["lorriria:TargetMediaSize"];
+            var TargetMediaSizeFeat = Features["psk:PageScaling"]?.SubFeatures["lorriria:TargetMediaSize"];
             var JobDuplexAllDocumentsContiguouslyFeat = Features["psk:JobDuplexAllDocumentsContiguously"];
             var BindingFeat = Features["vm:Binding"];
             var BookletDuplexFeat = Features["vm:BookletDuplex"] as BookletDuplexViewModel;
@@ -465,7 +469,7 @@ namespace Vallania.ALTAVIA
         }
         public void UpdateTargetMediaSizeandJobInputBinConflicts()
         {
-            var TargetMediaSizeFeat = Features["psk:PageScaling"].SubFeatures["lorriria:TargetMediaSize"];
+            var TargetMediaSizeFeat = Features["psk:PageScaling"]?.SubFeatures["lorriria:TargetMediaSize"];
             var JobInputBinFeat = Features["psk:JobInputBin"];
 
             if (TargetMediaSizeFeat != null && JobInputBinFeat != null)
@@ -627,7 +631,7 @@ namespace Vallania.ALTAVIA
 
         public void UpdateTargetMediaSizeandPageMediaTypeConflicts()
         {
-            var TargetMediaSizeFeat = Features["psk:PageScaling"].SubFeatures["lorriria:TargetMediaSize"];
+            var TargetMediaSizeFeat = Features["psk:PageScaling"]?.SubFeatures["lorriria:TargetMediaSize"];
             var PageMediaTypeFeat = Features["psk:PageMediaType"];
 
             if (TargetMediaSizeFeat != null && PageMediaTypeFeat != null)
@@ -835,7 +839,7 @@ namespace Vallania.ALTAVIA
         public void UpdatePageMediaSizeandDocumentCoverFrontInputBinConflicts()
         {
             var PageMediaSizeFeat = Features["psk:PageMediaSize"];
-            var DocumentCoverFrontInputBinFeat = Features["lorriria:DocumentCoverFront"].SubFeatures["lorriria:InputBin"];
+            var DocumentCoverFrontInputBinFeat = Features["lorriria:DocumentCoverFront"]?.SubFeatures["lorriria:InputBin"];
 
             if (PageMediaSizeFeat != null && DocumentCoverFrontInputBinFeat != null)
             {
@@ -869,8 +873,8 @@ namespace Vallania.ALTAVIA
 
         public void UpdateTargetMediaSizeandDocumentCoverFrontInputBinConflicts()
         {
-            var TargetMediaSizeFeat = Features["psk:PageScaling"].SubFeatures["lorriria:TargetMediaSize"];
-            var DocumentCoverFrontInputBinFeat = Features["lorriria:DocumentCoverFront"].SubFeatures["lorriria:InputBin"];
+            var TargetMediaSizeFeat = Features["psk:PageScaling"]?.SubFeatures["lorriria:TargetMediaSize"];
+            var DocumentCoverFrontInputBinFeat = Features["lorriria:DocumentCoverFront"]?.SubFeatures["lorriria:InputBin"];
 
             if (TargetMediaSizeFeat != null && DocumentCoverFrontInputBinFeat != null)
             {
@@ -905,7 +909,7 @@ namespace Vallania.ALTAVIA
         public void RemovePageMediaSizeandDocumentCoverFrontInputBinConflicts()
         {
             var PageMediaSizeFeat = Features["psk:PageMediaSize"];
-            var DocumentCoverFrontInputBinFeat = Features["lorriria:DocumentCoverFront"].SubFeatures["lorriria:InputBin"];
+            var DocumentCoverFrontInputBinFeat = Features["lorriria:DocumentCoverFront"]?.SubFeatures["lorriria:InputBin"];
 
             if (PageMediaSizeFeat != null && DocumentCoverFrontInputBinFeat != null)
             {
@@ -943,7 +947,7 @@ namespace Vallania.ALTAVIA
         public void UpdatePageMediaSizeandDocumentCoverFrontMediaTypeConflicts()
         {
             var PageMediaSizeFeat = Features["psk:PageMediaSize"];
-            var DocumentCoverFrontMediaTypeFeat = Features["lorriria:DocumentCoverFront"].SubFeatures["lorriria:MediaType"];
+            var DocumentCoverFrontMediaTypeFeat = Features["lorriria:DocumentCoverFront"]?.SubFeatures["lorriria:MediaType"];
 
             if (PageMediaSizeFeat != null && DocumentCoverFrontMediaTypeFeat != null)
             {
@@ -965,8 +969,8 @@ namespace Vallania.ALTAVIA
         }
         public void UpdateTargetMediaSizeandDocumentCoverFrontMediaTypeConflicts()
         {
-            var TargetMediaSizeFeat = Features["psk:PageScaling"].SubFeatures["lorriria:TargetMediaSize"];
-            var DocumentCoverFrontMediaTypeFeat = Features["lorriria:DocumentCoverFront"].SubFeatures["lorriria:MediaType"];
+            var TargetMediaSizeFeat = Features["psk:PageScaling"]?.SubFeatures["lorriria:TargetMediaSize"];
+            var DocumentCoverFrontMediaTypeFeat = Features["lorriria:DocumentCoverFront"]?.SubFeatures["lorriria:MediaType"];
 
             if (TargetMediaSizeFeat != null && DocumentCoverFrontMediaTypeFeat != null)
             {
@@ -990,7 +994,7 @@ namespace Vallania.ALTAVIA
         public void RemovePageMediaSizeandDocumentCoverFrontMediaTypeConflicts()
         {
             var PageMediaSizeFeat = Features["psk:PageMediaSize"];
-            var DocumentCoverFrontMediaTypeFeat = Features["lorriria:DocumentCoverFront"].SubFeatures["lorriria:MediaType"];
+            var DocumentCoverFrontMediaTypeFeat = Features["lorriria:DocumentCoverFront"]?.SubFeatures["lorriria:MediaType"];
 
             if (PageMediaSizeFeat != null && DocumentCoverFrontMediaTypeFeat != null)
             {
@@ -1023,7 +1027,7 @@ namespace Vallania.ALTAVIA
 
         public void UpdateDocumentCoverFrontMediaTypeandBookletDuplexConflicts()
         {
-            var DocumentCoverFrontMediaTypeFeat = Features["lorriria:DocumentCoverFront"].SubFeatures["lorriria:MediaType"];
+            var DocumentCoverFrontMediaTypeFeat = Features["lorriria:DocumentCoverFront"]?.SubFeatures["lorriria:MediaType"];
             var JobDuplexAllDocumentsContiguouslyFeat = Features["psk:JobDuplexAllDocumentsContiguously"];
             var BindingFeat = Features["vm:Binding"];
             var BookletDuplexFeat = Features["vm:BookletDuplex"] as BookletDuplexViewModel;
@@ -1066,8 +1070,8 @@ namespace Vallania.ALTAVIA
 
         public void UpdateDocumentCoverFrontInputBinandDocumentCoverFrontMediaTypeConflicts()
         {
-            var DocumentCoverFrontMediaTypeFeat = Features["lorriria:DocumentCoverFront"].SubFeatures["lorriria:MediaType"];
-            var DocumentCoverFrontInputBinFeat = Features["lorriria:DocumentCoverFront"].SubFeatures["lorriria:InputBin"];
+            var DocumentCoverFrontMediaTypeFeat = Features["lorriria:DocumentCoverFront"]?.SubFeatures["lorriria:MediaType"];
+            var DocumentCoverFrontInputBinFeat = Features["lorriria:DocumentCoverFront"]?.SubFeatures["lorriria:InputBin"];
 
             if (DocumentCoverFrontMediaTypeFeat != null && DocumentCoverFrontInputBinFeat != null)
             {
