@@ -36,5 +36,13 @@ namespace Vallania.Tests
             XElement ticketFeature = ctx.PrintQueueData.UserTicket.GetFeature("psk:PageOrientation");
             Assert.Equal("psk:Landscape", ticketFeature.GetOption().GetQName());
         }
+
+        [Fact]
+        public void ANameWithoutPrefixFindsTheFirstOfTwoFeaturesThatShareIt()
+        {
+            var features = Printer.Open().PrintQueueData.Features;
+
+            Assert.Same(features["pskv11:JobPasscode"], features["JobPasscode"]);
+        }
     }
 }

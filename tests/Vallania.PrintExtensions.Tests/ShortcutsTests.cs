@@ -71,7 +71,8 @@ namespace Vallania.Tests
                 "<Shortcut id='" + Guid.NewGuid() + "' name='NotEqual' key='a'><Dependencies><Dependency comparator='NotEqualTo' name='Tray3' value='Installed'/></Dependencies></Shortcut>" +
                 "<Shortcut id='" + Guid.NewGuid() + "' name='Regex' key='b'><Dependencies><Dependency comparator='IsRegexMatch' name='Tray3' value='^Inst'/></Dependencies></Shortcut>" +
                 "<Shortcut id='" + Guid.NewGuid() + "' name='NotRegex' key='c'><Dependencies><Dependency comparator='NotRegexMatch' name='DuplexUnit' value='^Installed$'/></Dependencies></Shortcut>" +
-                "<Shortcut id='" + Guid.NewGuid() + "' name='Both' key='d'><Dependencies><Dependency comparator='IsEqualTo' name='Tray3' value='Installed'/><Dependency comparator='IsEqualTo' name='Stapler' value='Installed'/></Dependencies></Shortcut>");
+                "<Shortcut id='" + Guid.NewGuid() + "' name='Both' key='d'><Dependencies><Dependency comparator='IsEqualTo' name='Tray3' value='Installed'/><Dependency comparator='IsEqualTo' name='Stapler' value='Installed'/></Dependencies></Shortcut>" +
+                "<Shortcut id='" + Guid.NewGuid() + "' name='None' key='e'><Dependencies/></Shortcut>");
 
             var list = Printer.Open(keepState: true).PrintQueueData.Shortcuts.List;
 
@@ -80,6 +81,7 @@ namespace Vallania.Tests
             Assert.True(list["NotRegex"].IsValid);
             Assert.False(list["Both"].IsValid);
             Assert.EndsWith(": Stapler.IsEqualTo.Installed", list["Both"].HelpText);
+            Assert.True(list["None"].IsValid);   // no dependency, nothing to fail
             Assert.True(list["Tray 3"].IsValid);
         }
 

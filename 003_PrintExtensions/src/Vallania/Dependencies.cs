@@ -29,7 +29,7 @@ namespace Vallania.DeviceConfig
         /// <returns>True if valid; false if not.</returns>
         public static bool AreValid(IContext context, Dependencies deps)
         {
-            bool isValid = false;
+            bool isValid = true;
             foreach (Dependency dep in deps.Items)
             {
                 if ( ! (isValid = Dependency.IsValid(context, dep)))

@@ -32,8 +32,8 @@ namespace Vallania.PrintSchema
 
                 if (null != allItems && allItems.Count > 0)
                 {
-                    //default to the item that has no parent, if more than 1 are found
-                    return allItems.Count > 1 ? (from v in allItems where !v.Name.Contains(".") select v).SingleOrDefault() : allItems[0];
+                    //default to the first item that has no parent, if more than 1 are found
+                    return allItems.Count > 1 ? (from v in allItems where !v.Name.Contains(".") select v).FirstOrDefault() : allItems[0];
                 }
 
                 return default(T);
