@@ -45,7 +45,7 @@ namespace Vallania.PrintSchema
                         result = String.Compare(leftName, rightName);
                     }
                 }
-                else if (leftName != null || rightName != null)
+                else if (leftName != null || (rightName = right.GetQName()) != null)
                 {
                     result = String.Compare(leftName, rightName);
                 }
@@ -128,11 +128,11 @@ namespace Vallania.PrintSchema
             if (value != null)
             {
                 if (!typeOfT.IsConstructedGenericType ||
-                    (typeOfT.GetGenericTypeDefinition() == typeof(Nullable<>) && default(T) != null))
+                    typeOfT.GetGenericTypeDefinition() == typeof(Nullable<>))
                 {
                     var valueElement = new XElement(psfNamspace + "Value", value);
                     string type = null;
-                    switch (typeof(T).FullName)
+                    switch ((Nullable.GetUnderlyingType(typeOfT) ?? typeOfT).FullName)
                     {
                         case "System.Int32":
                             type = "xsd:integer";
@@ -164,7 +164,10 @@ namespace Vallania.PrintSchema
             {
                 if (element.Attribute("name").Value == "psk:DisplayName" || element.Attribute("name").Value == "psf:SelectionType")
                 {
-                    element.Remove();
+                    if (element.Parent != null)
+                    {
+                        element.Remove();
+                    }
                     element = null;
                     return element;
                 }

@@ -234,6 +234,10 @@ namespace Vallania.Conflicts
                 {
                     CurrentConflicts.Add(conflict);
                     OnConflictCountChanged();
+                    if (CurrentConflicts.Count == 1)
+                    {
+                        OnConflictedStateChanged();
+                    }
                 }
 
                 // Create back conflicts if it's conflictable object.

@@ -202,7 +202,7 @@ namespace Vallania.PrintSchema.Models
         /// <returns>A hash code for the current CapsModel.</returns>
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(Caps);
         }
 
         /// <summary>

@@ -263,7 +263,7 @@ namespace Vallania.PrintSchema.Models
                                             {
                                                 var vName = v.GetName();
                                                 var prefix = Caps.GetName() + ".";
-                                                if ( vName.Contains( prefix ) )
+                                                if ( vName.StartsWith( prefix ) )
                                                 {
                                                     var vPostName = vName.Replace( prefix, "" );
                                                     return (!string.IsNullOrEmpty( vPostName ) && !vPostName.Contains( "." ) );

@@ -356,7 +356,7 @@ namespace Vallania.PrintSchema.Models
                 }
                 finally
                 {
-                    if (Value != valueSafe)
+                    if (valueSafe != null && !Equals(Value, valueSafe.ToString()))
                     {
                         var xValueElement = UserTicket.Element(Constants.PSF + "Value");
 
