@@ -102,6 +102,23 @@ namespace Vallania.Tests
         }
 
         [Fact]
+        public void AltaviaNUpWithoutADirectionInTheTicketLetsTheOrientationChange()
+        {
+            Printer.NewState();
+            var args = Printer.OpenArgs();
+            ConsoleContext context = Program.Open(args);
+            context.PrintQueueData.UserTicket.GetFeature("psk:DocumentNUp").Elements().Where(e => (string)e.Attribute("name") == "psk:PresentationDirection").Remove();
+            Program.Commit(context, args);
+            IPrintQueueData data = Printer.Open(keepState: true).PrintQueueData;
+            IFeatureViewModel orientation = data.Features["psk:PageOrientation"];
+            Assert.Null(((CombinationViewModelALTAVIA)data.Features["psk:DocumentNUp"]).SubFeatures["psk:PresentationDirection"].SelectedOption);
+
+            orientation.SelectedOption = orientation.Options["psk:Landscape"];
+
+            Assert.Equal("psk:Landscape", data.UserTicket.GetFeature("psk:PageOrientation").GetOption().GetQName());
+        }
+
+        [Fact]
         public void BindingSetsEdgeBookletAndShiftInInchesOrMmAndRotatesTheEdgeInLandscape()
         {
             IPrintQueueData data = Printer.OpenGeneric().PrintQueueData;

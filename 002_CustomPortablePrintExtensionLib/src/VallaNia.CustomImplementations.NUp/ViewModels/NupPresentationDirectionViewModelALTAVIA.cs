@@ -80,7 +80,7 @@ namespace Vallania.ALTAVIA.PrintSchema.ViewModels
                             subfeature.SelectedOption = subfeature.Options[currSelIndex];
                         }
                     }
-                    else
+                    else if (subfeature.SelectedOption != null)
                     {
                         if (subfeature.SelectedOption.Name.Equals("psk:BottomLeft"))
                         {
