@@ -157,6 +157,9 @@ namespace Vallania.Tests
             Assert.Equal("lorriria:JISExec", dm[MediaSizeDMMapping.DMPAPER_FORCECUSTOM_MAX]);
             Assert.Equal("lorriria:UserForm1", dm[MediaSizeDMMapping.DMPAPER_FORCECUSTOM_MIN]);
             Assert.Equal(9, dm.Single(p => p.Value == "psk:ISOA4").Key);
+            // Another printer's sizes, without JISExec, get a mapping of their own.
+            var other = MediaSizeDMMapping.GetDMValPaperMapping(new NamedItemList<IOptionViewModel>(sizes.Options.Where(o => o.Name != "lorriria:JISExec")));
+            Assert.DoesNotContain("lorriria:JISExec", other.Values);
 
             var model = (MediaSizeFeatureModel)sizes.Model;
             model.AddMediaSize(new Vallania.Media.MediaSize { Name = "Postcard", Width = 100000, Height = 148000 });

@@ -10,10 +10,13 @@ namespace Vallania.PrintSchema
         public static readonly int DMPAPER_FORCECUSTOM_MIN = 448;
 
         static Dictionary<int, string> m_DMPapers = null;
+        static string m_DMOptionNames = null;
         public static Dictionary<int, string> GetDMValPaperMapping(IStringIndexedList<IOptionViewModel> options)
         {
-            if (m_DMPapers == null)
+            string optionNames = string.Join(" ", options.Select(x => x.Name));
+            if (m_DMPapers == null || m_DMOptionNames != optionNames)
             {
+                m_DMOptionNames = optionNames;
                 m_DMPapers = new Dictionary<int, string>();
 
                 //based on MediaSize option, map the DM Papers through the predefined enum
