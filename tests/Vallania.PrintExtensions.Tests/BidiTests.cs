@@ -1,9 +1,11 @@
 using System.Linq;
+using System.Reflection;
 using System.Threading.Tasks;
 using System.Xml.Linq;
 using Vallania.Bidi;
 using Vallania.Example;
 using Vallania.PrintConfig.Adapters;
+using Vallania.StandIn;
 using Xunit;
 
 namespace Vallania.Tests
@@ -66,6 +68,19 @@ namespace Vallania.Tests
 
             Assert.Equal(Bidi + "Get", reply.Name);
             Assert.Equal("256", reply.Element("Query").Elements("Schema").Single().Element("BIDI_INT").Value);
+        }
+
+        [Fact]
+        public void AnsweredQueriesLeaveNoHandlerOnTheQueue()
+        {
+            Printer.NewState();
+            StandInEventArgs standIn = StandInPrintSystem.Open(Printer.Folder);
+            var args = new PrinterExtensionEventArgs(standIn);
+
+            Assert.Contains("ALTAVIA", BidiHelper.QueryPrinterAsync(args.PrinterQueue, "\\Printer.DeviceInfo").Result);
+            Assert.Contains("256", BidiHelper.QueryPrinterAsync(args.PrinterQueue, "\\Printer.Configuration.Memory:Size").Result);
+
+            Assert.Null(typeof(StandInQueue).GetField("OnBidiResponseReceived", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(standIn.PrinterQueue));
         }
 
         [Fact]

@@ -74,8 +74,8 @@ namespace Vallania.Bidi
             return Task.Factory.StartNew<string>(delegate
             {
                 string bidiResponse = "Not implemented!";
-                AutoResetEvent waitHandler = new AutoResetEvent(false);
-                queue.OnBidiResponseReceived += delegate(object sender, PrinterQueueEventArgs args)
+                using AutoResetEvent waitHandler = new AutoResetEvent(false);
+                EventHandler<PrinterQueueEventArgs> responseHandler = delegate(object sender, PrinterQueueEventArgs args)
                 {
                     if (args.StatusHResult != 0)
                     {
@@ -87,17 +87,20 @@ namespace Vallania.Bidi
                     }
                     waitHandler.Set();
                 };
+                queue.OnBidiResponseReceived += responseHandler;
                 try
                 {
                     queue.SendBidiQuery(queryString);
                 }
                 catch (Exception ex)
                 {
+                    queue.OnBidiResponseReceived -= responseHandler;
                     string str;
                     bidiResponse = str = "<Error>Error sending Bidi Query; " + ex.ToString() + "</Error>";
                     return str;
                 }
                 Task.Run<bool>(() => waitHandler.WaitOne()).Wait();
+                queue.OnBidiResponseReceived -= responseHandler;
                 return bidiResponse;
             });
         }
