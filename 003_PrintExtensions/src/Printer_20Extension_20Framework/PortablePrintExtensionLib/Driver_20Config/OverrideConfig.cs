@@ -134,7 +134,7 @@ namespace Vallania.DriverProperties
                         // Check if there is a type specified
                         if (!string.IsNullOrEmpty(this.Type))
                         {
-                            var context = (Overrides.IOverrideContext)GetObject();
+                            var context = GetObject() as Overrides.IOverrideContext;
                             
                             // Check if there is an IOverrideElement context attached
                             if (context != null)

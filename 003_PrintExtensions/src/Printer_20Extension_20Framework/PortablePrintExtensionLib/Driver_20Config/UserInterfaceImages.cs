@@ -230,7 +230,7 @@ namespace Vallania.DriverProperties
                         }
                         else
                         {
-                            found = vm.Name == name;
+                            found = vm.Name == name && (parentName == null || vm.Parent == null || vm.Parent == parentName);
                         }
 
                         if (found)
