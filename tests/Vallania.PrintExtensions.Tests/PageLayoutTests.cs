@@ -402,7 +402,7 @@ namespace Vallania.Tests
             inserts.PropertyChanged += (o, e) => changed.Add(e.PropertyName);
 
             inserts.Pages = "1,,x";
-            inserts.Pages = new string('1', 64);
+            inserts.Pages = new string('1', 65);
 
             Assert.Equal("2,4,", inserts.Pages);
             Assert.Equal(new[] { "Pages", "Pages" }, changed);

@@ -78,7 +78,7 @@ namespace Vallania.PrintSchema.ViewModels
                         // Empty strings are valid
                         approved = true;
                     }
-                    else if (value.Length < ((IStringParameterViewModel)this.ExceptionParameter).MaxLength)
+                    else if (value.Length <= ((IStringParameterViewModel)this.ExceptionParameter).MaxLength)
                     {
                         approved = true;
                         var valueStr = value;
