@@ -150,10 +150,12 @@ namespace Vallania
         /// <returns> An IPrintQueueData object.</returns>
         protected virtual IPrintQueueData BuildPrintQueueDataObject(PrinterExtensionContext peContext)
         {
+            using Stream capabilities = peContext.PrintSchemaTicket.GetCapabilities().GetReadStream();
+            using Stream ticket = peContext.PrintSchemaTicket.GetReadStream();
             return new PrintQueueData(
                 peContext.PrinterQueue.Name,
-                XElement.Load(peContext.PrintSchemaTicket.GetCapabilities().GetReadStream()),
-                XElement.Load(peContext.PrintSchemaTicket.GetReadStream()), 
+                XElement.Load(capabilities),
+                XElement.Load(ticket), 
                 peContext.DriverPropertyBag, 
                 peContext.UserPropertyBag, 
                 peContext.PrinterQueue.GetProperties());
@@ -161,10 +163,12 @@ namespace Vallania
 
         protected virtual IPrintQueueData BuildPrintQueueDataObject(PrinterExtensionEventArgs peEventArgs)
         {
+            using Stream capabilities = peEventArgs.PrintSchemaTicket.GetCapabilities().GetReadStream();
+            using Stream ticket = peEventArgs.PrintSchemaTicket.GetReadStream();
             return new PrintQueueData(
                 peEventArgs.PrinterQueue.Name,
-                XElement.Load(peEventArgs.PrintSchemaTicket.GetCapabilities().GetReadStream()),
-                XElement.Load(peEventArgs.PrintSchemaTicket.GetReadStream()),
+                XElement.Load(capabilities),
+                XElement.Load(ticket),
                 peEventArgs.DriverPropertyBag,
                 peEventArgs.UserPropertyBag,    
                 peEventArgs.PrinterQueue.GetProperties());
