@@ -23,6 +23,8 @@ namespace Vallania.PrintSchema.ViewModels
         private int m_bindingShiftParamValue;
         private IOptionViewModel m_prevOption;
         private ICommand m_cancelShiftCmd;
+        private PropertyChangedEventHandler m_queueDataChanged;
+        private EventHandler m_tableBuildCompleted;
 
         #region Properties
 
@@ -230,6 +232,11 @@ namespace Vallania.PrintSchema.ViewModels
         {
             if (Parent != null)
                 Parent.PropertyChanged -= ParentPropertyChangedHandler;
+            if (Context != null)
+            {
+                Context.PrintQueueData.PropertyChanged -= m_queueDataChanged;
+                Context.PrintQueueData.TableBuildCompleted -= m_tableBuildCompleted;
+            }
             base.DisposeResources(disposing);
         }
 
@@ -251,14 +258,17 @@ namespace Vallania.PrintSchema.ViewModels
 
             SelectedOption = Options[((INamedItem)((IViewModel<IFeatureViewModel, IOptionModel>)Parent.SelectedOption).Model).Name];
             
-            /// bind to selection changes on duplex
+            /// bind to selection changes on duplex, once
+            Parent.PropertyChanged -= ParentPropertyChangedHandler;
             Parent.PropertyChanged += ParentPropertyChangedHandler;
 
             /// discard any models we have used to this point- we build up our Parent's
             /// list of options and then build ourselves from that list of options.
             Model = null;
 
-            Context.PrintQueueData.PropertyChanged += delegate(object o, PropertyChangedEventArgs e)
+            Context.PrintQueueData.PropertyChanged -= m_queueDataChanged;
+            Context.PrintQueueData.TableBuildCompleted -= m_tableBuildCompleted;
+            Context.PrintQueueData.PropertyChanged += m_queueDataChanged = delegate(object o, PropertyChangedEventArgs e)
             {
                 if (e.PropertyName.Equals("ConverterChecked"))
                 {
@@ -267,7 +277,7 @@ namespace Vallania.PrintSchema.ViewModels
                 }
             };
 
-            Context.PrintQueueData.TableBuildCompleted += delegate
+            Context.PrintQueueData.TableBuildCompleted += m_tableBuildCompleted = delegate
                                                             {
                 // Duplex
                 m_Duplex = Context.PrintQueueData.Features["psk:JobDuplexAllDocumentsContiguously"];
