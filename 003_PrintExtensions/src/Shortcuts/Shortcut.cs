@@ -173,7 +173,10 @@ namespace Vallania
                 {
                     using (Stream stream = m_context.GetStream(@"c:\temp\shortcut." + Key + ".xml"))
                     {
-                        m_ticket = XElement.Load(stream);
+                        if (stream != null)
+                        {
+                            m_ticket = XElement.Load(stream);
+                        }
                     }
                 }
             }

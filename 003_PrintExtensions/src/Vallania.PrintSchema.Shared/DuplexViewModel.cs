@@ -142,10 +142,10 @@ namespace Vallania.PrintSchema.ViewModels
                         {
                             this.m_UIInfo = ((XmlSerialization.DeserializeString<ManualDuplexInfo>(userInfoStr)));
 
-                            if (m_UIInfo.StringResourceID.StringID != null)
+                            if (m_UIInfo.StringResourceID?.StringID != null)
                                 m_UIInfo.StringResourceID.StringID = this.Context.StringResources.GetStringResourceAsync(m_UIInfo.StringResourceID.StringID).Result;
 
-                            if (m_UIInfo.StringResourceID.StringPart2ID != null)
+                            if (m_UIInfo.StringResourceID?.StringPart2ID != null)
                             {
                                 m_UIInfo.StringResourceID.StringPart2ID = this.Context.StringResources.GetStringResourceAsync(m_UIInfo.StringResourceID.StringPart2ID).Result;
                                 m_UIInfo.StringResourceID.StringID = m_UIInfo.StringResourceID.StringID + m_UIInfo.StringResourceID.StringPart2ID;
