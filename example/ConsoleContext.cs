@@ -62,10 +62,12 @@ namespace Vallania.Example
 
         protected override IPrintQueueData BuildPrintQueueDataObject(PrinterExtensionEventArgs peEventArgs)
         {
+            using Stream capabilities = peEventArgs.PrintSchemaTicket.GetCapabilities().GetReadStream();
+            using Stream ticket = peEventArgs.PrintSchemaTicket.GetReadStream();
             return new PrintQueueDataALTAVIA(
                 peEventArgs.PrinterQueue.Name,
-                XElement.Load(peEventArgs.PrintSchemaTicket.GetCapabilities().GetReadStream()),
-                XElement.Load(peEventArgs.PrintSchemaTicket.GetReadStream()),
+                XElement.Load(capabilities),
+                XElement.Load(ticket),
                 peEventArgs.DriverPropertyBag,
                 peEventArgs.UserPropertyBag,
                 peEventArgs.PrinterQueue.GetProperties());

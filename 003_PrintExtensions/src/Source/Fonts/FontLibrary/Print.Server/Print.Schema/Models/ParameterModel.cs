@@ -353,6 +353,7 @@ namespace Vallania.PrintSchema.Models
                 }
                 catch
                 {
+                    throw;
                 }
                 finally
                 {
