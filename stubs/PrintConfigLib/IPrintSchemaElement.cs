@@ -1,6 +1,6 @@
 // Stand-in declaration of the Windows PrintConfigLib (printerextension.h) COM interface
 // IPrintSchemaElement, holding only the members the adapters call.
-// IPrintSchemaTicket and IPrintSchemaCapabilities (003_PrintExtensions/src/ComConnectors/PrintSchemaCOM.cs)
+// IPrintSchemaTicket and IPrintSchemaCapabilities (src/PrintConfigLib/PrintSchemaCOM.cs)
 // derive from it.
 namespace PrintConfigLib
 {
