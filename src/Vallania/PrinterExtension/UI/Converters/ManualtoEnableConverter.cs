@@ -3,7 +3,7 @@ using System.Windows.Data;
 using System.Globalization;
 
 // ********************************************************************
-// File: BRLTOEnabledConverter.cs
+// File: ManualtoEnableConverter.cs
 // 
 // Notes:
 //      This IValueConverter takes a string and converts it into either enabled (true)

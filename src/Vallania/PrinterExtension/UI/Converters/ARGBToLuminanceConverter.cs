@@ -4,8 +4,8 @@ using System.Windows.Data;
 using System.Windows.Media;
 using System.Globalization;
 
-/// ********************************************************************
-// File: ColorConversion.cs
+// ********************************************************************
+// File: ARGBToLuminanceConverter.cs
 // 
 // Notes:
 //      Transforms an argb string (#AARRGGBB) into an inverted luminance
