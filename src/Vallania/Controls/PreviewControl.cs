@@ -1,22 +1,16 @@
 using System;
 using System.Collections.Generic;
-using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 
 using Vallania.PrintSchema.ViewModels;
-using System.Windows.Data;
 using Vallania.PrinterExtension.UI.Converters;
 using Vallania.PrintSchema;
-using Vallania.PrinterExtension;
 using Vallania.Resources;
 using Vallania.ALTAVIA.PrintSchema.ViewModels;
 using System.ComponentModel;
-using Vallania.PrintSchema.Models;
 using System.Xml.Linq;
-
-using Vallania.Controls;
 
 namespace Vallania.Controls
 {
