@@ -210,7 +210,7 @@ namespace Vallania.Controls
         /// <summary>
         /// CallBack method for the Timer object used to close the Tooltip
         /// </summary>
-        private void ToolTipClosingCallBack(object p_useless)
+        private void ToolTipClosingCallBack(object state)
         {
             this.Dispatcher.Invoke(new Action(() =>
             {

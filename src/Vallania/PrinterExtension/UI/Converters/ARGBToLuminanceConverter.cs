@@ -41,11 +41,11 @@ namespace Vallania.PrinterExtension.UI.Converters
             Color color = new Color();
             const byte alpha = 255;
 
-            byte inverednumeralequiv = (byte)(255 - (byte)System.Convert.ToUInt32(value.ToString()));
+            byte invertedNumeralEquiv = (byte)(255 - (byte)System.Convert.ToUInt32(value.ToString()));
 
             //apply to all channels
             color.A = alpha;
-            color.R = color.G = color.B = inverednumeralequiv;
+            color.R = color.G = color.B = invertedNumeralEquiv;
 
             return color.ToString();
         }
