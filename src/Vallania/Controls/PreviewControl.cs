@@ -903,9 +903,7 @@ namespace Vallania.Controls
                 }
             }
             // Selected-Tray
-            string strSelectedTray = tray.SelectedOption.Name.Split(':')[1];
-
-            PreviewImageParam.SelectedBin = strSelectedTray;
+            PreviewImageParam.SelectedBin = tray.SelectedOption.Name.Split(':')[1];
 
             
 

@@ -16,9 +16,9 @@ namespace Vallania.PrinterExtension.UI.Converters
         public object Convert(object value, Type targetType, object parameter, CultureInfo language)
         {
             //check out in-param and return a simple string...
-            if (!System.Convert.ToBoolean(value)) return "Off" as string;
+            if (!System.Convert.ToBoolean(value)) return "Off";
 
-            return "On" as string;
+            return "On";
         }
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo language)
         {
