@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
-using Vallania.PrintSchema;
 using Vallania.PrintSchema.ViewModels;
 
 namespace Vallania.ALTAVIA {

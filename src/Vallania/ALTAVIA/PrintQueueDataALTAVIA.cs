@@ -4,7 +4,6 @@ using System.Xml.Linq;
 
 using Vallania.Conflicts;
 using Vallania.PrintConfig.Types;
-using Vallania.PrintSchema;
 using Vallania.PrintSchema.Models;
 using Vallania.PrintSchema.ViewModels;
 using Vallania.ALTAVIA.PrintSchema.ViewModels;

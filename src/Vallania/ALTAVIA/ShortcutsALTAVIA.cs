@@ -1,8 +1,4 @@
-using System.Collections.Generic;
 using System.Linq;
-using Vallania.PrintSchema.Models;
-using Vallania.PrintSchema.ViewModels;
-using Vallania.ALTAVIA.PrintSchema.ViewModels;
 
 
 namespace Vallania.ALTAVIA

@@ -1,4 +1,3 @@
-using Vallania.PrintSchema;
 using Vallania.PrintSchema.ViewModels;
 using System;
 using System.Linq;

@@ -1,4 +1,3 @@
-using Vallania.PrintSchema.Models;
 using Vallania.PrintSchema.ViewModels;
 using Vallania.PrintSchema.ViewModels.NUp;
 

@@ -1,5 +1,4 @@
 using Vallania.Commands;
-using Vallania.PrintSchema;
 using Vallania.PrintSchema.Models;
 using Vallania.PrintSchema.ViewModels;
 using System.Windows.Input;

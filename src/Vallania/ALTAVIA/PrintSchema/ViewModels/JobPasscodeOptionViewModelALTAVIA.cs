@@ -1,5 +1,3 @@
-using System;
-using System.ComponentModel;
 using Vallania.PrintSchema.ViewModels;
 
 namespace Vallania.ALTAVIA.PrintSchema.ViewModels

@@ -1,5 +1,4 @@
 using Vallania.PrintSchema.ViewModels.NUp;
-using System;
 
 
 namespace Vallania.ALTAVIA.PrintSchema.ViewModels

@@ -1,10 +1,6 @@
 namespace Vallania.ALTAVIA.PrintSchema.ViewModels
 {
-    using System;
-    using System.ComponentModel;
     using Vallania.DriverProperties;
-    using Vallania.PrintSchema;
-    using Vallania.PrintSchema.Models;
     using Vallania.PrintSchema.ViewModels;
     using Vallania.PrintSchema.ViewModels.NUp;
 

@@ -1,7 +1,5 @@
 using System;
-using Vallania.PrintSchema.Models;
 using Vallania.PrintSchema.ViewModels;
-using Vallania.PrintSchema;
 using System.Xml.Linq;
 
 namespace Vallania.ALTAVIA.PrintSchema.ViewModels

@@ -1,4 +1,3 @@
-using System;
 using Vallania.PrintSchema.Models;
 using Vallania.PrintSchema.ViewModels;
 using Vallania.Overrides;

@@ -1,9 +1,7 @@
 using System;
 using System.Collections.Generic;
-using Vallania;
 using Vallania.PrintSchema.ViewModels;
 using Vallania.Watermarks;
-using System.Windows;
 using Vallania.PrintConfig.Exceptions;
 using static Vallania.Watermarks.WatermarkStore;
 using Vallania.PrinterExtension.Serialization;

@@ -1,5 +1,3 @@
-using Vallania.Watermarks;
-using Vallania.PrintSchema.Models;
 using Vallania.PrintSchema.ViewModels;
 
 namespace Vallania.ALTAVIA.PrintSchema.ViewModels
