@@ -40,7 +40,7 @@ namespace Vallania.ALTAVIA {
 				fm.Selected += Fm_Selected;
 			}
 			else {
-				((INotifyPropertyChanged)m_dependency).PropertyChanged += M_dependency_PropertyChanged;
+				m_dependency.PropertyChanged += M_dependency_PropertyChanged;
 			}
 		}
 
@@ -115,7 +115,7 @@ namespace Vallania.ALTAVIA {
 					fm.Selected -= Fm_Selected;
 				}
 				else {
-					((INotifyPropertyChanged)m_dependency).PropertyChanged -= M_dependency_PropertyChanged;
+					m_dependency.PropertyChanged -= M_dependency_PropertyChanged;
 				}
 				fm = null;
 			}

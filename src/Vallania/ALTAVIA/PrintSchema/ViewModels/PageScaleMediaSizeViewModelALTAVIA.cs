@@ -34,8 +34,8 @@ namespace Vallania.ALTAVIA.PrintSchema.ViewModels
 
                         XElement xaMediaSize = (value as OptionViewModelBase).Model.Caps;
                         uint appwidth = Convert.ToUInt32(((XElement)xaMediaSize.FirstNode).Value);
-                        double appheightratio = (double)Convert.ToUInt32(((XElement)xaMediaSize.FirstNode.NextNode).Value) / (double)pageHeight;
-                        double appwidthratio = (double)appwidth / (double)pageWidth;
+                        double appheightratio = Convert.ToUInt32(((XElement)xaMediaSize.FirstNode.NextNode).Value) / (double)pageHeight;
+                        double appwidthratio = appwidth / (double)pageWidth;
                         appheightratio = Math.Round(appheightratio, 2);
                         appwidthratio= Math.Round(appwidthratio, 2);
                         if (appheightratio < appwidthratio)

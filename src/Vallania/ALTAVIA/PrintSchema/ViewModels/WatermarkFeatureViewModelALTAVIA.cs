@@ -286,7 +286,7 @@ namespace Vallania.ALTAVIA.PrintSchema.ViewModels
             newTextWatermark.Initialize(this.PageWatermarkFeatureModel.OptionText, this, context: this.Context);
 
             // Create text resource
-            newTextWatermark.Content = (IStoredWatermark)this.Storage.CreateText(title, text);
+            newTextWatermark.Content = this.Storage.CreateText(title, text);
             // Use defaults
 
             newTextWatermark.Default();
