@@ -529,11 +529,11 @@ namespace Vallania.ALTAVIA
                 }
 
                 // Remove conflicts of JobInputBins with PageMediaSizes
-                foreach (var msize in binOptions)
+                foreach (var bin in binOptions)
                 {
                     foreach (var pageSize in pageSizeOptions2)
                     {
-                        msize.RemoveConflict(new Conflict(pageSize));
+                        bin.RemoveConflict(new Conflict(pageSize));
                     }
                 }
                 JobInputBinFeat.SelectedOption.RegisterConflicts();
@@ -677,11 +677,11 @@ namespace Vallania.ALTAVIA
                 var pageSizeOptions = PageMediaSizeFeat.Options.Where(x => !x.Name.Equals("psk:ISOA4") && !x.Name.Equals("psk:NorthAmericaLetter")).ToList();
 
                 // Remove all conflicts between new PageMediaSizes and PageMediaTypes
-                foreach (var bin in pageSizeOptions)
+                foreach (var pageSize in pageSizeOptions)
                 {
-                    foreach (var pageSize in binOptions)
+                    foreach (var bin in binOptions)
                     {
-                        bin.RemoveConflict(new Conflict(pageSize));
+                        pageSize.RemoveConflict(new Conflict(bin));
                     }
                 }
 
@@ -697,11 +697,11 @@ namespace Vallania.ALTAVIA
                 pageSizeOptions = PageMediaSizeFeat.Options.Where(x => x.Name.Contains("UserForm")).ToList();
 
                 // Remove all conflicts between new PageMediaSizes and PageMediaTypes
-                foreach (var bin in pageSizeOptions)
+                foreach (var pageSize in pageSizeOptions)
                 {
-                    foreach (var pageSize in binOptions)
+                    foreach (var bin in binOptions)
                     {
-                        bin.RemoveConflict(new Conflict(pageSize));
+                        pageSize.RemoveConflict(new Conflict(bin));
                     }
                 }
 

@@ -62,11 +62,11 @@ namespace Vallania.ALTAVIA.PrintSchema.ViewModels
                         pdViewModel.UpdateConflicts();
                     }
 
-					NupBorderViewModelALTAVIA boderViewModel =
+					NupBorderViewModelALTAVIA borderViewModel =
 						(SubFeatures["lorriria:NUpBorders"] as NupBorderViewModelALTAVIA);
-					if(boderViewModel != null)
+					if(borderViewModel != null)
 					{
-						boderViewModel.UpdateConflicts();
+						borderViewModel.UpdateConflicts();
 					}
 
 				}

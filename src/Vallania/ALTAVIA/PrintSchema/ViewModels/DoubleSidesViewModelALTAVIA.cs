@@ -262,8 +262,8 @@ namespace Vallania.ALTAVIA.PrintSchema.ViewModels
 		protected void UpdateDisabledState()
 		{
 			bool bookletEnabled = m_context.PrintQueueData.Features["vm:Binding"].Options["psk:Booklet"].IsSelected;
-			bool orientationIsPortait = m_context.PrintQueueData.Features["psk:PageOrientation"].Options["psk:Portrait"].IsSelectedToggle;
-			SelectedOption = (orientationIsPortait ? Options["psk:TwoSidedShortEdge"] : Options["psk:TwoSidedLongEdge"]);
+			bool orientationIsPortrait = m_context.PrintQueueData.Features["psk:PageOrientation"].Options["psk:Portrait"].IsSelectedToggle;
+			SelectedOption = (orientationIsPortrait ? Options["psk:TwoSidedShortEdge"] : Options["psk:TwoSidedLongEdge"]);
 
 		}
 	}

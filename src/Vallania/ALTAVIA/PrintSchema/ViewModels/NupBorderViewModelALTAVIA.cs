@@ -30,10 +30,10 @@ namespace Vallania.ALTAVIA.PrintSchema.ViewModels
 				bool returnValue = true;
 
 				// If the pending n-up value is 1, the Checkbox should be disabled.
-				CombinationViewModelALTAVIA dirtyBooklet = Parent as CombinationViewModelALTAVIA;
-				var dirtyBookletValue = dirtyBooklet.DirtySelectedOption.Value;
+				CombinationViewModelALTAVIA nupViewModel = Parent as CombinationViewModelALTAVIA;
+				var dirtyNupValue = nupViewModel.DirtySelectedOption.Value;
 
-				if (dirtyBookletValue.Equals("1"))
+				if (dirtyNupValue.Equals("1"))
 				{
 					returnValue = false;
 				}
