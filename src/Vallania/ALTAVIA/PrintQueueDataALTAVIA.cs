@@ -553,38 +553,38 @@ namespace Vallania.ALTAVIA
             if (PageMediaTypeFeat != null && JobInputBinFeat != null)
             {
                 var binOptions = JobInputBinFeat.Options.Where(x => x.Name.Equals("psk:AutoSelect")).ToList();
-                var pageSizeOptions = PageMediaTypeFeat.Options.Where(x => x.Name.Equals("lorriria:specialPaper") || x.Name.Equals("lorriria:recycled")).ToList();
+                var mediaTypeOptions = PageMediaTypeFeat.Options.Where(x => x.Name.Equals("lorriria:specialPaper") || x.Name.Equals("lorriria:recycled")).ToList();
 
                 // Add Two Way conflicts between new PageMediaTypes and JobInputBins
                 foreach (var bin in binOptions)
                 {
-                    foreach (var pageSize in pageSizeOptions)
+                    foreach (var mediaType in mediaTypeOptions)
                     {
-                        bin.AddTwoWayConflict(new Conflict(pageSize));
+                        bin.AddTwoWayConflict(new Conflict(mediaType));
                     }
                 }
 
                 binOptions = JobInputBinFeat.Options.Where(x => x.Name.Equals("lorriria:Tray2") || x.Name.Equals("lorriria:Tray3") || x.Name.Equals("lorriria:Tray4") || x.Name.Equals("lorriria:Tray5")).ToList();
-                pageSizeOptions = PageMediaTypeFeat.Options.Where(x => x.Name.Equals("lorriria:plainpaper2side")).ToList();
+                mediaTypeOptions = PageMediaTypeFeat.Options.Where(x => x.Name.Equals("lorriria:plainpaper2side")).ToList();
 
                 // Add Two Way conflicts between new PageMediaTypes and JobInputBins
                 foreach (var bin in binOptions)
                 {
-                    foreach (var pageSize in pageSizeOptions)
+                    foreach (var mediaType in mediaTypeOptions)
                     {
-                        bin.AddTwoWayConflict(new Conflict(pageSize));
+                        bin.AddTwoWayConflict(new Conflict(mediaType));
                     }
                 }
 
                 binOptions = JobInputBinFeat.Options.Where(x => x.Name.Equals("psk:AutoSelect") || x.Name.Equals("lorriria:Tray2") || x.Name.Equals("lorriria:Tray3") || x.Name.Equals("lorriria:Tray4") || x.Name.Equals("lorriria:Tray5")).ToList();
-                pageSizeOptions = PageMediaTypeFeat.Options.Where(x => x.Name.Equals("lorriria:recycle2sided") || x.Name.Equals("psk:Transparency") || x.Name.Equals("lorriria:Card1") || x.Name.Equals("lorriria:Card2") || x.Name.Equals("lorriria:card1paper2side") || x.Name.Equals("lorriria:card2paper2side") || x.Name.Equals("lorriria:envelope")).ToList();
+                mediaTypeOptions = PageMediaTypeFeat.Options.Where(x => x.Name.Equals("lorriria:recycle2sided") || x.Name.Equals("psk:Transparency") || x.Name.Equals("lorriria:Card1") || x.Name.Equals("lorriria:Card2") || x.Name.Equals("lorriria:card1paper2side") || x.Name.Equals("lorriria:card2paper2side") || x.Name.Equals("lorriria:envelope")).ToList();
 
                 // Add Two Way conflicts between new PageMediaTypes and JobInputBins
                 foreach (var bin in binOptions)
                 {
-                    foreach (var pageSize in pageSizeOptions)
+                    foreach (var mediaType in mediaTypeOptions)
                     {
-                        bin.AddTwoWayConflict(new Conflict(pageSize));
+                        bin.AddTwoWayConflict(new Conflict(mediaType));
                     }
                 }
 
@@ -600,27 +600,27 @@ namespace Vallania.ALTAVIA
 
             if (PageMediaSizeFeat != null && PageMediaTypeFeat != null)
             {
-                var binOptions = PageMediaTypeFeat.Options.Where(x => x.Name.Equals("psk:Transparency")).ToList();
+                var mediaTypeOptions = PageMediaTypeFeat.Options.Where(x => x.Name.Equals("psk:Transparency")).ToList();
                 var pageSizeOptions = PageMediaSizeFeat.Options.Where(x => !x.Name.Equals("psk:ISOA4") && !x.Name.Equals("psk:NorthAmericaLetter")).ToList();
 
                 // Add Two Way conflicts between new PageMediaSizes and PageMediaTypes
-                foreach (var bin in binOptions)
+                foreach (var mediaType in mediaTypeOptions)
                 {
                     foreach (var pageSize in pageSizeOptions)
                     {
-                        bin.AddTwoWayConflict(new Conflict(pageSize));
+                        mediaType.AddTwoWayConflict(new Conflict(pageSize));
                     }
                 }
 
-                binOptions = PageMediaTypeFeat.Options.Where(x => x.Name.Equals("lorriria:envelope")).ToList();
+                mediaTypeOptions = PageMediaTypeFeat.Options.Where(x => x.Name.Equals("lorriria:envelope")).ToList();
                 pageSizeOptions = PageMediaSizeFeat.Options.Where(x => x.Name.Contains("UserForm")).ToList();
 
                 // Add Two Way conflicts between new PageMediaTypes and PageMediaSizes
-                foreach (var bin in binOptions)
+                foreach (var mediaType in mediaTypeOptions)
                 {
                     foreach (var pageSize in pageSizeOptions)
                     {
-                        bin.AddTwoWayConflict(new Conflict(pageSize));
+                        mediaType.AddTwoWayConflict(new Conflict(pageSize));
                     }
                 }
                 PageMediaTypeFeat.SelectedOption.RegisterConflicts();
@@ -635,23 +635,23 @@ namespace Vallania.ALTAVIA
 
             if (TargetMediaSizeFeat != null && PageMediaTypeFeat != null)
             {
-                var binOptions = PageMediaTypeFeat.Options.Where(x => x.Name.Equals("psk:Transparency")).ToList();
+                var mediaTypeOptions = PageMediaTypeFeat.Options.Where(x => x.Name.Equals("psk:Transparency")).ToList();
                 var pageSizeOptions = TargetMediaSizeFeat.Options.Where(x => !x.Name.Equals("lorriria:UsePageMediaSize") && !x.Name.Equals("psk:ISOA4") && !x.Name.Equals("psk:NorthAmericaLetter")).ToList();
 
                 // Add Two Way conflicts between new TargetMediaSizes and PageMediaTypes
-                foreach (var bin in binOptions)
+                foreach (var mediaType in mediaTypeOptions)
                 {
                     foreach (var pageSize in pageSizeOptions)
                     {
-                        bin.AddTwoWayConflict(new Conflict(pageSize));
+                        mediaType.AddTwoWayConflict(new Conflict(pageSize));
                     }
                 }
 
-                foreach (var bin in PageMediaTypeFeat.Options.Where(x => x.Name.Equals("lorriria:envelope")).ToList())
+                foreach (var mediaType in PageMediaTypeFeat.Options.Where(x => x.Name.Equals("lorriria:envelope")).ToList())
                 {
                     foreach (var pageSize in pageSizeOptions)
                     {
-                        bin.AddTwoWayConflict(new Conflict(pageSize));
+                        mediaType.AddTwoWayConflict(new Conflict(pageSize));
                     }
                 }
 
@@ -673,44 +673,44 @@ namespace Vallania.ALTAVIA
                 PageMediaSizeFeat.SelectedOption = PageMediaSizeFeat.Options["psk:NorthAmericaLetter"];
                 PageMediaTypeFeat.SelectedOption = PageMediaTypeFeat.Options["psk:Plain"];
 
-                var binOptions = PageMediaTypeFeat.Options.Where(x => x.Name.Equals("psk:Transparency")).ToList();
+                var mediaTypeOptions = PageMediaTypeFeat.Options.Where(x => x.Name.Equals("psk:Transparency")).ToList();
                 var pageSizeOptions = PageMediaSizeFeat.Options.Where(x => !x.Name.Equals("psk:ISOA4") && !x.Name.Equals("psk:NorthAmericaLetter")).ToList();
 
                 // Remove all conflicts between new PageMediaSizes and PageMediaTypes
                 foreach (var pageSize in pageSizeOptions)
                 {
-                    foreach (var bin in binOptions)
+                    foreach (var mediaType in mediaTypeOptions)
                     {
-                        pageSize.RemoveConflict(new Conflict(bin));
+                        pageSize.RemoveConflict(new Conflict(mediaType));
                     }
                 }
 
-                foreach (var bin in binOptions)
+                foreach (var mediaType in mediaTypeOptions)
                 {
                     foreach (var pageSize in pageSizeOptions)
                     {
-                        bin.RemoveConflict(new Conflict(pageSize));
+                        mediaType.RemoveConflict(new Conflict(pageSize));
                     }
                 }
 
-                binOptions = PageMediaTypeFeat.Options.Where(x => x.Name.Equals("lorriria:envelope")).ToList();
+                mediaTypeOptions = PageMediaTypeFeat.Options.Where(x => x.Name.Equals("lorriria:envelope")).ToList();
                 pageSizeOptions = PageMediaSizeFeat.Options.Where(x => x.Name.Contains("UserForm")).ToList();
 
                 // Remove all conflicts between new PageMediaSizes and PageMediaTypes
                 foreach (var pageSize in pageSizeOptions)
                 {
-                    foreach (var bin in binOptions)
+                    foreach (var mediaType in mediaTypeOptions)
                     {
-                        pageSize.RemoveConflict(new Conflict(bin));
+                        pageSize.RemoveConflict(new Conflict(mediaType));
                     }
                 }
 
                 // Remove all conflicts between new PageMediaTypes and PageMediaSizes
-                foreach (var bin in binOptions)
+                foreach (var mediaType in mediaTypeOptions)
                 {
                     foreach (var pageSize in pageSizeOptions)
                     {
-                        bin.RemoveConflict(new Conflict(pageSize));
+                        mediaType.RemoveConflict(new Conflict(pageSize));
                     }
                 }
 
@@ -734,29 +734,29 @@ namespace Vallania.ALTAVIA
             {
                 var bindingOptions = BindingFeat.Options.Where(x => !x.Name.Equals("psk:None")).ToList();
                 var jobDuplexOptions = JobDuplexAllDocumentsContiguouslyFeat.Options.Where(x => !x.Name.Equals("psk:OneSided")).ToList();
-                var pageSizeOptions = PageMediaTypeFeat.Options.Where(x => !x.Name.Equals("psk:Plain") && !x.Name.Equals("lorriria:specialPaper") && !x.Name.Equals("lorriria:recycled")).ToList();
+                var mediaTypeOptions = PageMediaTypeFeat.Options.Where(x => !x.Name.Equals("psk:Plain") && !x.Name.Equals("lorriria:specialPaper") && !x.Name.Equals("lorriria:recycled")).ToList();
 
                 // Add Two Way conflicts between PageMediaTypes and BookletDuplex
-                foreach (var pageSize in pageSizeOptions)
+                foreach (var mediaType in mediaTypeOptions)
                 {
-                    pageSize.AddTwoWayConflict(new Conflict(BookletDuplexFeat));
+                    mediaType.AddTwoWayConflict(new Conflict(BookletDuplexFeat));
                 }
 
                 // Add Two Way Conflicts between JobDuplexAllDocumentsContiguously and PageMediaType
                 foreach (var duplex in jobDuplexOptions)
                 {
-                    foreach (var pageSize in pageSizeOptions)
+                    foreach (var mediaType in mediaTypeOptions)
                     {
-                        duplex.AddTwoWayConflict(new Conflict(pageSize));
+                        duplex.AddTwoWayConflict(new Conflict(mediaType));
                     }
                 }
 
                 // Add Two Way Conflicts between Binding and PageMediaType
                 foreach (var binding in bindingOptions)
                 {
-                    foreach (var pageSize in pageSizeOptions)
+                    foreach (var mediaType in mediaTypeOptions)
                     {
-                        binding.AddTwoWayConflict(new Conflict(pageSize));
+                        binding.AddTwoWayConflict(new Conflict(mediaType));
                     }
                 }
                 BindingFeat.SelectedOption.RegisterConflicts();
@@ -950,15 +950,15 @@ namespace Vallania.ALTAVIA
 
             if (PageMediaSizeFeat != null && DocumentCoverFrontMediaTypeFeat != null)
             {
-                var binOptions = DocumentCoverFrontMediaTypeFeat.Options.Where(x => x.Name.Equals("psk:Transparency")).ToList();
+                var mediaTypeOptions = DocumentCoverFrontMediaTypeFeat.Options.Where(x => x.Name.Equals("psk:Transparency")).ToList();
                 var pageSizeOptions = PageMediaSizeFeat.Options.Where(x => !x.Name.Equals("psk:ISOA4") && !x.Name.Equals("psk:NorthAmericaLetter")).ToList();
 
                 // Add Two Way conflicts between new PageMediaSizes and DocumentCoverFrontMediaType
-                foreach (var bin in binOptions)
+                foreach (var mediaType in mediaTypeOptions)
                 {
                     foreach (var pageSize in pageSizeOptions)
                     {
-                        bin.AddTwoWayConflict(new Conflict(pageSize));
+                        mediaType.AddTwoWayConflict(new Conflict(pageSize));
                     }
                 }
 
@@ -973,15 +973,15 @@ namespace Vallania.ALTAVIA
 
             if (TargetMediaSizeFeat != null && DocumentCoverFrontMediaTypeFeat != null)
             {
-                var binOptions = DocumentCoverFrontMediaTypeFeat.Options.Where(x => x.Name.Equals("psk:Transparency")).ToList();
+                var mediaTypeOptions = DocumentCoverFrontMediaTypeFeat.Options.Where(x => x.Name.Equals("psk:Transparency")).ToList();
                 var pageSizeOptions = TargetMediaSizeFeat.Options.Where(x => !x.Name.Equals("lorriria:UsePageMediaSize") && !x.Name.Equals("psk:ISOA4") && !x.Name.Equals("psk:NorthAmericaLetter")).ToList();
 
                 // Add Two Way conflicts between new TargetMediaSizes and DocumentCoverFrontMediaType
-                foreach (var bin in binOptions)
+                foreach (var mediaType in mediaTypeOptions)
                 {
                     foreach (var pageSize in pageSizeOptions)
                     {
-                        bin.AddTwoWayConflict(new Conflict(pageSize));
+                        mediaType.AddTwoWayConflict(new Conflict(pageSize));
                     }
                 }
 
@@ -1003,16 +1003,16 @@ namespace Vallania.ALTAVIA
                 PageMediaSizeFeat.SelectedOption = PageMediaSizeFeat.Options["psk:NorthAmericaLetter"];
                 DocumentCoverFrontMediaTypeFeat.SelectedOption = DocumentCoverFrontMediaTypeFeat.Options["psk:Plain"];
 
-                var binOptions = DocumentCoverFrontMediaTypeFeat.Options.Where(x => x.Name.Equals("psk:Transparency")).ToList();
+                var mediaTypeOptions = DocumentCoverFrontMediaTypeFeat.Options.Where(x => x.Name.Equals("psk:Transparency")).ToList();
                 var pageSizeOptions = PageMediaSizeFeat.Options.Where(x => !x.Name.Equals("psk:ISOA4") && !x.Name.Equals("psk:NorthAmericaLetter")).ToList();
 
                 // Remove all conflicts between new PageMediaSizes and DocumentCoverFrontMediaType
-                foreach (var bin in binOptions )
+                foreach (var mediaType in mediaTypeOptions )
                 {
                     foreach (var pageSize in pageSizeOptions)
                     {
-                       bin.RemoveConflict(new Conflict(pageSize));
-                       pageSize.RemoveConflict(new Conflict(bin));
+                       mediaType.RemoveConflict(new Conflict(pageSize));
+                       pageSize.RemoveConflict(new Conflict(mediaType));
                     }
                 }
 
@@ -1035,29 +1035,29 @@ namespace Vallania.ALTAVIA
             {
                 var bindingOptions = BindingFeat.Options.Where(x => !x.Name.Equals("psk:None")).ToList();
                 var jobDuplexOptions = JobDuplexAllDocumentsContiguouslyFeat.Options.Where(x => !x.Name.Equals("psk:OneSided")).ToList();
-                var pageSizeOptions = DocumentCoverFrontMediaTypeFeat.Options.Where(x => !x.Name.Equals("psk:Plain") && !x.Name.Equals("lorriria:specialPaper") && !x.Name.Equals("lorriria:recycled")).ToList();
+                var mediaTypeOptions = DocumentCoverFrontMediaTypeFeat.Options.Where(x => !x.Name.Equals("psk:Plain") && !x.Name.Equals("lorriria:specialPaper") && !x.Name.Equals("lorriria:recycled")).ToList();
 
                 // Add Two Way conflicts between cover MediaTypes and BookletDuplex
-                foreach (var pageSize in pageSizeOptions)
+                foreach (var mediaType in mediaTypeOptions)
                 {
-                    pageSize.AddTwoWayConflict(new Conflict(BookletDuplexFeat));
+                    mediaType.AddTwoWayConflict(new Conflict(BookletDuplexFeat));
                 }
 
                 // Add Two Way Conflicts between JobDuplexAllDocumentsContiguously and cover MediaType
                 foreach (var duplex in jobDuplexOptions)
                 {
-                    foreach (var pageSize in pageSizeOptions)
+                    foreach (var mediaType in mediaTypeOptions)
                     {
-                        duplex.AddTwoWayConflict(new Conflict(pageSize));
+                        duplex.AddTwoWayConflict(new Conflict(mediaType));
                     }
                 }
 
                 // Add Two Way Conflicts between Binding and cover MediaType
                 foreach (var binding in bindingOptions)
                 {
-                    foreach (var pageSize in pageSizeOptions)
+                    foreach (var mediaType in mediaTypeOptions)
                     {
-                        binding.AddTwoWayConflict(new Conflict(pageSize));
+                        binding.AddTwoWayConflict(new Conflict(mediaType));
                     }
                 }
                 BindingFeat.SelectedOption.RegisterConflicts();
@@ -1075,14 +1075,14 @@ namespace Vallania.ALTAVIA
             if (DocumentCoverFrontMediaTypeFeat != null && DocumentCoverFrontInputBinFeat != null)
             {
                 var binOptions = DocumentCoverFrontInputBinFeat.Options.Where(x => x.Name.Equals("lorriria:Tray2") || x.Name.Equals("lorriria:Tray3") || x.Name.Equals("lorriria:Tray4") || x.Name.Equals("lorriria:Tray5")).ToList();
-                var pageSizeOptions = DocumentCoverFrontMediaTypeFeat.Options.Where(x => !x.Name.Equals("psk:Plain") && !x.Name.Equals("lorriria:Side") && !x.Name.Equals("lorriria:specialPaper") && !x.Name.Equals("lorriria:recycled")).ToList();
+                var mediaTypeOptions = DocumentCoverFrontMediaTypeFeat.Options.Where(x => !x.Name.Equals("psk:Plain") && !x.Name.Equals("lorriria:Side") && !x.Name.Equals("lorriria:specialPaper") && !x.Name.Equals("lorriria:recycled")).ToList();
 
                 // Add Two Way conflicts between JobInputBins and DocumentCoverFront MediaTypes
                 foreach (var bin in binOptions)
                 {
-                    foreach (var pageSize in pageSizeOptions)
+                    foreach (var mediaType in mediaTypeOptions)
                     {
-                        bin.AddTwoWayConflict(new Conflict(pageSize));
+                        bin.AddTwoWayConflict(new Conflict(mediaType));
                     }
                 }
 
