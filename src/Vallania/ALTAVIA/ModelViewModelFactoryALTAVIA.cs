@@ -45,35 +45,35 @@ namespace Vallania.ALTAVIA
 					break;
 				case "lorriria:JobAccountTrack":
 					featureVMObject = new AccountTrackViewModel();
-					IViewModelOverrideObjects ovrdObjs =
+					IViewModelOverrideObjects accountTrackOverrideObjs =
 						context.PrintQueueData.ViewModelFactory.GetOverrideObjects(context, model);
 					if (featureVMObject != null)
 					{
 						featureVMObject.Initialize(model, parent, null,
-						                           ovrdObjs.DisplayNameObj, context,
-						                           ovrdObjs.HelpTextObj, null);
+						                           accountTrackOverrideObjs.DisplayNameObj, context,
+						                           accountTrackOverrideObjs.HelpTextObj, null);
 					}
 					break;
 				case "lorriria:DocumentOCMBrightness":
 					featureVMObject = new BrightnessFeatureViewModel();
-					IViewModelOverrideObjects ovrrObjs =
+					IViewModelOverrideObjects brightnessOverrideObjs =
 						context.PrintQueueData.ViewModelFactory.GetOverrideObjects(context, model);
 					if (featureVMObject != null)
 					{
 						featureVMObject.Initialize(model, parent, null,
-						                           ovrrObjs.DisplayNameObj,  context,
-						                           ovrrObjs.HelpTextObj, null);
+						                           brightnessOverrideObjs.DisplayNameObj,  context,
+						                           brightnessOverrideObjs.HelpTextObj, null);
 					}
 					break;
 				case "lorriria:DocumentOCMContrast":
 					featureVMObject = new ContrastFeatureViewModel();
-					IViewModelOverrideObjects ovrrObj =
+					IViewModelOverrideObjects contrastOverrideObjs =
 						context.PrintQueueData.ViewModelFactory.GetOverrideObjects(context, model);
 					if (featureVMObject != null)
 					{
 						featureVMObject.Initialize(model, parent, null,
-						                           ovrrObj.DisplayNameObj,  context,
-						                           ovrrObj.HelpTextObj, null);
+						                           contrastOverrideObjs.DisplayNameObj,  context,
+						                           contrastOverrideObjs.HelpTextObj, null);
 					}
 					break;
 				default:
