@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
-using Vallania.PrintSchema;
 using Vallania.PrintSchema.ViewModels;
 
 namespace Vallania.ALTAVIA {
@@ -41,7 +40,7 @@ namespace Vallania.ALTAVIA {
 				fm.Selected += Fm_Selected;
 			}
 			else {
-				((INotifyPropertyChanged)m_dependency).PropertyChanged += M_dependency_PropertyChanged;
+				m_dependency.PropertyChanged += M_dependency_PropertyChanged;
 			}
 		}
 
@@ -116,7 +115,7 @@ namespace Vallania.ALTAVIA {
 					fm.Selected -= Fm_Selected;
 				}
 				else {
-					((INotifyPropertyChanged)m_dependency).PropertyChanged -= M_dependency_PropertyChanged;
+					m_dependency.PropertyChanged -= M_dependency_PropertyChanged;
 				}
 				fm = null;
 			}

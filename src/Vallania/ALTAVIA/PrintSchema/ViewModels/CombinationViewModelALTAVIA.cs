@@ -1,4 +1,3 @@
-using Vallania.PrintSchema.Models;
 using Vallania.PrintSchema.ViewModels;
 using Vallania.PrintSchema.ViewModels.NUp;
 
@@ -63,11 +62,11 @@ namespace Vallania.ALTAVIA.PrintSchema.ViewModels
                         pdViewModel.UpdateConflicts();
                     }
 
-					NupBorderViewModelALTAVIA boderViewModel =
+					NupBorderViewModelALTAVIA borderViewModel =
 						(SubFeatures["lorriria:NUpBorders"] as NupBorderViewModelALTAVIA);
-					if(boderViewModel != null)
+					if(borderViewModel != null)
 					{
-						boderViewModel.UpdateConflicts();
+						borderViewModel.UpdateConflicts();
 					}
 
 				}

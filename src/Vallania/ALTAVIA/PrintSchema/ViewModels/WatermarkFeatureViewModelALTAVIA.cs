@@ -1,9 +1,7 @@
 using System;
 using System.Collections.Generic;
-using Vallania;
 using Vallania.PrintSchema.ViewModels;
 using Vallania.Watermarks;
-using System.Windows;
 using Vallania.PrintConfig.Exceptions;
 using static Vallania.Watermarks.WatermarkStore;
 using Vallania.PrinterExtension.Serialization;
@@ -288,7 +286,7 @@ namespace Vallania.ALTAVIA.PrintSchema.ViewModels
             newTextWatermark.Initialize(this.PageWatermarkFeatureModel.OptionText, this, context: this.Context);
 
             // Create text resource
-            newTextWatermark.Content = (IStoredWatermark)this.Storage.CreateText(title, text);
+            newTextWatermark.Content = this.Storage.CreateText(title, text);
             // Use defaults
 
             newTextWatermark.Default();
