@@ -1,5 +1,3 @@
-using System;
-
 namespace Vallania.PrintSchema
 {
     public enum ParameterType { Decimal, Integer, QName, String}

@@ -1,7 +1,5 @@
 using System.Xml.Linq;
 
-using Vallania.PrintSchema.ViewModels;
-
 namespace Vallania.PrintSchema.Models
 {
     /// <summary>

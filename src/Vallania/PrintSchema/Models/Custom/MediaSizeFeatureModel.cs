@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using Vallania.Media;
-using Vallania.PrintSchema.Models;
 
 namespace Vallania.PrintSchema.Models.Custom
 {

@@ -1,6 +1,3 @@
-using System.ComponentModel;
-using Vallania.PrintSchema.Models;
-
 namespace Vallania.PrintSchema.Models.Custom
 {
     public class NUpDirectionModel : FeatureModel

@@ -1,6 +1,5 @@
 using System.Linq;
 using System.Xml.Linq;
-using Vallania.PrintSchema.Models;
 
 namespace Vallania.PrintSchema.Models.Custom
 {

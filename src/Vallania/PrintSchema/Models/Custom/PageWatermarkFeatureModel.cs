@@ -1,9 +1,7 @@
 using System;
-using System.IO;
 using System.Linq;
 using System.Xml.Linq;
 using Vallania.Extensions;
-using Vallania.PrintSchema.Models;
 
 namespace Vallania.PrintSchema.Models.Custom
 {
