@@ -116,11 +116,11 @@ namespace Vallania.PrintSchema
             // Delete old prop if it exists
             RemoveProperty(parent, propertyName);
 
-            var psfNamspace = Constants.PSF;
+            var psfNamespace = Constants.PSF;
             var xsiNamespace = Constants.XSI;
 
             var typeOfT = typeof(T);
-            var propElement = new XElement(psfNamspace + "Property");
+            var propElement = new XElement(psfNamespace + "Property");
 
             propElement.SetAttributeValue("name", propertyName);
 
@@ -129,7 +129,7 @@ namespace Vallania.PrintSchema
                 if (!typeOfT.IsConstructedGenericType ||
                     typeOfT.GetGenericTypeDefinition() == typeof(Nullable<>))
                 {
-                    var valueElement = new XElement(psfNamspace + "Value", value);
+                    var valueElement = new XElement(psfNamespace + "Value", value);
                     string type = null;
                     switch ((Nullable.GetUnderlyingType(typeOfT) ?? typeOfT).FullName)
                     {

@@ -15,11 +15,11 @@ namespace Vallania.PrintSchema.Models
 
         protected void OnTicketChanged()
         {
-            EventHandler h_ = TicketChanged;
+            EventHandler handler = TicketChanged;
 
-            if (h_ != null)
+            if (handler != null)
             {
-                h_(this, new EventArgs());
+                handler(this, new EventArgs());
             }
         }
 
@@ -318,9 +318,9 @@ namespace Vallania.PrintSchema.Models
             {
                 if (UserTicket.Parent == null)
                 {
-                    var tparamInit = SynthesizeParamInit();
+                    var paramInit = SynthesizeParamInit();
 
-                    var valueElement = tparamInit.Element(Constants.PSF + "Value");
+                    var valueElement = paramInit.Element(Constants.PSF + "Value");
 
                     if (valueElement == null)
                     {
@@ -328,8 +328,8 @@ namespace Vallania.PrintSchema.Models
                     }
 
                     valueElement.SetValue(DefaultValue);
-                    UserTicket.Add(tparamInit);
-                    UserTicket = tparamInit;
+                    UserTicket.Add(paramInit);
+                    UserTicket = paramInit;
                 }
 
                 var xValueElement = UserTicket.Element(Constants.PSF + "Value");
@@ -418,14 +418,14 @@ namespace Vallania.PrintSchema.Models
         {
             string dataType = PsfProperty(capElement, "psf:DataType").Value;
 
-            IParameterModel ipm_ = null;
+            IParameterModel model = null;
             
             switch (dataType)
             {
-                case "xsd:decimal": ipm_ = new DecimalModel(); break;
-                case "xsd:integer": ipm_ = new IntegerModel(); break;
-                case "xsd:qname": ipm_ = new QNameModel(); break;
-                case "xsd:string": ipm_ = new StringModel(); break;
+                case "xsd:decimal": model = new DecimalModel(); break;
+                case "xsd:integer": model = new IntegerModel(); break;
+                case "xsd:qname": model = new QNameModel(); break;
+                case "xsd:string": model = new StringModel(); break;
                 default : throw new InvalidOperationException(
                     "Parameter \"" +
                     capElement.Attribute("name").Value +
@@ -434,12 +434,12 @@ namespace Vallania.PrintSchema.Models
                );
             }
 
-            if (null != ipm_)
+            if (null != model)
             {
-                ipm_.Initialize(capElement, ptElement, null, context);
+                model.Initialize(capElement, ptElement, null, context);
             }
 
-            return ipm_;
+            return model;
         }
 
         public static XElement PsfProperty(XElement capElement, string nameAttr)

@@ -28,9 +28,9 @@ namespace Vallania.PrintSchema.Models.Custom
 
         protected override void PopulateOptions()
         {
-            var opt = GetCapsPTPairs();
+            var capsPtPairs = GetCapsPTPairs();
             this.Options = new NamedItemList<IOptionModel>(
-                opt.Select(v =>
+                capsPtPairs.Select(v =>
                     {
                         var ms = new MediaSizeOptionModel();
                         ms.Initialize(v[0], v[1], this, this.Context);
