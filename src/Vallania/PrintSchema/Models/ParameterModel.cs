@@ -444,12 +444,9 @@ namespace Vallania.PrintSchema.Models
 
         public static XElement PsfProperty(XElement capElement, string nameAttr)
         {
-            var v_ =
-                capElement.Elements(Constants.PSF + "Property")
+            return capElement.Elements(Constants.PSF + "Property")
                 .Where(e => e.Attribute("name").Value == nameAttr)
                 .SingleOrDefault();
-
-            return v_;
         }
     }
 }

@@ -1,12 +1,12 @@
 namespace Vallania.PrintSchema.Models.Custom
 {
-    public class ColorModel : Models.FeatureModel
+    public class ColorModel : FeatureModel
     {
         /// <summary>
         /// Override for color, to always default to the first color option, even if
         /// a valid option is not present.
         /// </summary>
-        public override PrintSchema.Models.IOptionModel SelectedOption
+        public override IOptionModel SelectedOption
         {
             get
             {

@@ -314,7 +314,7 @@ namespace Vallania.PrintSchema.Models.Custom
                         {
                             PlacementOptionModel option = new PlacementOptionModel();
                             option.Initialize(o, this, Context);
-                            return (IOptionModel)option;
+                            return option;
                         })
                 );
             }
@@ -325,14 +325,14 @@ namespace Vallania.PrintSchema.Models.Custom
                 {
                     get
                     {
-                        return (IIntegerParameterModel)this.Parameters["lorriria:" + (this.Parent.Parent as ICapsModel).BaseName + "PlacementOffsetHeight"];
+                        return (IIntegerParameterModel)this.Parameters["lorriria:" + this.Parent.Parent.BaseName + "PlacementOffsetHeight"];
                     }
                 }
                 public IIntegerParameterModel OffsetWidth
                 {
                     get
                     {
-                        return (IIntegerParameterModel)this.Parameters["lorriria:" + (this.Parent.Parent as ICapsModel).BaseName + "PlacementOffsetWidth"];
+                        return (IIntegerParameterModel)this.Parameters["lorriria:" + this.Parent.Parent.BaseName + "PlacementOffsetWidth"];
                     }
                 }
             }
