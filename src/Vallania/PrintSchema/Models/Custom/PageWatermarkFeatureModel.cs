@@ -1,9 +1,7 @@
 using System;
-using System.IO;
 using System.Linq;
 using System.Xml.Linq;
 using Vallania.Extensions;
-using Vallania.PrintSchema.Models;
 
 namespace Vallania.PrintSchema.Models.Custom
 {
@@ -316,7 +314,7 @@ namespace Vallania.PrintSchema.Models.Custom
                         {
                             PlacementOptionModel option = new PlacementOptionModel();
                             option.Initialize(o, this, Context);
-                            return (IOptionModel)option;
+                            return option;
                         })
                 );
             }
@@ -327,14 +325,14 @@ namespace Vallania.PrintSchema.Models.Custom
                 {
                     get
                     {
-                        return (IIntegerParameterModel)this.Parameters["lorriria:" + (this.Parent.Parent as ICapsModel).BaseName + "PlacementOffsetHeight"];
+                        return (IIntegerParameterModel)this.Parameters["lorriria:" + this.Parent.Parent.BaseName + "PlacementOffsetHeight"];
                     }
                 }
                 public IIntegerParameterModel OffsetWidth
                 {
                     get
                     {
-                        return (IIntegerParameterModel)this.Parameters["lorriria:" + (this.Parent.Parent as ICapsModel).BaseName + "PlacementOffsetWidth"];
+                        return (IIntegerParameterModel)this.Parameters["lorriria:" + this.Parent.Parent.BaseName + "PlacementOffsetWidth"];
                     }
                 }
             }
