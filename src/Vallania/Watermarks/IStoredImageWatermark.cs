@@ -35,10 +35,10 @@ namespace Vallania.Watermarks
         /// <summary>
         /// Conventional image initialization routine.
         /// </summary>
-        /// <param name="batType">Denotes which file store to pull the details from</param>
+        /// <param name="bagType">Denotes which file store to pull the details from</param>
         /// <param name="title">Name of the watermark</param>
         /// <param name="filePath">Full length string representing the
         /// path to the image to serialize.</param>
-        void Initialize(PropertyBagType batType, string title, string filePath);
+        void Initialize(PropertyBagType bagType, string title, string filePath);
     }
 }

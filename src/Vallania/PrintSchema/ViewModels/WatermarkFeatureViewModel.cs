@@ -914,7 +914,7 @@ namespace Vallania.PrintSchema.ViewModels
       {
          var sel = SelectedWatermark;
          var tmp = (sel != null && !sel.IsEmpty && sel.IsMutable) ? sel : null;
-         IWatermarkOptionViewModel otr = null;
+         IWatermarkOptionViewModel replacement = null;
          if (tmp != null)
          {
             //NOTE list will normally contain three, 'title-x, title-y, "None"'
@@ -922,13 +922,13 @@ namespace Vallania.PrintSchema.ViewModels
             {
                int pos = Options.IndexOf(sel);
                //need something to replace with
-               otr = OptionToRestore ?? (IWatermarkOptionViewModel)(pos == Options.Count - 1 ? Options[pos - 1] : Options[pos + 1]);
+               replacement = OptionToRestore ?? (IWatermarkOptionViewModel)(pos == Options.Count - 1 ? Options[pos - 1] : Options[pos + 1]);
             }
-            else{ otr = null; }
+            else{ replacement = null; }
             //we want to select something else if a new thing exists
-            if (otr != null && otr != tmp)
+            if (replacement != null && replacement != tmp)
             {
-               SelectedWatermark = otr;
+               SelectedWatermark = replacement;
             }
             //select none present to highlight no-show is an option
             else if (Options.Count > 0 && tmp != Options[0])

@@ -671,9 +671,9 @@ namespace Vallania.PrintSchema.ViewModels
                 {
                     values.List = new List<StoredWatermark>();
                     string result = null;
-                    foreach (StoredWatermark sotredWM in listofWatermarks)
+                    foreach (StoredWatermark storedWM in listofWatermarks)
                     {
-                        values.List.Add(sotredWM);
+                        values.List.Add(storedWM);
                     }
 
 
