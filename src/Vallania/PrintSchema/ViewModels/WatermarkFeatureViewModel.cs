@@ -106,7 +106,7 @@ namespace Vallania.PrintSchema.ViewModels
          protected override void InitializeSettings()
          {
             base.InitializeSettings();
-            ((INotifyPropertyChanged)Parent).PropertyChanged += HandleParentPropertyChanged;
+            Parent.PropertyChanged += HandleParentPropertyChanged;
          }
          #endregion
 
@@ -170,7 +170,7 @@ namespace Vallania.PrintSchema.ViewModels
          protected override void InitializeSettings()
          {
             base.InitializeSettings();
-            ((INotifyPropertyChanged)Parent).PropertyChanged += HandleParentPropertyChanged;
+            Parent.PropertyChanged += HandleParentPropertyChanged;
             DefaultOption = (from o in Options where o.Name == COLORS[0] select o).SingleOrDefault();
          }
          protected override void PopulateOptions()
@@ -236,7 +236,7 @@ namespace Vallania.PrintSchema.ViewModels
          protected override void InitializeSettings()
          {
             base.InitializeSettings();
-            ((INotifyPropertyChanged)Parent).PropertyChanged += HandleParentPropertyChanged;
+            Parent.PropertyChanged += HandleParentPropertyChanged;
          }
 
          protected override void PopulateOptions()
@@ -332,7 +332,7 @@ namespace Vallania.PrintSchema.ViewModels
          protected override void InitializeSettings()
          {
             base.InitializeSettings();
-            ((INotifyPropertyChanged)Parent).PropertyChanged += HandleParentPropertyChanged;
+            Parent.PropertyChanged += HandleParentPropertyChanged;
          }
          #endregion
 
@@ -535,11 +535,11 @@ namespace Vallania.PrintSchema.ViewModels
             {
                if (value)
                {
-                  ((INotifyPropertyChanged)SelectedWatermark).PropertyChanged += EditingWatermarkPropertyChangedHandler;
+                  SelectedWatermark.PropertyChanged += EditingWatermarkPropertyChangedHandler;
                }
                else
                {
-                  ((INotifyPropertyChanged)SelectedWatermark).PropertyChanged -= EditingWatermarkPropertyChangedHandler; 
+                  SelectedWatermark.PropertyChanged -= EditingWatermarkPropertyChangedHandler; 
                }
                m_editing = value;
                OnPropertyChanged("IsEditing");
@@ -826,7 +826,7 @@ namespace Vallania.PrintSchema.ViewModels
                {
                   OnPropertyChanged("SelectedTemplatedWM");
                }
-               Context.PrintQueueData.Parameters[String.Concat("lorriria:",Parent.BaseName,"Name")].Value = ((INamedItem)SelectedWatermark).Name;
+               Context.PrintQueueData.Parameters[String.Concat("lorriria:",Parent.BaseName,"Name")].Value = SelectedWatermark.Name;
                // don't tweak the border, placement, etc if it's an include or exclude.
                if (!SelectedWatermark.IsExclude)
                {
@@ -1085,8 +1085,7 @@ namespace Vallania.PrintSchema.ViewModels
       {
          if (Storage != null)
          {
-            var items = Storage.Load();
-            PopulateOptionsAgain(items);
+            PopulateOptionsAgain(Storage.Load());
          }
       }
 

@@ -24,8 +24,7 @@ namespace Vallania.PrintSchema.ViewModels
         protected override void InitializeSettings()
         {
             base.InitializeSettings();
-            (Context.PrintQueueData
-                    as INotifyPropertyChanged).PropertyChanged += delegate(object o, PropertyChangedEventArgs e)
+            Context.PrintQueueData.PropertyChanged += delegate(object o, PropertyChangedEventArgs e)
                     {
                         // If the settings object changes property value, Property Changed should be fired from print-engine class.
                         if (e.PropertyName.Equals("ConverterChecked"))
