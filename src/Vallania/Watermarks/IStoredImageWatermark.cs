@@ -1,5 +1,3 @@
-using Vallania.PrintSchema.ViewModels;
-
 namespace Vallania.Watermarks
 {
     /// <summary>

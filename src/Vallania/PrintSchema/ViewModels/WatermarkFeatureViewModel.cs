@@ -5,12 +5,10 @@ namespace Vallania.PrintSchema.ViewModels
    using System;
    using System.Collections.Generic;
    using System.ComponentModel;
-   using System.Dynamic;
    using System.Linq;
    using Vallania.Watermarks;
    using System.Windows.Input;
    using Vallania.Commands;
-   using D = System.Diagnostics.Debug;
    using System.IO;
    using Vallania.DriverProperties;
 

@@ -1,11 +1,7 @@
-using Vallania.PrintSchema.Models;
 using System;
 using System.Collections.Generic;
-using System.Linq;
-using System.Diagnostics;
 using System.IO;
 using System.Windows.Input;
-using Vallania.PrintSchema;
 using Vallania.PrintConfig.Exceptions;
 using static Vallania.Watermarks.WatermarkStore;
 using Vallania.PrinterExtension.Serialization;

@@ -1,5 +1,4 @@
 using System;
-using System.ComponentModel;
 using System.IO;
 using Vallania.PrintSchema.Models;
 using Vallania.PrintSchema.Models.Custom;

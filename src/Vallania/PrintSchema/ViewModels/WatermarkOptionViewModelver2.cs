@@ -1,11 +1,6 @@
 using System;
-using System.Linq;
-using System.Xml.Serialization;
-using Vallania.PrintConfig.Exceptions;
-using Vallania.PrintSchema.Models;
 using static Vallania.Watermarks.WatermarkStore;
 using System.ComponentModel;
-using Vallania.PrintConfig;
 
 namespace Vallania.PrintSchema.ViewModels
 {
