@@ -5,12 +5,10 @@ namespace Vallania.PrintSchema.ViewModels
    using System;
    using System.Collections.Generic;
    using System.ComponentModel;
-   using System.Dynamic;
    using System.Linq;
    using Vallania.Watermarks;
    using System.Windows.Input;
    using Vallania.Commands;
-   using D = System.Diagnostics.Debug;
    using System.IO;
    using Vallania.DriverProperties;
 
@@ -106,7 +104,7 @@ namespace Vallania.PrintSchema.ViewModels
          protected override void InitializeSettings()
          {
             base.InitializeSettings();
-            ((INotifyPropertyChanged)Parent).PropertyChanged += HandleParentPropertyChanged;
+            Parent.PropertyChanged += HandleParentPropertyChanged;
          }
          #endregion
 
@@ -170,7 +168,7 @@ namespace Vallania.PrintSchema.ViewModels
          protected override void InitializeSettings()
          {
             base.InitializeSettings();
-            ((INotifyPropertyChanged)Parent).PropertyChanged += HandleParentPropertyChanged;
+            Parent.PropertyChanged += HandleParentPropertyChanged;
             DefaultOption = (from o in Options where o.Name == COLORS[0] select o).SingleOrDefault();
          }
          protected override void PopulateOptions()
@@ -236,7 +234,7 @@ namespace Vallania.PrintSchema.ViewModels
          protected override void InitializeSettings()
          {
             base.InitializeSettings();
-            ((INotifyPropertyChanged)Parent).PropertyChanged += HandleParentPropertyChanged;
+            Parent.PropertyChanged += HandleParentPropertyChanged;
          }
 
          protected override void PopulateOptions()
@@ -332,7 +330,7 @@ namespace Vallania.PrintSchema.ViewModels
          protected override void InitializeSettings()
          {
             base.InitializeSettings();
-            ((INotifyPropertyChanged)Parent).PropertyChanged += HandleParentPropertyChanged;
+            Parent.PropertyChanged += HandleParentPropertyChanged;
          }
          #endregion
 
@@ -535,11 +533,11 @@ namespace Vallania.PrintSchema.ViewModels
             {
                if (value)
                {
-                  ((INotifyPropertyChanged)SelectedWatermark).PropertyChanged += EditingWatermarkPropertyChangedHandler;
+                  SelectedWatermark.PropertyChanged += EditingWatermarkPropertyChangedHandler;
                }
                else
                {
-                  ((INotifyPropertyChanged)SelectedWatermark).PropertyChanged -= EditingWatermarkPropertyChangedHandler; 
+                  SelectedWatermark.PropertyChanged -= EditingWatermarkPropertyChangedHandler; 
                }
                m_editing = value;
                OnPropertyChanged("IsEditing");
@@ -826,7 +824,7 @@ namespace Vallania.PrintSchema.ViewModels
                {
                   OnPropertyChanged("SelectedTemplatedWM");
                }
-               Context.PrintQueueData.Parameters[String.Concat("lorriria:",Parent.BaseName,"Name")].Value = ((INamedItem)SelectedWatermark).Name;
+               Context.PrintQueueData.Parameters[String.Concat("lorriria:",Parent.BaseName,"Name")].Value = SelectedWatermark.Name;
                // don't tweak the border, placement, etc if it's an include or exclude.
                if (!SelectedWatermark.IsExclude)
                {
@@ -914,7 +912,7 @@ namespace Vallania.PrintSchema.ViewModels
       {
          var sel = SelectedWatermark;
          var tmp = (sel != null && !sel.IsEmpty && sel.IsMutable) ? sel : null;
-         IWatermarkOptionViewModel otr = null;
+         IWatermarkOptionViewModel replacement = null;
          if (tmp != null)
          {
             //NOTE list will normally contain three, 'title-x, title-y, "None"'
@@ -922,13 +920,13 @@ namespace Vallania.PrintSchema.ViewModels
             {
                int pos = Options.IndexOf(sel);
                //need something to replace with
-               otr = OptionToRestore ?? (IWatermarkOptionViewModel)(pos == Options.Count - 1 ? Options[pos - 1] : Options[pos + 1]);
+               replacement = OptionToRestore ?? (IWatermarkOptionViewModel)(pos == Options.Count - 1 ? Options[pos - 1] : Options[pos + 1]);
             }
-            else{ otr = null; }
+            else{ replacement = null; }
             //we want to select something else if a new thing exists
-            if (otr != null && otr != tmp)
+            if (replacement != null && replacement != tmp)
             {
-               SelectedWatermark = otr;
+               SelectedWatermark = replacement;
             }
             //select none present to highlight no-show is an option
             else if (Options.Count > 0 && tmp != Options[0])
@@ -1085,8 +1083,7 @@ namespace Vallania.PrintSchema.ViewModels
       {
          if (Storage != null)
          {
-            var items = Storage.Load();
-            PopulateOptionsAgain(items);
+            PopulateOptionsAgain(Storage.Load());
          }
       }
 

@@ -1,11 +1,7 @@
-using Vallania.PrintSchema.Models;
 using System;
 using System.Collections.Generic;
-using System.Linq;
-using System.Diagnostics;
 using System.IO;
 using System.Windows.Input;
-using Vallania.PrintSchema;
 using Vallania.PrintConfig.Exceptions;
 using static Vallania.Watermarks.WatermarkStore;
 using Vallania.PrinterExtension.Serialization;
@@ -671,9 +667,9 @@ namespace Vallania.PrintSchema.ViewModels
                 {
                     values.List = new List<StoredWatermark>();
                     string result = null;
-                    foreach (StoredWatermark sotredWM in listofWatermarks)
+                    foreach (StoredWatermark storedWM in listofWatermarks)
                     {
-                        values.List.Add(sotredWM);
+                        values.List.Add(storedWM);
                     }
 
 

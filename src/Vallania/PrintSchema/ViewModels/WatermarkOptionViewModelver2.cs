@@ -1,11 +1,6 @@
 using System;
-using System.Linq;
-using System.Xml.Serialization;
-using Vallania.PrintConfig.Exceptions;
-using Vallania.PrintSchema.Models;
 using static Vallania.Watermarks.WatermarkStore;
 using System.ComponentModel;
-using Vallania.PrintConfig;
 
 namespace Vallania.PrintSchema.ViewModels
 {
@@ -24,8 +19,7 @@ namespace Vallania.PrintSchema.ViewModels
         protected override void InitializeSettings()
         {
             base.InitializeSettings();
-            (Context.PrintQueueData
-                    as INotifyPropertyChanged).PropertyChanged += delegate(object o, PropertyChangedEventArgs e)
+            Context.PrintQueueData.PropertyChanged += delegate(object o, PropertyChangedEventArgs e)
                     {
                         // If the settings object changes property value, Property Changed should be fired from print-engine class.
                         if (e.PropertyName.Equals("ConverterChecked"))
