@@ -135,9 +135,9 @@ namespace Vallania.PrintSchema.ViewModels
                  {
                     try
                     {
-                        const string MANUALDUPLEX_PROPSTRMNAME = "ManualDuplexInfo";
+                        const string MANUALDUPLEX_PROPSTRNAME = "ManualDuplexInfo";
 
-                        string userInfoStr = this.Context.PrintQueueData.DriverPropertyBag.TryGet(MANUALDUPLEX_PROPSTRMNAME, string.Empty);
+                        string userInfoStr = this.Context.PrintQueueData.DriverPropertyBag.TryGet(MANUALDUPLEX_PROPSTRNAME, string.Empty);
                         if (!string.IsNullOrEmpty(userInfoStr))
                         {
                             this.m_UIInfo = ((XmlSerialization.DeserializeString<ManualDuplexInfo>(userInfoStr)));

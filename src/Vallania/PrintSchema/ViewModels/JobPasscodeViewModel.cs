@@ -171,10 +171,10 @@ namespace Vallania.PrintSchema.ViewModels
         private bool ValidatePasscode()
         {
             var numbersOnly = new Regex("^[0-9]+$");
-            var JobPasscodeStringStr = JobPasscodeString.ToString();
+            var passcode = JobPasscodeString.ToString();
 
-            if ((JobPasscodeStringStr.ToString().Length < minPasscodeLength) ||
-                !numbersOnly.IsMatch(JobPasscodeStringStr.ToString()))
+            if ((passcode.Length < minPasscodeLength) ||
+                !numbersOnly.IsMatch(passcode))
             {
                 return false;
             }

@@ -26,14 +26,14 @@ namespace Vallania.PrintSchema.ViewModels
             if (Context.PrintQueueData.Parameters["lorriria:PageScalingScaleWidth5"] != null &&
                 Context.PrintQueueData.Parameters["lorriria:PageScalingScaleHeight5"] != null)
             {
-                var Options2 = from x in Options where !x.Name.Equals("lorriria:Custom") select x;
-                foreach (IConflictable option2 in Options2)
+                var nonCustomOptions = from x in Options where !x.Name.Equals("lorriria:Custom") select x;
+                foreach (IConflictable option in nonCustomOptions)
                 {
-                    option2.AddOneWayConflict((new Vallania.Conflicts.Conflict(
+                    option.AddOneWayConflict((new Vallania.Conflicts.Conflict(
                             Context.PrintQueueData.Parameters["lorriria:PageScalingScaleWidth5"],
                             PrintSchemaConstrainedSetting.PrintTicket)));
 
-                    option2.AddOneWayConflict((new Vallania.Conflicts.Conflict(
+                    option.AddOneWayConflict((new Vallania.Conflicts.Conflict(
                             Context.PrintQueueData.Parameters["lorriria:PageScalingScaleHeight5"],
                             PrintSchemaConstrainedSetting.PrintTicket)));
                 }
@@ -41,10 +41,10 @@ namespace Vallania.PrintSchema.ViewModels
 
             if (Context.PrintQueueData.Parameters["lorriria:PageScalingScale5"] != null)
             {
-                var Options3 = from x in Options where !x.Name.Equals("lorriria:CustomSquare") select x;
-                foreach (IConflictable option3 in Options3)
+                var nonCustomSquareOptions = from x in Options where !x.Name.Equals("lorriria:CustomSquare") select x;
+                foreach (IConflictable option in nonCustomSquareOptions)
                 {
-                    option3.AddOneWayConflict((new Vallania.Conflicts.Conflict(
+                    option.AddOneWayConflict((new Vallania.Conflicts.Conflict(
                             Context.PrintQueueData.Parameters["lorriria:PageScalingScale5"],
                             PrintSchemaConstrainedSetting.PrintTicket)));
                 }

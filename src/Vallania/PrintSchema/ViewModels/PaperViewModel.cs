@@ -18,35 +18,35 @@ namespace Vallania.PrintSchema.ViewModels
             {
                 foreach (var child in Model.SubFeatures)
                 {
-                    FeatureViewModelBase psvm = null;
+                    FeatureViewModelBase subFeature = null;
 
                     //Initialize SubFeature according to feature BaseName
                     if (child.BaseName == Constants.Features.MediaType)
                     {
-                        psvm = new SubMediaTypeViewModel();
+                        subFeature = new SubMediaTypeViewModel();
                     }
                     else if (child.BaseName == Constants.Features.MediaSize)
                     {
-                        psvm = new SubMediaSizeViewModel();
-                        ((SubMediaSizeViewModel)psvm).ResetOnDisable = true;
+                        subFeature = new SubMediaSizeViewModel();
+                        ((SubMediaSizeViewModel)subFeature).ResetOnDisable = true;
                     }
                     else if (child.BaseName == Constants.Features.InputBin)
                     {
-                        psvm = new SubInputBinViewModel();
+                        subFeature = new SubInputBinViewModel();
                     }
                     else
                     {
-                        psvm = new FeatureViewModelBase();
+                        subFeature = new FeatureViewModelBase();
                     }
 
                     var overrides = Context.PrintQueueData.ViewModelFactory.GetOverrideObjects(Context, child);
 
                     var iconId = Context.PrintQueueData.GetImageResourceIDForModel(Context, child, DriverProperties.ElementHint.feature);
 
-                    psvm.Initialize(child, this, null, overrides.DisplayNameObj, Context, overrides.HelpTextObj, iconId);
+                    subFeature.Initialize(child, this, null, overrides.DisplayNameObj, Context, overrides.HelpTextObj, iconId);
 
-                    BindSubFeatureModificationEvents(psvm);
-                    SubFeatures.Add(psvm);
+                    BindSubFeatureModificationEvents(subFeature);
+                    SubFeatures.Add(subFeature);
                 }
             }
         }

@@ -21,10 +21,10 @@ namespace Vallania.PrintSchema.ViewModels.NUp
 
             Context.PrintQueueData.TableBuildCompleted += delegate(object o, EventArgs e)
             {
-                IFeatureViewModel oFVM = Context.PrintQueueData.Features["psk:PageOrientation"];
-                if (oFVM != null)
+                IFeatureViewModel orientationVM = Context.PrintQueueData.Features["psk:PageOrientation"];
+                if (orientationVM != null)
                 {
-                    oFVM.PropertyChanged += delegate(object oo, System.ComponentModel.PropertyChangedEventArgs ee)
+                    orientationVM.PropertyChanged += delegate(object oo, System.ComponentModel.PropertyChangedEventArgs ee)
                     {
                         if (ee.PropertyName.Equals("SelectedOption"))
                         {
@@ -48,8 +48,8 @@ namespace Vallania.PrintSchema.ViewModels.NUp
                     foreach (Models.IOptionModel model in Model.Options)
                     {
                         string imageResId = Context.PrintQueueData.GetImageResourceIDForModel(Context, model, Vallania.DriverProperties.ElementHint.option);
-                        IFeatureViewModel page_FVM = Context.PrintQueueData.Features["psk:PageOrientation"];
-                        if ((page_FVM != null) && (page_FVM.Options["psk:Landscape"].IsSelectedToggle == true))
+                        IFeatureViewModel orientationVM = Context.PrintQueueData.Features["psk:PageOrientation"];
+                        if ((orientationVM != null) && (orientationVM.Options["psk:Landscape"].IsSelectedToggle == true))
                         {
                             if (model.Name.Equals("psk:BottomRight"))
                             {

@@ -47,10 +47,10 @@ namespace Vallania.PrintSchema.ViewModels.NUp
                     }
                     // We also explicitly turn off repeat mode in order to be comply
                     // with our settings hierarchty as well as the UI.
-                    var presentationVM = SubFeatures[Constants.Features.LORRIRIA.RepeatMode];
-                    if (presentationVM != null)
+                    var repeatVM = SubFeatures[Constants.Features.LORRIRIA.RepeatMode];
+                    if (repeatVM != null)
                     {
-                        presentationVM.Options["lorriria:On"].IsSelectedToggle = false;
+                        repeatVM.Options["lorriria:On"].IsSelectedToggle = false;
                     }
                 }
 
@@ -86,12 +86,12 @@ namespace Vallania.PrintSchema.ViewModels.NUp
             // If adding a new option in the future, Print Ticket will need to be added as a Conflicted
             // Setting type, so fill it in here
             var nupOneUp = Options.Where(v => v.Value.ToString() == "1").SingleOrDefault();
-            var presentationDirecitonVM = SubFeatures[Constants.Features.PSK.PresentationDirection];
+            var presentationDirectionVM = SubFeatures[Constants.Features.PSK.PresentationDirection];
             var nupBordersVM = SubFeatures[Constants.Features.LORRIRIA.NUpBorders];
             var repeatVM = SubFeatures[Constants.Features.LORRIRIA.RepeatMode];
-            if (presentationDirecitonVM != null)
+            if (presentationDirectionVM != null)
             {
-                presentationDirecitonVM.AddTwoWayConflict(new Conflict(nupOneUp, PrintSchemaConstrainedSetting.PrintTicket));
+                presentationDirectionVM.AddTwoWayConflict(new Conflict(nupOneUp, PrintSchemaConstrainedSetting.PrintTicket));
             }
             if (nupBordersVM != null)
             {
@@ -100,9 +100,9 @@ namespace Vallania.PrintSchema.ViewModels.NUp
             if (repeatVM != null)
             {
                 repeatVM.AddTwoWayConflict(new Conflict(nupOneUp, PrintSchemaConstrainedSetting.PrintTicket));
-                if (presentationDirecitonVM != null)
+                if (presentationDirectionVM != null)
                 {
-                    repeatVM.Options["lorriria:On"]?.AddOneWayConflict(new Conflict(presentationDirecitonVM, PrintSchemaConstrainedSetting.PrintTicket));
+                    repeatVM.Options["lorriria:On"]?.AddOneWayConflict(new Conflict(presentationDirectionVM, PrintSchemaConstrainedSetting.PrintTicket));
                 }
             }
 
