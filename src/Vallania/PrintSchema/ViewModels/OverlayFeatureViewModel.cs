@@ -388,15 +388,13 @@ namespace Vallania.PrintSchema.ViewModels
       /// <returns>the generated name</returns>
       private string GenerateOverlayName()
       {
-         string name = "," +
+         return "," +
             "," +    //paper name
             this.GetPaperVal() + "," +
             this.GetOrientationVal() + "," +
             this.GetResVal() + "," +
             this.GetColorVal() + "," +
             this.m_CustomOverlayName;
-
-         return name;
       }
    }
 } // End of Namespace : Vallania.PrintSchema.ViewModels

@@ -52,8 +52,7 @@ namespace Vallania.PrintSchema.ViewModels
          set
          {
             // Check updated option
-            IOptionViewModel updatedOption = value;
-            if (this.m_selectedOption != updatedOption)
+            if (this.m_selectedOption != value)
             {
                 base.SelectedOption = value;
 

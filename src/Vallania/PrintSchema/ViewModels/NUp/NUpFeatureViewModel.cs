@@ -121,8 +121,7 @@ namespace Vallania.PrintSchema.ViewModels.NUp
         {
             base.InitializeSettings();
 
-            var defaultVM = Options.Where(v => v.Value.ToString() == "1").SingleOrDefault();
-            DefaultOption = defaultVM;
+            DefaultOption = Options.Where(v => v.Value.ToString() == "1").SingleOrDefault();
         }
 
         /// <summary>
