@@ -39,7 +39,7 @@ namespace Vallania.PrintSchema.ViewModels
             {
                 return m_cancelShiftCmd ?? (m_cancelShiftCmd = new RelayCommand<object>(delegate(object o)
                                                                                         {
-                                                                                            ((IParameterViewModel<int>) BindingShiftParam).Value = PrevValue;
+                                                                                            BindingShiftParam.Value = PrevValue;
                                                                                             SelectedOption = PrevSelectedOption;
                                                                                             var action = CloseWindowAction;
                                                                                             if(action != null) action();
@@ -60,14 +60,14 @@ namespace Vallania.PrintSchema.ViewModels
             }
         }
 
-        public override string DisplayName { get { return ((IViewModel)Parent).DisplayName; } }
+        public override string DisplayName { get { return Parent.DisplayName; } }
 
         public override string HelpText
         {
             get
             {
                 if (Parent != null)
-                    return ((IViewModel)Parent).HelpText;
+                    return Parent.HelpText;
 
                 return base.HelpText;
             }
@@ -151,15 +151,15 @@ namespace Vallania.PrintSchema.ViewModels
 
         public virtual string ShiftValue
         {
-            get { return Utils.ConvertFromMicrons(((IParameterViewModel<int>)BindingShiftParam).Value, Context.PrintQueueData.InchMMUnit).ToString(); }
+            get { return Utils.ConvertFromMicrons(BindingShiftParam.Value, Context.PrintQueueData.InchMMUnit).ToString(); }
             set
             {
                 try
                 {
                     int newParamValue = Utils.ConvertToMicrons(Convert.ToDouble(value), Context.PrintQueueData.InchMMUnit);
-                    if (newParamValue != ((IParameterViewModel<int>)BindingShiftParam).Value)
+                    if (newParamValue != BindingShiftParam.Value)
                     {
-                        ((IParameterViewModel<int>)BindingShiftParam).Value = newParamValue;
+                        BindingShiftParam.Value = newParamValue;
                         OnPropertyChanged("ShiftValue");
                     }
                 }
@@ -253,10 +253,10 @@ namespace Vallania.PrintSchema.ViewModels
             /// the same option name the set our selected option.
             if (Parent == null || 
                 Parent.SelectedOption == null ||
-                ((IViewModel<IFeatureViewModel, IOptionModel>)Parent.SelectedOption).Model == null)
+                Parent.SelectedOption.Model == null)
                 throw new ArgumentNullException("Expected to find a selected option model, but did not");
 
-            SelectedOption = Options[((INamedItem)((IViewModel<IFeatureViewModel, IOptionModel>)Parent.SelectedOption).Model).Name];
+            SelectedOption = Options[Parent.SelectedOption.Model.Name];
             
             /// bind to selection changes on duplex, once
             Parent.PropertyChanged -= ParentPropertyChangedHandler;
@@ -303,9 +303,9 @@ namespace Vallania.PrintSchema.ViewModels
 
                     if (duplexShortEdge != null && !duplexShortEdge.IsValid && duplexLongEdge != null && !duplexLongEdge.IsValid)
                     {
-                        ((IConflictable)Options["psk:Booklet"])?.NotifyConflict(duplexShortEdge, ConflictReason.Raise);
+                        Options["psk:Booklet"]?.NotifyConflict(duplexShortEdge, ConflictReason.Raise);
 
-                        ((IConflictable)Options["lorriria:JapaneseBooklet"])?.NotifyConflict(duplexShortEdge, ConflictReason.Raise);
+                        Options["lorriria:JapaneseBooklet"]?.NotifyConflict(duplexShortEdge, ConflictReason.Raise);
                     }
                 }
             };
@@ -318,7 +318,7 @@ namespace Vallania.PrintSchema.ViewModels
                 if (!(option.Name.Equals("psk:Booklet") || option.Name.Equals("lorriria:JapaneseBooklet")))
                 {
                     if (Parent.SubFeatures["lorriria:BookletTargetMediaSize"] != null)
-                        ((IConflictable)option).AddOneWayConflict(new Conflict(Parent.SubFeatures["lorriria:BookletTargetMediaSize"], PrintSchemaConstrainedSetting.PrintTicket));
+                        option.AddOneWayConflict(new Conflict(Parent.SubFeatures["lorriria:BookletTargetMediaSize"], PrintSchemaConstrainedSetting.PrintTicket));
                 }
             }
             base.InitializeConflicts();
@@ -356,46 +356,46 @@ namespace Vallania.PrintSchema.ViewModels
             if (m_Duplex != null && m_Duplex.SelectedOption != null &&
                 SelectedOption != null)
             {
-                ((IConflictable)SelectedOption).UnregisterConflicts();
-                ((IConflictable)m_Duplex.SelectedOption).UnregisterConflicts();
+                SelectedOption.UnregisterConflicts();
+                m_Duplex.SelectedOption.UnregisterConflicts();
 
                 if (m_Orientation == null ||
                     m_Orientation.Options["psk:Portrait"].IsSelected)
                 {
-                    ((IConflictable)Options["psk:BindTop"])?.RemoveConflict(((IConflictable)Options["psk:BindTop"]).Conflicts.Where(x => (x.Target == m_Duplex.Options["psk:TwoSidedShortEdge"])).FirstOrDefault());
-                    ((IConflictable)Options["psk:BindBottom"])?.RemoveConflict(((IConflictable)Options["psk:BindBottom"]).Conflicts.Where(x => (x.Target == m_Duplex.Options["psk:TwoSidedShortEdge"])).FirstOrDefault());
-                    ((IConflictable)Options["psk:BindLeft"])?.RemoveConflict(((IConflictable)Options["psk:BindLeft"]).Conflicts.Where(x => (x.Target == m_Duplex.Options["psk:TwoSidedLongEdge"])).FirstOrDefault());
-                    ((IConflictable)Options["psk:BindRight"])?.RemoveConflict(((IConflictable)Options["psk:BindRight"]).Conflicts.Where(x => (x.Target == m_Duplex.Options["psk:TwoSidedLongEdge"])).FirstOrDefault());
+                    Options["psk:BindTop"]?.RemoveConflict(Options["psk:BindTop"].Conflicts.Where(x => (x.Target == m_Duplex.Options["psk:TwoSidedShortEdge"])).FirstOrDefault());
+                    Options["psk:BindBottom"]?.RemoveConflict(Options["psk:BindBottom"].Conflicts.Where(x => (x.Target == m_Duplex.Options["psk:TwoSidedShortEdge"])).FirstOrDefault());
+                    Options["psk:BindLeft"]?.RemoveConflict(Options["psk:BindLeft"].Conflicts.Where(x => (x.Target == m_Duplex.Options["psk:TwoSidedLongEdge"])).FirstOrDefault());
+                    Options["psk:BindRight"]?.RemoveConflict(Options["psk:BindRight"].Conflicts.Where(x => (x.Target == m_Duplex.Options["psk:TwoSidedLongEdge"])).FirstOrDefault());
 
-                    ((IConflictable)m_Duplex.Options["psk:TwoSidedShortEdge"])?.RemoveConflict(((IConflictable)m_Duplex.Options["psk:TwoSidedShortEdge"]).Conflicts.Where(x => (x.Target == Options["psk:BindTop"])).FirstOrDefault());
-                    ((IConflictable)m_Duplex.Options["psk:TwoSidedShortEdge"])?.RemoveConflict(((IConflictable)m_Duplex.Options["psk:TwoSidedShortEdge"]).Conflicts.Where(x => (x.Target == Options["psk:BindBottom"])).FirstOrDefault());
-                    ((IConflictable)m_Duplex.Options["psk:TwoSidedLongEdge"])?.RemoveConflict(((IConflictable)m_Duplex.Options["psk:TwoSidedLongEdge"]).Conflicts.Where(x => (x.Target == Options["psk:BindLeft"])).FirstOrDefault());
-                    ((IConflictable)m_Duplex.Options["psk:TwoSidedLongEdge"])?.RemoveConflict(((IConflictable)m_Duplex.Options["psk:TwoSidedLongEdge"]).Conflicts.Where(x => (x.Target == Options["psk:BindRight"])).FirstOrDefault());
+                    m_Duplex.Options["psk:TwoSidedShortEdge"]?.RemoveConflict(m_Duplex.Options["psk:TwoSidedShortEdge"].Conflicts.Where(x => (x.Target == Options["psk:BindTop"])).FirstOrDefault());
+                    m_Duplex.Options["psk:TwoSidedShortEdge"]?.RemoveConflict(m_Duplex.Options["psk:TwoSidedShortEdge"].Conflicts.Where(x => (x.Target == Options["psk:BindBottom"])).FirstOrDefault());
+                    m_Duplex.Options["psk:TwoSidedLongEdge"]?.RemoveConflict(m_Duplex.Options["psk:TwoSidedLongEdge"].Conflicts.Where(x => (x.Target == Options["psk:BindLeft"])).FirstOrDefault());
+                    m_Duplex.Options["psk:TwoSidedLongEdge"]?.RemoveConflict(m_Duplex.Options["psk:TwoSidedLongEdge"].Conflicts.Where(x => (x.Target == Options["psk:BindRight"])).FirstOrDefault());
 
-                    ((IConflictable)Options["psk:BindTop"])?.AddTwoWayConflict(new Conflict(m_Duplex.Options["psk:TwoSidedLongEdge"], PrintSchemaConstrainedSetting.PrintTicket));
-                    ((IConflictable)Options["psk:BindBottom"])?.AddTwoWayConflict(new Conflict(m_Duplex.Options["psk:TwoSidedLongEdge"], PrintSchemaConstrainedSetting.PrintTicket));
-                    ((IConflictable)Options["psk:BindLeft"])?.AddTwoWayConflict(new Conflict(m_Duplex.Options["psk:TwoSidedShortEdge"], PrintSchemaConstrainedSetting.PrintTicket));
-                    ((IConflictable)Options["psk:BindRight"])?.AddTwoWayConflict(new Conflict(m_Duplex.Options["psk:TwoSidedShortEdge"], PrintSchemaConstrainedSetting.PrintTicket));
+                    Options["psk:BindTop"]?.AddTwoWayConflict(new Conflict(m_Duplex.Options["psk:TwoSidedLongEdge"], PrintSchemaConstrainedSetting.PrintTicket));
+                    Options["psk:BindBottom"]?.AddTwoWayConflict(new Conflict(m_Duplex.Options["psk:TwoSidedLongEdge"], PrintSchemaConstrainedSetting.PrintTicket));
+                    Options["psk:BindLeft"]?.AddTwoWayConflict(new Conflict(m_Duplex.Options["psk:TwoSidedShortEdge"], PrintSchemaConstrainedSetting.PrintTicket));
+                    Options["psk:BindRight"]?.AddTwoWayConflict(new Conflict(m_Duplex.Options["psk:TwoSidedShortEdge"], PrintSchemaConstrainedSetting.PrintTicket));
                 }
                 else
                 {
-                    ((IConflictable)Options["psk:BindTop"])?.RemoveConflict(((IConflictable)Options["psk:BindTop"]).Conflicts.Where(x => (x.Target == m_Duplex.Options["psk:TwoSidedLongEdge"])).FirstOrDefault());
-                    ((IConflictable)Options["psk:BindBottom"])?.RemoveConflict(((IConflictable)Options["psk:BindBottom"]).Conflicts.Where(x => (x.Target == m_Duplex.Options["psk:TwoSidedLongEdge"])).FirstOrDefault());
-                    ((IConflictable)Options["psk:BindLeft"])?.RemoveConflict(((IConflictable)Options["psk:BindLeft"]).Conflicts.Where(x => (x.Target == m_Duplex.Options["psk:TwoSidedShortEdge"])).FirstOrDefault());
-                    ((IConflictable)Options["psk:BindRight"])?.RemoveConflict(((IConflictable)Options["psk:BindRight"]).Conflicts.Where(x => (x.Target == m_Duplex.Options["psk:TwoSidedShortEdge"])).FirstOrDefault());
+                    Options["psk:BindTop"]?.RemoveConflict(Options["psk:BindTop"].Conflicts.Where(x => (x.Target == m_Duplex.Options["psk:TwoSidedLongEdge"])).FirstOrDefault());
+                    Options["psk:BindBottom"]?.RemoveConflict(Options["psk:BindBottom"].Conflicts.Where(x => (x.Target == m_Duplex.Options["psk:TwoSidedLongEdge"])).FirstOrDefault());
+                    Options["psk:BindLeft"]?.RemoveConflict(Options["psk:BindLeft"].Conflicts.Where(x => (x.Target == m_Duplex.Options["psk:TwoSidedShortEdge"])).FirstOrDefault());
+                    Options["psk:BindRight"]?.RemoveConflict(Options["psk:BindRight"].Conflicts.Where(x => (x.Target == m_Duplex.Options["psk:TwoSidedShortEdge"])).FirstOrDefault());
 
-                    ((IConflictable)m_Duplex.Options["psk:TwoSidedLongEdge"])?.RemoveConflict(((IConflictable)m_Duplex.Options["psk:TwoSidedLongEdge"]).Conflicts.Where(x => (x.Target == Options["psk:BindTop"])).FirstOrDefault());
-                    ((IConflictable)m_Duplex.Options["psk:TwoSidedLongEdge"])?.RemoveConflict(((IConflictable)m_Duplex.Options["psk:TwoSidedLongEdge"]).Conflicts.Where(x => (x.Target == Options["psk:BindBottom"])).FirstOrDefault());
-                    ((IConflictable)m_Duplex.Options["psk:TwoSidedShortEdge"])?.RemoveConflict(((IConflictable)m_Duplex.Options["psk:TwoSidedShortEdge"]).Conflicts.Where(x => (x.Target == Options["psk:BindLeft"])).FirstOrDefault());
-                    ((IConflictable)m_Duplex.Options["psk:TwoSidedShortEdge"])?.RemoveConflict(((IConflictable)m_Duplex.Options["psk:TwoSidedShortEdge"]).Conflicts.Where(x => (x.Target == Options["psk:BindRight"])).FirstOrDefault());
+                    m_Duplex.Options["psk:TwoSidedLongEdge"]?.RemoveConflict(m_Duplex.Options["psk:TwoSidedLongEdge"].Conflicts.Where(x => (x.Target == Options["psk:BindTop"])).FirstOrDefault());
+                    m_Duplex.Options["psk:TwoSidedLongEdge"]?.RemoveConflict(m_Duplex.Options["psk:TwoSidedLongEdge"].Conflicts.Where(x => (x.Target == Options["psk:BindBottom"])).FirstOrDefault());
+                    m_Duplex.Options["psk:TwoSidedShortEdge"]?.RemoveConflict(m_Duplex.Options["psk:TwoSidedShortEdge"].Conflicts.Where(x => (x.Target == Options["psk:BindLeft"])).FirstOrDefault());
+                    m_Duplex.Options["psk:TwoSidedShortEdge"]?.RemoveConflict(m_Duplex.Options["psk:TwoSidedShortEdge"].Conflicts.Where(x => (x.Target == Options["psk:BindRight"])).FirstOrDefault());
 
-                    ((IConflictable)Options["psk:BindTop"])?.AddTwoWayConflict(new Conflict(m_Duplex.Options["psk:TwoSidedShortEdge"], PrintSchemaConstrainedSetting.PrintTicket));
-                    ((IConflictable)Options["psk:BindBottom"])?.AddTwoWayConflict(new Conflict(m_Duplex.Options["psk:TwoSidedShortEdge"], PrintSchemaConstrainedSetting.PrintTicket));
-                    ((IConflictable)Options["psk:BindLeft"])?.AddTwoWayConflict(new Conflict(m_Duplex.Options["psk:TwoSidedLongEdge"], PrintSchemaConstrainedSetting.PrintTicket));
-                    ((IConflictable)Options["psk:BindRight"])?.AddTwoWayConflict(new Conflict(m_Duplex.Options["psk:TwoSidedLongEdge"], PrintSchemaConstrainedSetting.PrintTicket));
+                    Options["psk:BindTop"]?.AddTwoWayConflict(new Conflict(m_Duplex.Options["psk:TwoSidedShortEdge"], PrintSchemaConstrainedSetting.PrintTicket));
+                    Options["psk:BindBottom"]?.AddTwoWayConflict(new Conflict(m_Duplex.Options["psk:TwoSidedShortEdge"], PrintSchemaConstrainedSetting.PrintTicket));
+                    Options["psk:BindLeft"]?.AddTwoWayConflict(new Conflict(m_Duplex.Options["psk:TwoSidedLongEdge"], PrintSchemaConstrainedSetting.PrintTicket));
+                    Options["psk:BindRight"]?.AddTwoWayConflict(new Conflict(m_Duplex.Options["psk:TwoSidedLongEdge"], PrintSchemaConstrainedSetting.PrintTicket));
                 }
-                ((IConflictable)m_Duplex.SelectedOption).RegisterConflicts();
-                ((IConflictable)SelectedOption).RegisterConflicts();
+                m_Duplex.SelectedOption.RegisterConflicts();
+                SelectedOption.RegisterConflicts();
             }
         }
 
@@ -434,7 +434,7 @@ namespace Vallania.PrintSchema.ViewModels
             if (e.PropertyName == "SelectedOption" && !IgnoreBaseViewChanges)
             {
                 if (Parent.SelectedOption != null)
-                    SelectedOption = Options[((ICapsModel)((IViewModel<IFeatureViewModel, IOptionModel>)Parent.SelectedOption).Model).Caps.GetTranslatedQName()];
+                    SelectedOption = Options[Parent.SelectedOption.Model.Caps.GetTranslatedQName()];
                 else
                     SelectedOption = null;
             }
@@ -468,8 +468,8 @@ namespace Vallania.PrintSchema.ViewModels
 
         private double AdjustVal(double val)
         {
-            int maxVal = ((INumericParameterViewModel<int>) BindingShiftParam).MaxValue;
-            int minVal = ((INumericParameterViewModel<int>) BindingShiftParam).MinValue;
+            int maxVal = BindingShiftParam.MaxValue;
+            int minVal = BindingShiftParam.MinValue;
 
             if (val > Utils.ConvertFromMicrons(maxVal, Context.PrintQueueData.InchMMUnit))
                 val = Utils.ConvertFromMicrons(maxVal, Context.PrintQueueData.InchMMUnit);

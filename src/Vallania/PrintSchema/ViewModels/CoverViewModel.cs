@@ -9,27 +9,27 @@ namespace Vallania.PrintSchema.ViewModels
         {
             IFeatureViewModel subFeature = SubFeatures[Constants.Features.LORRIRIA.MediaSize];
             if (Options["lorriria:PrintFront"] != null && subFeature != null)
-                ((IConflictable)subFeature).AddTwoWayConflict(new Conflict(Options["lorriria:PrintFront"], PrintSchemaConstrainedSetting.PrintTicket));
+                subFeature.AddTwoWayConflict(new Conflict(Options["lorriria:PrintFront"], PrintSchemaConstrainedSetting.PrintTicket));
 
             if (Options["lorriria:PrintBoth"] != null && subFeature != null)
-                ((IConflictable)subFeature).AddTwoWayConflict(new Conflict(Options["lorriria:PrintBoth"], PrintSchemaConstrainedSetting.PrintTicket));
+                subFeature.AddTwoWayConflict(new Conflict(Options["lorriria:PrintBoth"], PrintSchemaConstrainedSetting.PrintTicket));
 
             if (Options["lorriria:NoCover"] != null)
             {
                 if (subFeature != null)
-                    ((IConflictable)subFeature).AddTwoWayConflict(new Conflict(Options["lorriria:NoCover"], PrintSchemaConstrainedSetting.PrintTicket));
+                    subFeature.AddTwoWayConflict(new Conflict(Options["lorriria:NoCover"], PrintSchemaConstrainedSetting.PrintTicket));
 
                 subFeature = SubFeatures[Constants.Features.LORRIRIA.MediaType];
                 if (subFeature != null)
-                    ((IConflictable)subFeature).AddTwoWayConflict(new Conflict(Options["lorriria:NoCover"], PrintSchemaConstrainedSetting.PrintTicket));
+                    subFeature.AddTwoWayConflict(new Conflict(Options["lorriria:NoCover"], PrintSchemaConstrainedSetting.PrintTicket));
 
                 subFeature = SubFeatures[Constants.Features.LORRIRIA.InputBin];
                 if (subFeature != null)
-                    ((IConflictable)subFeature).AddTwoWayConflict(new Conflict(Options["lorriria:NoCover"], PrintSchemaConstrainedSetting.PrintTicket));
+                    subFeature.AddTwoWayConflict(new Conflict(Options["lorriria:NoCover"], PrintSchemaConstrainedSetting.PrintTicket));
             }
 
             if (SelectedOption != null)
-                ((IConflictable)SelectedOption).RegisterConflicts();
+                SelectedOption.RegisterConflicts();
             base.InitializeConflicts();
         }
     }

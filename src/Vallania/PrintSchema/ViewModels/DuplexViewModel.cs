@@ -185,7 +185,7 @@ namespace Vallania.PrintSchema.ViewModels
                                 model,
                                 Vallania.DriverProperties.ElementHint.option);
                     o.Initialize(model, this, name: null, displayNameObj: overrideObjects.DisplayNameObj, context: this.Context, helpTextObj: overrideObjects.HelpTextObj, iconId: imageResourceID);
-                    this.Options.Add(o as IOptionViewModel);
+                    this.Options.Add(o);
                 }
             }
         }

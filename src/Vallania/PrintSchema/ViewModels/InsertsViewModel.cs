@@ -247,7 +247,7 @@ namespace Vallania.PrintSchema.ViewModels
         {
             base.InitializeSettings();
 
-            ((INotifyPropertyChanged)this.Parent).PropertyChanged += (object o, PropertyChangedEventArgs e) =>
+            this.Parent.PropertyChanged += (object o, PropertyChangedEventArgs e) =>
                 {
                     if (e.PropertyName.Equals("SelectedOption"))
                     {

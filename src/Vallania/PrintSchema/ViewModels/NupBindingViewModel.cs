@@ -42,7 +42,7 @@ namespace Vallania.PrintSchema.ViewModels
 		{
 			get
 			{
-				return DisplayNameObject != null ? DisplayNameObject.ToString() ?? ((ICapsModel)m_nupFeat.Model).DisplayName : ((ICapsModel)m_nupFeat.Model).DisplayName;
+				return DisplayNameObject != null ? DisplayNameObject.ToString() ?? m_nupFeat.Model.DisplayName : m_nupFeat.Model.DisplayName;
 			}
 		}
 
@@ -96,9 +96,9 @@ namespace Vallania.PrintSchema.ViewModels
 				bool b = false;
 				foreach (IOptionViewModel o in m_nupFeat.Options)
 				{
-					if (((IOptionViewModel)((OptionProxyViewModel)this.SelectedOption).Target).Value != null)
+					if (((OptionProxyViewModel)this.SelectedOption).Target.Value != null)
 					{
-						if (o.Value.Equals(((IOptionViewModel)((OptionProxyViewModel)this.SelectedOption).Target).Value))
+						if (o.Value.Equals(((OptionProxyViewModel)this.SelectedOption).Target.Value))
 						{
 							b = true;
 							break;
@@ -126,7 +126,7 @@ namespace Vallania.PrintSchema.ViewModels
 					{
 						foreach (OptionProxyViewModel op in Options)
 						{
-							if (((IOptionViewModel)op.Target).Name != null && ((IOptionViewModel)op.Target).Name.Equals("psk:Booklet"))
+							if (op.Target.Name != null && op.Target.Name.Equals("psk:Booklet"))
 							{
 								this.m_selectedOption = op;
 								break;

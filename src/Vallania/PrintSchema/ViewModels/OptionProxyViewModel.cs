@@ -84,7 +84,7 @@ namespace Vallania.PrintSchema.ViewModels
 
             if ( ( m_target = targetOption ) != null )
             {
-                ( (INotifyPropertyChanged)m_target ).PropertyChanged += OptionPropertyChangedHandler;
+                m_target.PropertyChanged += OptionPropertyChangedHandler;
             }
 
             SetParent(parent);
@@ -115,7 +115,7 @@ namespace Vallania.PrintSchema.ViewModels
         {
             if ( m_target != null )
             {
-                ((INotifyPropertyChanged)m_target).PropertyChanged -= OptionPropertyChangedHandler;
+                m_target.PropertyChanged -= OptionPropertyChangedHandler;
             }
 
             base.DisposeResources( disposing );

@@ -17,7 +17,7 @@ namespace Vallania.PrintSchema.ViewModels
 
             if (Options["lorriria:None"] != null)
             {
-                (Options["lorriria:None"] as IConflictable).AddOneWayConflict(
+                Options["lorriria:None"].AddOneWayConflict(
                         new Vallania.Conflicts.Conflict(
                                                 SubFeatures["lorriria:ScaleOffsetAlignment"],
                                                 PrintSchemaConstrainedSetting.PrintTicket));

@@ -96,7 +96,7 @@ namespace Vallania.PrintSchema.ViewModels
         public override void Initialize(IFeatureModel model, IFeatureViewModel parent, string name, object displayNameObj, IContext context, object helpTextObj, string iconId = null)
         {
             base.Initialize(model, parent, name, displayNameObj, context, helpTextObj, iconId);
-            var p = PageScaleParam as IIntegerParameterViewModel;
+            var p = PageScaleParam;
             if (p != null)
             {
                 p.PropertyChanged += (o, e) =>

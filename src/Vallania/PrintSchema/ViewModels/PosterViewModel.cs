@@ -70,7 +70,7 @@ namespace Vallania.PrintSchema.ViewModels
             m_backUpBorderWidth = Context.PrintQueueData.Parameters["lorriria:PagePosterAlignmentBorderWidth"].Value.ToString();
             m_backUpBorderDashLength = Context.PrintQueueData.Parameters["lorriria:PagePosterAlignmentBorderDashLength"].Value.ToString();
 
-            m_backUpAlignmentBorder = ((IFeatureViewModel)(SubFeatures["lorriria:AlignmentBorder"])).Options["lorriria:On"].IsSelectedToggle;
+            m_backUpAlignmentBorder = SubFeatures["lorriria:AlignmentBorder"].Options["lorriria:On"].IsSelectedToggle;
 
             m_backUpMediaSize = SubFeatures["lorriria:TargetMediaSize"].SelectedOption;
         }
@@ -104,10 +104,10 @@ namespace Vallania.PrintSchema.ViewModels
 
         protected override void InitializeConflicts()
         {
-            (((IFeatureViewModel)(SubFeatures["lorriria:AlignmentBorder"])).Options["lorriria:Off"] as IConflictable).
+            SubFeatures["lorriria:AlignmentBorder"].Options["lorriria:Off"].
             AddOneWayConflict(new Vallania.Conflicts.Conflict(Context.PrintQueueData.Parameters["lorriria:PagePosterAlignmentBorderWidth"], PrintSchemaConstrainedSetting.PrintTicket));
 
-            (((IFeatureViewModel)(SubFeatures["lorriria:AlignmentBorder"])).Options["lorriria:Off"] as IConflictable).
+            SubFeatures["lorriria:AlignmentBorder"].Options["lorriria:Off"].
             AddOneWayConflict(new Vallania.Conflicts.Conflict(Context.PrintQueueData.Parameters["lorriria:PagePosterAlignmentBorderDashLength"], PrintSchemaConstrainedSetting.PrintTicket));
 
             base.InitializeConflicts();
@@ -117,7 +117,7 @@ namespace Vallania.PrintSchema.ViewModels
             {
                 if (SubFeatures["lorriria:AlignmentBorder"].SelectedOption != null)
                 {
-                    (SubFeatures["lorriria:AlignmentBorder"].SelectedOption as IConflictable).RegisterConflicts();
+                    SubFeatures["lorriria:AlignmentBorder"].SelectedOption.RegisterConflicts();
                 }
             }
         }

@@ -37,8 +37,8 @@ namespace Vallania.PrintSchema.ViewModels
                     var val = Context.PrintQueueData.Features[Constants.Features.PSK.PageMediaType].SelectedOption;
                     if (val != null)
                     {
-                        selOption = Options.Where(v => (v.Model as ICapsModel).QualifiedName ==
-                                                       (val.Model as ICapsModel).QualifiedName).SingleOrDefault();
+                        selOption = Options.Where(v => v.Model.QualifiedName ==
+                                                       val.Model.QualifiedName).SingleOrDefault();
                     }
                     if (selOption == null)
                     {

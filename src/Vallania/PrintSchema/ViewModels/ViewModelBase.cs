@@ -67,7 +67,7 @@ namespace Vallania.PrintSchema.ViewModels
         /// <returns>True if the specified view model instance is the same instance as this instance; otherwise, False.</returns>
         public virtual bool Equals(IViewModel other)
         {
-            return ( other == (IViewModel)this );
+            return ( other == this );
         }
 
 		/// <summary>
