@@ -4,9 +4,6 @@ using Vallania.PrintConfig.Exceptions;
 using Vallania.DriverProperties;
 using Vallania.PrinterExtension.Serialization;
 using System;
-using System.Linq;
-using System.Resources;
-using System.Text;
 
 namespace Vallania.PrintSchema.ViewModels
 {

@@ -4,7 +4,6 @@ using System.Linq;
 using System.Windows.Input;
 using Vallania.Commands;
 using Vallania.Conflicts;
-using Vallania.PrintSchema.Models;
 
 namespace Vallania.PrintSchema.ViewModels
 {

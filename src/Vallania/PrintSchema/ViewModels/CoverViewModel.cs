@@ -1,5 +1,4 @@
 using Vallania.Conflicts;
-using Vallania.PrintSchema.Models;
 
 namespace Vallania.PrintSchema.ViewModels
 {

@@ -1,11 +1,8 @@
-using Vallania.PrintConfig;
 using Vallania.PrintConfig.Exceptions;
-using Vallania.PrintSchema;
 using Vallania.PrintSchema.Models;
 using Vallania.PrinterExtension.Serialization;
 using System;
 using System.Collections.Generic;
-using System.ComponentModel;
 using System.Xml.Serialization;
 
 namespace Vallania.PrintSchema.ViewModels

@@ -1,15 +1,6 @@
-using Vallania.Overrides;
-using Vallania.Conflicts;
-using Vallania.DriverProperties;
-using Vallania.Overlays;
-using Vallania.PrintConfig.Adapters;
-using Vallania.PrintSchema;
 using Vallania.PrintSchema.Models;
 
 using System;
-using System.Diagnostics.Contracts;
-using System.Runtime.CompilerServices;
-using System.Windows;
 
 namespace Vallania.PrintSchema.ViewModels
 {

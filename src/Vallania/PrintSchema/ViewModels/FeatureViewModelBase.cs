@@ -1,4 +1,3 @@
-using Vallania.DriverProperties;
 using Vallania.PrintSchema.Models;
 using System;
 using System.Linq;

@@ -1,7 +1,4 @@
-using Vallania.Overrides;
-using Vallania.Conflicts;
 using Vallania.Overlays;
-using Vallania.PrintSchema.Models;
 
 using System;
 using System.Windows.Input;

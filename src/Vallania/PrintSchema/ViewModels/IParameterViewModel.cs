@@ -1,11 +1,4 @@
-using Vallania.Conflicts;
-using Vallania.PrintConfig.Adapters;
 using Vallania.PrintSchema.Models;
-using Vallania.Overrides;
-
-using System.ComponentModel;
-using System.Runtime.CompilerServices;
-using System.Windows;
 
 namespace Vallania.PrintSchema.ViewModels
 {

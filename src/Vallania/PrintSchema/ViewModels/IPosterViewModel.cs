@@ -1,8 +1,6 @@
 using System;
 using System.Windows.Input;
 
-using Vallania.PrintSchema.Models;
-
 namespace Vallania.PrintSchema.ViewModels
 {
     /// <summary>

@@ -2,7 +2,6 @@ using System;
 using System.Text.RegularExpressions;
 using System.ComponentModel;
 using Vallania.Conflicts;
-using Vallania.PrintConfig;
 
 namespace Vallania.PrintSchema.ViewModels
 {

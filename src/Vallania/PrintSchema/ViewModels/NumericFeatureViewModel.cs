@@ -1,6 +1,3 @@
-using Vallania.Conflicts;
-using Vallania.PrintSchema.Models;
-
 using System.Windows.Input;
 
 namespace Vallania.PrintSchema.ViewModels

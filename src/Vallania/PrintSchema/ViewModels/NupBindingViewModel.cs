@@ -1,18 +1,8 @@
 namespace Vallania.PrintSchema.ViewModels
 {
-	using System;
 	using System.Linq;
-	using System.Runtime.CompilerServices;
-	using Vallania.Commands;
-	using Vallania.Conflicts;
 	using Vallania.PrintSchema.Models;
-	using Vallania.PrintSchema.Models.Custom;
-	using Vallania.DriverProperties;
-	using System.Xml.Serialization;
 	using Vallania.PrintSchema;
-	using Vallania.Overlays;
-	using Vallania.Overrides;
-	using VM = Vallania.PrintSchema.ViewModels;
 
 	/// <summary>
 	/// Combines the N-up/Sheets per Page feature with the psk:Booklet option of the Binding feature into a single selection.

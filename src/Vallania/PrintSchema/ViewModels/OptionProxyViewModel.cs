@@ -1,4 +1,3 @@
-using Vallania.Conflicts;
 using Vallania.PrintSchema.Models;
 using System;
 using System.ComponentModel;

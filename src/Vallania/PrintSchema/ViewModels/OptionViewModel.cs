@@ -1,7 +1,4 @@
-using Vallania.Conflicts;
 using Vallania.PrintSchema.Models;
-using Vallania.Overlays;
-using Vallania.Overrides;
 
 using System;
 

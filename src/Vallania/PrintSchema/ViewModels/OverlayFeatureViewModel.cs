@@ -1,7 +1,6 @@
 namespace Vallania.PrintSchema.ViewModels
 {
    using Vallania.Commands;
-   using Vallania.Conflicts;
    using Vallania.DriverProperties;
    using Vallania.Overlays;
    using Vallania.Overrides;
@@ -11,7 +10,6 @@ namespace Vallania.PrintSchema.ViewModels
    using System.Collections.Generic;
    using System.Linq;
    using System.Windows.Input;
-   using VM = Vallania.PrintSchema.ViewModels;
 
    /// <summary>
    /// View Model for the overlay feature.

@@ -1,10 +1,6 @@
 namespace Vallania.PrintSchema.ViewModels
 {
-   using Vallania.DriverProperties;
-   using Vallania.PrintSchema;
-   using Vallania.PrintSchema.Models;
    using Vallania.PrintSchema.Models.Custom;
-   using System.Collections.Generic;
    using System.IO;
    using System.Linq;
 

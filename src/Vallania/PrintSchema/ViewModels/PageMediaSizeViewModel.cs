@@ -1,7 +1,5 @@
 namespace Vallania.PrintSchema.ViewModels
 {
-   using Vallania.DriverProperties;
-   using Vallania.PrintSchema.Models;
    using System.Globalization;
 
    /// <summary>

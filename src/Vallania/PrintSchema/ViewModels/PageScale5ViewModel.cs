@@ -1,5 +1,4 @@
 using Vallania.Conflicts;
-using System;
 using System.Linq;
 
 namespace Vallania.PrintSchema.ViewModels

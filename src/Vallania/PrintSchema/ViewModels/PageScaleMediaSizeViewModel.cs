@@ -1,17 +1,5 @@
 namespace Vallania.PrintSchema.ViewModels
 {
-	using System.Runtime.CompilerServices;
-
-	using Vallania.Commands;
-	using Vallania.Conflicts;
-	using Vallania.PrintSchema.Models;
-	using Vallania.PrintSchema.Models.Custom;
-	using Vallania.DriverProperties;
-	using System.Xml.Serialization;
-	using Vallania.PrintSchema;
-	using Vallania.Overlays;
-	using VM = Vallania.PrintSchema.ViewModels;
-
     /// <summary>
     /// Defines the view model for the media size of the scaling feature.
     /// </summary>

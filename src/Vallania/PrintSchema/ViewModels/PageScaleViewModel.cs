@@ -1,13 +1,8 @@
 namespace Vallania.PrintSchema.ViewModels
 {
-	using System;
-	using System.Runtime.CompilerServices;
-	using Vallania.Commands;
 	using Vallania.Conflicts;
 	using Vallania.DriverProperties;
 	using Vallania.Overrides;
-	using Vallania.PrintSchema.Models;
-	using VM = Vallania.PrintSchema.ViewModels;
 
 	public class PageScaleViewModel : FeatureViewModelBase
     {

@@ -1,6 +1,5 @@
 using Vallania.PrintSchema.Models;
 using System;
-using System.ComponentModel;
 
 namespace Vallania.PrintSchema.ViewModels
 {

@@ -1,5 +1,3 @@
-using Vallania.PrintSchema.Models;
-
 namespace Vallania.PrintSchema.ViewModels
 {
     /// <summary>

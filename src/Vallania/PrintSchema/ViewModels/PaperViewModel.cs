@@ -1,6 +1,3 @@
-using Vallania.PrintSchema.Models;
-using System.Collections.Generic;
-
 namespace Vallania.PrintSchema.ViewModels
 {
     /// <summary>

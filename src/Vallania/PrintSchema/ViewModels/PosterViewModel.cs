@@ -1,5 +1,4 @@
 using Vallania.Commands;
-using Vallania.Conflicts;
 using System;
 using System.Windows.Input;
 

@@ -1,4 +1,3 @@
-using Vallania.PrintSchema.Models;
 using System.Linq;
 
 namespace Vallania.PrintSchema.ViewModels

@@ -1,5 +1,4 @@
 using Vallania.Conflicts;
-using Vallania.Help;
 using Vallania.PrintSchema.Models;
 using System;
 using System.Collections.Generic;

@@ -1,6 +1,3 @@
-using System;
-using Vallania.DriverProperties;
-
 namespace Vallania.PrintSchema.ViewModels.NUp
 {
     public class NUpBordersFeatureViewModel : FeatureViewModelBase

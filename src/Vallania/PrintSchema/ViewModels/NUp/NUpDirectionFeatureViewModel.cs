@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using Vallania.DriverProperties;
 
 namespace Vallania.PrintSchema.ViewModels.NUp
 {

@@ -1,6 +1,3 @@
-using Vallania.PrintSchema.Models;
-using Vallania.PrintSchema.ViewModels;
-
 namespace Vallania.PrintSchema.ViewModels.NUp
 {
     /// <summary>
