@@ -1,5 +1,4 @@
 using Vallania.Conflicts;
-using Vallania.PrintSchema.Models;
 
 namespace Vallania.PrintSchema.ViewModels
 {
@@ -9,27 +8,27 @@ namespace Vallania.PrintSchema.ViewModels
         {
             IFeatureViewModel subFeature = SubFeatures[Constants.Features.LORRIRIA.MediaSize];
             if (Options["lorriria:PrintFront"] != null && subFeature != null)
-                ((IConflictable)subFeature).AddTwoWayConflict(new Conflict(Options["lorriria:PrintFront"], PrintSchemaConstrainedSetting.PrintTicket));
+                subFeature.AddTwoWayConflict(new Conflict(Options["lorriria:PrintFront"], PrintSchemaConstrainedSetting.PrintTicket));
 
             if (Options["lorriria:PrintBoth"] != null && subFeature != null)
-                ((IConflictable)subFeature).AddTwoWayConflict(new Conflict(Options["lorriria:PrintBoth"], PrintSchemaConstrainedSetting.PrintTicket));
+                subFeature.AddTwoWayConflict(new Conflict(Options["lorriria:PrintBoth"], PrintSchemaConstrainedSetting.PrintTicket));
 
             if (Options["lorriria:NoCover"] != null)
             {
                 if (subFeature != null)
-                    ((IConflictable)subFeature).AddTwoWayConflict(new Conflict(Options["lorriria:NoCover"], PrintSchemaConstrainedSetting.PrintTicket));
+                    subFeature.AddTwoWayConflict(new Conflict(Options["lorriria:NoCover"], PrintSchemaConstrainedSetting.PrintTicket));
 
                 subFeature = SubFeatures[Constants.Features.LORRIRIA.MediaType];
                 if (subFeature != null)
-                    ((IConflictable)subFeature).AddTwoWayConflict(new Conflict(Options["lorriria:NoCover"], PrintSchemaConstrainedSetting.PrintTicket));
+                    subFeature.AddTwoWayConflict(new Conflict(Options["lorriria:NoCover"], PrintSchemaConstrainedSetting.PrintTicket));
 
                 subFeature = SubFeatures[Constants.Features.LORRIRIA.InputBin];
                 if (subFeature != null)
-                    ((IConflictable)subFeature).AddTwoWayConflict(new Conflict(Options["lorriria:NoCover"], PrintSchemaConstrainedSetting.PrintTicket));
+                    subFeature.AddTwoWayConflict(new Conflict(Options["lorriria:NoCover"], PrintSchemaConstrainedSetting.PrintTicket));
             }
 
             if (SelectedOption != null)
-                ((IConflictable)SelectedOption).RegisterConflicts();
+                SelectedOption.RegisterConflicts();
             base.InitializeConflicts();
         }
     }

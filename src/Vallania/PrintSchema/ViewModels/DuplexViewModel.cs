@@ -1,11 +1,8 @@
-using Vallania.PrintConfig;
 using Vallania.PrintConfig.Exceptions;
-using Vallania.PrintSchema;
 using Vallania.PrintSchema.Models;
 using Vallania.PrinterExtension.Serialization;
 using System;
 using System.Collections.Generic;
-using System.ComponentModel;
 using System.Xml.Serialization;
 
 namespace Vallania.PrintSchema.ViewModels
@@ -135,9 +132,9 @@ namespace Vallania.PrintSchema.ViewModels
                  {
                     try
                     {
-                        const string MANUALDUPLEX_PROPSTRMNAME = "ManualDuplexInfo";
+                        const string MANUALDUPLEX_PROPSTRNAME = "ManualDuplexInfo";
 
-                        string userInfoStr = this.Context.PrintQueueData.DriverPropertyBag.TryGet(MANUALDUPLEX_PROPSTRMNAME, string.Empty);
+                        string userInfoStr = this.Context.PrintQueueData.DriverPropertyBag.TryGet(MANUALDUPLEX_PROPSTRNAME, string.Empty);
                         if (!string.IsNullOrEmpty(userInfoStr))
                         {
                             this.m_UIInfo = ((XmlSerialization.DeserializeString<ManualDuplexInfo>(userInfoStr)));
@@ -185,7 +182,7 @@ namespace Vallania.PrintSchema.ViewModels
                                 model,
                                 Vallania.DriverProperties.ElementHint.option);
                     o.Initialize(model, this, name: null, displayNameObj: overrideObjects.DisplayNameObj, context: this.Context, helpTextObj: overrideObjects.HelpTextObj, iconId: imageResourceID);
-                    this.Options.Add(o as IOptionViewModel);
+                    this.Options.Add(o);
                 }
             }
         }

@@ -2,7 +2,6 @@ using System;
 using System.Text.RegularExpressions;
 using System.ComponentModel;
 using Vallania.Conflicts;
-using Vallania.PrintConfig;
 
 namespace Vallania.PrintSchema.ViewModels
 {
@@ -247,7 +246,7 @@ namespace Vallania.PrintSchema.ViewModels
         {
             base.InitializeSettings();
 
-            ((INotifyPropertyChanged)this.Parent).PropertyChanged += (object o, PropertyChangedEventArgs e) =>
+            this.Parent.PropertyChanged += (object o, PropertyChangedEventArgs e) =>
                 {
                     if (e.PropertyName.Equals("SelectedOption"))
                     {

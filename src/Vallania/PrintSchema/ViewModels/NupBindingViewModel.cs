@@ -1,18 +1,8 @@
 namespace Vallania.PrintSchema.ViewModels
 {
-	using System;
 	using System.Linq;
-	using System.Runtime.CompilerServices;
-	using Vallania.Commands;
-	using Vallania.Conflicts;
 	using Vallania.PrintSchema.Models;
-	using Vallania.PrintSchema.Models.Custom;
-	using Vallania.DriverProperties;
-	using System.Xml.Serialization;
 	using Vallania.PrintSchema;
-	using Vallania.Overlays;
-	using Vallania.Overrides;
-	using VM = Vallania.PrintSchema.ViewModels;
 
 	/// <summary>
 	/// Combines the N-up/Sheets per Page feature with the psk:Booklet option of the Binding feature into a single selection.
@@ -42,7 +32,7 @@ namespace Vallania.PrintSchema.ViewModels
 		{
 			get
 			{
-				return DisplayNameObject != null ? DisplayNameObject.ToString() ?? ((ICapsModel)m_nupFeat.Model).DisplayName : ((ICapsModel)m_nupFeat.Model).DisplayName;
+				return DisplayNameObject != null ? DisplayNameObject.ToString() ?? m_nupFeat.Model.DisplayName : m_nupFeat.Model.DisplayName;
 			}
 		}
 
@@ -96,9 +86,9 @@ namespace Vallania.PrintSchema.ViewModels
 				bool b = false;
 				foreach (IOptionViewModel o in m_nupFeat.Options)
 				{
-					if (((IOptionViewModel)((OptionProxyViewModel)this.SelectedOption).Target).Value != null)
+					if (((OptionProxyViewModel)this.SelectedOption).Target.Value != null)
 					{
-						if (o.Value.Equals(((IOptionViewModel)((OptionProxyViewModel)this.SelectedOption).Target).Value))
+						if (o.Value.Equals(((OptionProxyViewModel)this.SelectedOption).Target.Value))
 						{
 							b = true;
 							break;
@@ -126,7 +116,7 @@ namespace Vallania.PrintSchema.ViewModels
 					{
 						foreach (OptionProxyViewModel op in Options)
 						{
-							if (((IOptionViewModel)op.Target).Name != null && ((IOptionViewModel)op.Target).Name.Equals("psk:Booklet"))
+							if (op.Target.Name != null && op.Target.Name.Equals("psk:Booklet"))
 							{
 								this.m_selectedOption = op;
 								break;

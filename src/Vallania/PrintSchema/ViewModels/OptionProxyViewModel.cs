@@ -1,4 +1,3 @@
-using Vallania.Conflicts;
 using Vallania.PrintSchema.Models;
 using System;
 using System.ComponentModel;
@@ -84,7 +83,7 @@ namespace Vallania.PrintSchema.ViewModels
 
             if ( ( m_target = targetOption ) != null )
             {
-                ( (INotifyPropertyChanged)m_target ).PropertyChanged += OptionPropertyChangedHandler;
+                m_target.PropertyChanged += OptionPropertyChangedHandler;
             }
 
             SetParent(parent);
@@ -115,7 +114,7 @@ namespace Vallania.PrintSchema.ViewModels
         {
             if ( m_target != null )
             {
-                ((INotifyPropertyChanged)m_target).PropertyChanged -= OptionPropertyChangedHandler;
+                m_target.PropertyChanged -= OptionPropertyChangedHandler;
             }
 
             base.DisposeResources( disposing );

@@ -1,7 +1,6 @@
 namespace Vallania.PrintSchema.ViewModels
 {
    using Vallania.Commands;
-   using Vallania.Conflicts;
    using Vallania.DriverProperties;
    using Vallania.Overlays;
    using Vallania.Overrides;
@@ -11,7 +10,6 @@ namespace Vallania.PrintSchema.ViewModels
    using System.Collections.Generic;
    using System.Linq;
    using System.Windows.Input;
-   using VM = Vallania.PrintSchema.ViewModels;
 
    /// <summary>
    /// View Model for the overlay feature.
@@ -388,15 +386,13 @@ namespace Vallania.PrintSchema.ViewModels
       /// <returns>the generated name</returns>
       private string GenerateOverlayName()
       {
-         string name = "," +
+         return "," +
             "," +    //paper name
             this.GetPaperVal() + "," +
             this.GetOrientationVal() + "," +
             this.GetResVal() + "," +
             this.GetColorVal() + "," +
             this.m_CustomOverlayName;
-
-         return name;
       }
    }
 } // End of Namespace : Vallania.PrintSchema.ViewModels

@@ -1,10 +1,6 @@
 namespace Vallania.PrintSchema.ViewModels
 {
-   using Vallania.DriverProperties;
-   using Vallania.PrintSchema;
-   using Vallania.PrintSchema.Models;
    using Vallania.PrintSchema.Models.Custom;
-   using System.Collections.Generic;
    using System.IO;
    using System.Linq;
 
@@ -52,8 +48,7 @@ namespace Vallania.PrintSchema.ViewModels
          set
          {
             // Check updated option
-            IOptionViewModel updatedOption = value;
-            if (this.m_selectedOption != updatedOption)
+            if (this.m_selectedOption != value)
             {
                 base.SelectedOption = value;
 

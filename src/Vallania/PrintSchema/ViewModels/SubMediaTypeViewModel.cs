@@ -1,4 +1,3 @@
-using Vallania.PrintSchema.Models;
 using System.Linq;
 
 namespace Vallania.PrintSchema.ViewModels
@@ -37,8 +36,8 @@ namespace Vallania.PrintSchema.ViewModels
                     var val = Context.PrintQueueData.Features[Constants.Features.PSK.PageMediaType].SelectedOption;
                     if (val != null)
                     {
-                        selOption = Options.Where(v => (v.Model as ICapsModel).QualifiedName ==
-                                                       (val.Model as ICapsModel).QualifiedName).SingleOrDefault();
+                        selOption = Options.Where(v => v.Model.QualifiedName ==
+                                                       val.Model.QualifiedName).SingleOrDefault();
                     }
                     if (selOption == null)
                     {

@@ -1,5 +1,4 @@
 using Vallania.Conflicts;
-using Vallania.Help;
 using Vallania.PrintSchema.Models;
 using System;
 using System.Collections.Generic;
@@ -67,7 +66,7 @@ namespace Vallania.PrintSchema.ViewModels
         /// <returns>True if the specified view model instance is the same instance as this instance; otherwise, False.</returns>
         public virtual bool Equals(IViewModel other)
         {
-            return ( other == (IViewModel)this );
+            return ( other == this );
         }
 
 		/// <summary>
