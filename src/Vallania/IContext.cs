@@ -1,13 +1,10 @@
 using System;
 using System.Collections.Generic;
-using System.Diagnostics.Contracts;
 using System.IO;
 using System.Threading.Tasks;
 
 using Vallania.Help;
 using Vallania.Localization;
-using Vallania.PrintConfig.Types;
-using Vallania.PrintSchema;
 using Vallania.PrintSchema.Models;
 using Vallania.PrintSchema.ViewModels;
 

@@ -1,20 +1,9 @@
-using Vallania.Bidi;
-using Vallania.PrintSchema;
-using Vallania.PrintSchema.Models;
-using Vallania.PrintSchema.ViewModels;
-
 using System;
-using System.Collections.Generic;
-using System.Diagnostics.Contracts;
-using System.ComponentModel;
 using System.Xml.Linq;
-using Vallania.PrintConfig.Types;
 
 
 namespace Vallania
 {
-    using AVPair = KeyValuePair<string, string>;
-
     public interface IShortcut
     {
         IContext Context { get; }

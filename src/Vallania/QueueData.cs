@@ -1,23 +1,14 @@
 using Vallania.PrintConfig.Types;
 using Vallania.PrintSchema;
 
-using Vallania.Bidi;
-using Vallania.Conflicts;
-using Vallania.DeviceConfig;
 using Vallania.DriverProperties;
-using Vallania.Overlays;
 using Vallania.Overrides;
-using Vallania.PrintConfig.Adapters;
 using Vallania.PrintSchema.Models;
 using Vallania.PrintSchema.ViewModels;
 
 
 using System;
 using System.ComponentModel;
-using System.Diagnostics.Contracts;
-using System.Runtime.Caching;
-using System.Runtime.CompilerServices;
-using System.Windows;
 using System.Xml.Linq;
 
 namespace Vallania

@@ -4,12 +4,9 @@ namespace Vallania
     using System.IO;
 	using System.Linq;
     using System.Xml.Linq;
-    using System.Collections.Generic;
     using System.Windows.Input;
 	using Vallania.Commands;
-	using Vallania.PrintConfig;
 	using Vallania.PrintConfig.Types;
-	using Vallania.PrintSchema;
 	using Vallania.PrintSchema.ViewModels;
 
 	public class Shortcuts : ObservableDisposableObject

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Vallania.PrintSchema;
-using Vallania.PrintSchema.ViewModels;
 
 namespace Vallania.Conflicts
 {

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 
-using Vallania.PrintConfig.Types;
 using Vallania.PrintSchema;
 
 namespace Vallania.Conflicts

@@ -1,7 +1,3 @@
-using Vallania.DriverProperties;
-using Vallania.PrintConfig;
-using Vallania.PrintSchema;
-
 namespace Vallania.DeviceConfig
 {
     public enum ComparatorType

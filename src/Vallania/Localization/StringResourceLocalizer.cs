@@ -1,8 +1,5 @@
-using System.Diagnostics.Contracts;
 using System.Globalization;
 using System.Threading.Tasks;
-using Vallania.PrintConfig.Adapters;
-using System.Windows;
 
 namespace Vallania.Localization
 {
