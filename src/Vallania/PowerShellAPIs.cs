@@ -54,7 +54,7 @@ namespace Vallania
                 .AddParameter("PrinterName", m_PrinterName)
                 .AddParameter("PropertyName", propertyName)
                 .AddParameter("Value", propertyValue);
-            var results = ps.Invoke();
+            ps.Invoke();
             if (ps.HadErrors)
             {
                 throw ps.Streams.Error[0].Exception;

@@ -95,9 +95,7 @@ namespace Vallania.Bidi
                 catch (Exception ex)
                 {
                     queue.OnBidiResponseReceived -= responseHandler;
-                    string str;
-                    bidiResponse = str = "<Error>Error sending Bidi Query; " + ex.ToString() + "</Error>";
-                    return str;
+                    return bidiResponse = "<Error>Error sending Bidi Query; " + ex.ToString() + "</Error>";
                 }
                 Task.Run<bool>(() => waitHandler.WaitOne()).Wait();
                 queue.OnBidiResponseReceived -= responseHandler;

@@ -243,7 +243,7 @@ namespace Vallania.Conflicts
                 if (oneWay == false)
                 {
                     var backConflict = conflict.CreateBackConflict(this);
-                    var conflictableTarget = conflict.Target as IConflictable;
+                    var conflictableTarget = conflict.Target;
                     if (!conflictableTarget.Conflicts.Contains(backConflict))
                         conflictableTarget.Conflicts.Add(backConflict);
                 }
