@@ -205,11 +205,11 @@ namespace Vallania
                 System.Xml.Linq.XElement jobVarsElement = ticket.GetProperty(varQName);
                 if (jobVarsElement == null)
                 {
-                    jobVarsElement = ticket.CreateProperty<string>(varQName, (string)null);
+                    jobVarsElement = ticket.CreateProperty<string>(varQName, null);
                     string typeQName = ticket.BuildQName("DataType", CommonNamespacePrefixEnum.LORRIRIA);
-                    System.Xml.Linq.XElement dt = jobVarsElement.CreateProperty<string>(typeQName, "String");
+                    jobVarsElement.CreateProperty<string>(typeQName, "String");
                 }
-                System.Xml.Linq.XElement jobVar = jobVarsElement.CreateProperty<T>(jobVarsElement.BuildQName(variableName, prefix), value);
+                jobVarsElement.CreateProperty<T>(jobVarsElement.BuildQName(variableName, prefix), value);
             }
         }
 
@@ -1034,19 +1034,19 @@ namespace Vallania
 
         private bool? GetSavedConverterUnit()
         {
-            bool? nullable = new bool?(false);
+            bool? converterChecked = new bool?(false);
             IPrinterPropertyBag propertyBag = this.GetPropertyBag(PropertyBagType.User);
             try
             {
                 if (propertyBag != null)
                 {
-                    nullable = new bool?(propertyBag.GetBool("ConverterUnit"));
+                    converterChecked = new bool?(propertyBag.GetBool("ConverterUnit"));
                 }
             }
             catch (PropertyNotFoundException)
             {
             }
-            return nullable;
+            return converterChecked;
         }
         #endregion
     }
