@@ -143,11 +143,11 @@ namespace Vallania
     {
       object[] objArray = new object[3];
       try {
-        string[] strArrays = Convert.ToString(value).Split(' ');
-        double num = Convert.ToDouble(strArrays[0]);
-        string toUnit = strArrays[1];
+        string[] parts = Convert.ToString(value).Split(' ');
+        double num = Convert.ToDouble(parts[0]);
+        string fromUnit = parts[1];
 
-        switch ( toUnit ) {
+        switch ( fromUnit ) {
           default: {
               objArray[0] = num;
               objArray[2] = "microns";
