@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Vallania.PrintSchema;
-using Vallania.PrintSchema.ViewModels;
 
 namespace Vallania.Conflicts
 {
@@ -244,7 +243,7 @@ namespace Vallania.Conflicts
                 if (oneWay == false)
                 {
                     var backConflict = conflict.CreateBackConflict(this);
-                    var conflictableTarget = conflict.Target as IConflictable;
+                    var conflictableTarget = conflict.Target;
                     if (!conflictableTarget.Conflicts.Contains(backConflict))
                         conflictableTarget.Conflicts.Add(backConflict);
                 }
