@@ -1,7 +1,5 @@
 namespace PrintConfigLib
 {
-	using System;
-	using System.Runtime.InteropServices;
 	
 	
 	[

@@ -1,7 +1,3 @@
-using Vallania.PrintConfig;
-using System.Diagnostics.Contracts;
-
-
 namespace Vallania.DriverProperties
 {
     public enum ElementHint

@@ -1,6 +1,5 @@
 namespace Vallania.DriverProperties
 {
-    using Vallania.PrinterExtension.Serialization;
     using System.Collections.Generic;
     using System.Xml.Serialization;
 

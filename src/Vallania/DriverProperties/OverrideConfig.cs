@@ -1,4 +1,3 @@
-using Vallania.PrinterExtension.Serialization;
 using Vallania.Serialization;
 using System.Collections.Generic;
 using System.Linq;

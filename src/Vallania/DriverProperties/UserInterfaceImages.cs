@@ -1,4 +1,3 @@
-using Vallania.PrinterExtension.Serialization;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;

@@ -1,4 +1,3 @@
-using Vallania.Overrides;
 using System.Collections.Generic;
 
 namespace Vallania.Overlays

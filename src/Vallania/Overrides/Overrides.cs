@@ -1,5 +1,3 @@
-using Vallania.PrinterExtension.Serialization;
-using System.Linq;
 using System.Xml.Serialization;
 
 namespace Vallania.Overrides

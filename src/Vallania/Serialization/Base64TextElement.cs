@@ -1,6 +1,4 @@
 using System;
-using System.Text;
-using System.Xml;
 using System.Xml.Serialization;
 
 namespace Vallania.Serialization
