@@ -157,7 +157,7 @@ namespace Vallania.DriverProperties
                         }
                     }
 
-                    return (object)this.m_obj;
+                    return this.m_obj;
                 }
             }
             #endregion

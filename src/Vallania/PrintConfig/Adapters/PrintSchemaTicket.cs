@@ -51,7 +51,7 @@ namespace Vallania.PrintConfig.Adapters
         [SuppressMessage("Microsoft.Design", "CA1059:MembersShouldNotExposeCertainConcreteTypes", Justification ="Need same signature to help interop")]
         public IPrintSchemaAsyncOperation CommitAsync(IPrintSchemaTicket ticket)
         {
-            PrintConfigLib.IPrintSchemaTicket refTicket = (PrintConfigLib.IPrintSchemaTicket)((IComWrapper)ticket).ComRef;
+            PrintConfigLib.IPrintSchemaTicket refTicket = (PrintConfigLib.IPrintSchemaTicket)ticket.ComRef;
             PrintConfigLib.PrintSchemaAsyncOperation op = null;
 
             this.CastRef.CommitAsync(refTicket, out op);

@@ -32,8 +32,7 @@ namespace Vallania.PrinterExtension.Serialization
 
     public static T Deserialize<T>( Stream stream, string defaultNs, string rootElementName )
     {
-      var T_type = typeof( T );
-      var ser = new XmlSerializer( type: T_type,
+      var ser = new XmlSerializer( type: typeof( T ),
         overrides: null,
         extraTypes: null,
         root: new XmlRootAttribute( rootElementName ),
