@@ -112,30 +112,30 @@ namespace Vallania.DriverProperties
         {
             string rv = null;
 
-            UserInterfaceImage uifrid = null;
+            UserInterfaceImage image = null;
 
             if (!string.IsNullOrEmpty(viewModelName))
             {
                 switch (hint)
                 {
                     case ElementHint.feature:
-                        uifrid = FindUserInterfaceImages(this.FeatureImages, viewModelName, parentName).FirstOrDefault();
+                        image = FindUserInterfaceImages(this.FeatureImages, viewModelName, parentName).FirstOrDefault();
                         break;
                     case ElementHint.option:
-                        uifrid = FindUserInterfaceImages(this.OptionImages, viewModelName, parentName).FirstOrDefault();
+                        image = FindUserInterfaceImages(this.OptionImages, viewModelName, parentName).FirstOrDefault();
                         break;
                     case ElementHint.parameter:
-                        uifrid = FindUserInterfaceImages(this.ParameterImages, viewModelName, null).FirstOrDefault();
+                        image = FindUserInterfaceImages(this.ParameterImages, viewModelName, null).FirstOrDefault();
                         break;
                     default:
-                        uifrid = FindUserInterfaceImages(this.UserInterfaceImage, viewModelName, parentName).FirstOrDefault();
+                        image = FindUserInterfaceImages(this.UserInterfaceImage, viewModelName, parentName).FirstOrDefault();
                         break;
                 }
             }
 
-            if (uifrid != null)
+            if (image != null)
             {
-                rv = uifrid.ImageResourceID;
+                rv = image.ImageResourceID;
             }
 
             return rv;
@@ -204,9 +204,9 @@ namespace Vallania.DriverProperties
 
             if (list != null)
             {
-                foreach (var uifri in list)
+                foreach (var image in list)
                 {
-                    foreach (var vm in uifri.ViewModel)
+                    foreach (var vm in image.ViewModel)
                     {
                         bool found = false;
 
@@ -234,7 +234,7 @@ namespace Vallania.DriverProperties
 
                         if (found)
                         {
-                            yield return uifri;
+                            yield return image;
                             break;
                         }
                     }
@@ -255,10 +255,10 @@ namespace Vallania.DriverProperties
                         // found
                         if (!vm.IsHintSpecified || vm.Hint == hint)
                         {
-                            UserInterfaceImage newList = new UserInterfaceImage();
-                            newList.ImageResourceID = uii.ImageResourceID;
-                            newList.ViewModel.Add(vm);
-                            rv.Add(newList);
+                            UserInterfaceImage newImage = new UserInterfaceImage();
+                            newImage.ImageResourceID = uii.ImageResourceID;
+                            newImage.ViewModel.Add(vm);
+                            rv.Add(newImage);
                         }
                     }
                 }

@@ -9,7 +9,7 @@ namespace Vallania.Serialization
     {
         #region TypeDataConfig definitions
 
-        private TypeDataConfig m_tdc = null;
+        private TypeDataConfig m_typeData = null;
 
         public class TypeDataConfig : GenericConfig
         {
@@ -48,8 +48,8 @@ namespace Vallania.Serialization
         [XmlElement("TypeData")]
         public TypeDataConfig TypeData
         {
-            get { return m_tdc ?? (m_tdc = TypeDataConfig.NullType); }
-            set { m_tdc = value; }
+            get { return m_typeData ?? (m_typeData = TypeDataConfig.NullType); }
+            set { m_typeData = value; }
         }
 
         public bool ShouldSerializeTypeData()
