@@ -1,4 +1,3 @@
-using Vallania.PrinterExtension.Serialization;
 using Vallania.Serialization;
 using System.Collections.Generic;
 using System.Linq;
@@ -158,7 +157,7 @@ namespace Vallania.DriverProperties
                         }
                     }
 
-                    return (object)this.m_obj;
+                    return this.m_obj;
                 }
             }
             #endregion
