@@ -148,7 +148,7 @@ namespace Vallania.ALTAVIA
 
             UpdateTargetMediaSizeandBookletDuplexConflicts();
             UpdateTargetMediaSizeandJobInputBinConflicts();
-            UpdatePagePageMediaTypeandJobInputBinConflicts();
+            UpdatePageMediaTypeandJobInputBinConflicts();
             UpdateTargetMediaSizeandPageMediaTypeConflicts();
             UpdatePageMediaTypeandBookletDuplexConflicts();
             UpdateTargetMediaSizeandDocumentCoverFrontInputBinConflicts();
@@ -545,7 +545,7 @@ namespace Vallania.ALTAVIA
             }
         }
 
-        public void UpdatePagePageMediaTypeandJobInputBinConflicts()
+        public void UpdatePageMediaTypeandJobInputBinConflicts()
         {
             var PageMediaTypeFeat = Features["psk:PageMediaType"];
             var JobInputBinFeat = Features["psk:JobInputBin"];

@@ -31,7 +31,7 @@ namespace Vallania.ALTAVIA.PrintSchema.ViewModels
 			}
 			set {
 				((NupPresentationDirectionViewModelALTAVIA)SubFeatures[
-							"psk:PresentationDirection"]).UpdateisSelectOptionChange(true);
+							"psk:PresentationDirection"]).UpdateIsSelectOptionChange(true);
 				base.SelectedOption = value;
 				DirtySelectedOption = base.SelectedOption;
 				OnPropertyChanged("PresentationDirection");
@@ -98,7 +98,7 @@ namespace Vallania.ALTAVIA.PrintSchema.ViewModels
 			SelectedOption = DirtySelectedOption;
 
 			// Save the selected option in the Presentation directions
-			((NupPresentationDirectionViewModelALTAVIA)PresentationDirection).UpdateisOrientationChange(false);
+			((NupPresentationDirectionViewModelALTAVIA)PresentationDirection).UpdateIsOrientationChange(false);
 			PresentationDirection.SelectedOption = PresentationDirection.Options[((NupPresentationDirectionViewModelALTAVIA)
 			                                        DirtyPresentationDirection).DirtySelectedOption.Name] ?? PresentationDirection.SelectedOption;
 

@@ -227,7 +227,7 @@ namespace Vallania.ALTAVIA.PrintSchema.ViewModels
         /// <summary>
         /// For updateing isSelectOptionChange
         /// </summary>
-        public void UpdateisSelectOptionChange(bool value)
+        public void UpdateIsSelectOptionChange(bool value)
         {
             isSelectOptionChange = value;
         }
@@ -235,7 +235,7 @@ namespace Vallania.ALTAVIA.PrintSchema.ViewModels
         /// <summary>
         /// For updateing isOrientationChange
         /// </summary>
-        public void UpdateisOrientationChange(bool value)
+        public void UpdateIsOrientationChange(bool value)
         {
             isOrientationChange = value;
         }
@@ -357,7 +357,7 @@ namespace Vallania.ALTAVIA.PrintSchema.ViewModels
 
                 if (isSelectOptionChange)
                 {
-                    UpdateisSelectOptionChange(false);
+                    UpdateIsSelectOptionChange(false);
                     if (documentNupFeature.SelectedOption.Value.Equals("2"))
                     {
                         if (pageOrientation != null && pageOrientation.Options["psk:Landscape"].IsSelectedToggle)
