@@ -5,7 +5,7 @@ namespace Vallania.PrintConfig.Types
 {
     public interface IPrinterBidiSetRequestCallback
     {
-        void Completed(string s, int i);
+        void Completed(string response, int hrStatus);
     }
 
     public interface IPrinterExtensionAsyncOperation

@@ -19,8 +19,8 @@ namespace Vallania.PrintSchema.Models.Custom
         public static XElement BuildXElement(MediaSize ms, string uniqueName)
         {
             XElement optionElem = new XElement(Constants.PSF + "Option");
-            optionElem.Add(new XAttribute(XNamespace.Xmlns + "psf", "http://schemas.microsoft.com/windows/2003/08/printing/printschemaframework"));
-            optionElem.Add(new XAttribute(XNamespace.Xmlns + "xsi", "http://www.w3.org/2001/XMLSchema-instance"));
+            optionElem.Add(new XAttribute(XNamespace.Xmlns + "psf", Constants.FrameworkNamespaceUri));
+            optionElem.Add(new XAttribute(XNamespace.Xmlns + "xsi", Constants.XmlSchemaInstanceUri));
             optionElem.Add(new XAttribute("name", uniqueName));
             optionElem.Add(
                 BuildScoredProperty("psk:MediaSizeWidth", "xsd:integer", ms.Width),
